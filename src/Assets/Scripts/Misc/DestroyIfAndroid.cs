@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyIfAndroid : MonoBehaviour 
+{
+	void Start () 
+	{
+		Destroy(gameObject);
+	}
+}

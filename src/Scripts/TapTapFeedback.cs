@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TapTapFeedback : MonoBehaviour
+{
+	private void Start(){}
+	private void Update(){}
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class CameraFollowsTarget : MonoBehaviour
+{
+	public Transform target;
+	public bool lookAtTarget;
+	private Vector3 cameraPos;
+	private Vector3 targetPos;
+	public float laneSide = 1f;
+
+	void SwitchLane()
+	{
+		laneSide*=-1;
+	}
+
+	// Use this for initialization
+	void Start ()
+	{
+		cameraPos = transform.position;
+		targetPos = target.position;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	void FixedUpdate()
+	{
+		cameraPos = Vector3.Lerp(cameraPos, new Vector3(target.position.x,cameraPos.y,cameraPos.z*laneSide), Time.deltaTime*6f);
+		targetPos = Vector3.Lerp(targetPos, target.position,Time.deltaTime*6f);
+		
+		transform.position = cameraPos;
+		
+		if (lookAtTarget) transform.LookAt(targetPos);
+	}
+}

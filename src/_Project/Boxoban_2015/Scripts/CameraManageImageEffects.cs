@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class CameraManageImageEffects : MonoBehaviour
+{
+
+	void Awake()
+	{
+		AntialiasingAsPostEffect destroyAA = GetComponent<AntialiasingAsPostEffect>();
+		
+		Destroy(destroyAA);
+		Destroy(this);
+	}
+}
