@@ -1,0 +1,67 @@
+// Stand-in for the Unity editor's scene and prefab authoring: plain GameObjects, components and blank assets.
+using UnityEngine;
+
+namespace Host
+{
+	public static class Kit
+	{
+		public static GameObject Obj(string name, Transform parent)
+		{
+			GameObject go = new GameObject(name);
+			if (parent != null)
+				go.transform.parent = parent;
+			return go;
+		}
+
+		public static GameObject Obj(string name, Transform parent, Vector3 localPosition)
+		{
+			GameObject go = Obj(name, parent);
+			go.transform.localPosition = localPosition;
+			return go;
+		}
+
+		public static T Comp<T>(string name, Transform parent) where T : Component
+		{
+			return Obj(name, parent).AddComponent<T>();
+		}
+
+		// A SpriteText; with a LANG id, SetLabelText shows that text at Start.
+		public static SpriteText Text(string name, Transform parent, string langId)
+		{
+			GameObject go = Obj(name, parent);
+			SpriteText text = go.AddComponent<SpriteText>();
+			if (langId != null)
+				go.AddComponent<SetLabelText>().textID = langId;
+			return text;
+		}
+
+		// A UIButton that calls target.method when tapped.
+		public static UIButton Button(string name, Transform parent, MonoBehaviour target, string method)
+		{
+			UIButton button = Obj(name, parent).AddComponent<UIButton>();
+			button.scriptWithMethodToInvoke = target;
+			button.methodToInvoke = method;
+			return button;
+		}
+
+		public static TextAsset TextFile(string path)
+		{
+			return Resources.Load(path) as TextAsset;
+		}
+
+		public static Texture2D Texture(string name, int width, int height)
+		{
+			Texture2D texture = new Texture2D(width, height);
+			texture.name = name;
+			return texture;
+		}
+
+		public static AudioClip Clip(string name, float seconds)
+		{
+			AudioClip clip = new AudioClip();
+			clip.name = name;
+			clip.length = seconds;
+			return clip;
+		}
+	}
+}

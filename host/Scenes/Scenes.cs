@@ -1,0 +1,18 @@
+// Stand-in for Unity's build settings (scene list): the scenes in build order.
+using UnityEngine;
+
+namespace Host
+{
+	public static class Scenes
+	{
+		// 0 Boot: the persistent managers; MediaAssetBundleManagement.Finalize loads the next level.
+		// 1 Intersticiel: AdManager's splash ad; AdManager.LoadNextLevel loads the next level.
+		// 2 Menu.
+		public static void RegisterAll()
+		{
+			Engine.RegisterScene("Boot", BootScene.Build);
+			Engine.RegisterScene("Intersticiel", IntersticielScene.Build);
+			Engine.RegisterScene("Menu", MenuScene.Build);
+		}
+	}
+}

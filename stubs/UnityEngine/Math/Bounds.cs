@@ -1,0 +1,116 @@
+// Stand-in for Bounds (UnityEngine): axis-aligned box given by center and extents.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Bounds
+	{
+		Vector3 m_Center;
+		Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			m_Center = center;
+			m_Extents = size * 0.5f;
+		}
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
+		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
+		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
+		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			m_Extents = (max - min) * 0.5f;
+			m_Center = min + m_Extents;
+		}
+		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
+		public void Encapsulate(Bounds bounds)
+		{
+			Encapsulate(bounds.center - bounds.extents);
+			Encapsulate(bounds.center + bounds.extents);
+		}
+		public void Expand(float amount)
+		{
+			amount *= 0.5f;
+			m_Extents += new Vector3(amount, amount, amount);
+		}
+		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
+
+		public bool Contains(Vector3 point)
+		{
+			Vector3 lo = min, hi = max;
+			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
+		}
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
+			return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+		}
+		public float SqrDistance(Vector3 point)
+		{
+			Vector3 lo = min, hi = max;
+			float d = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				if (point[i] < lo[i]) d += (lo[i] - point[i]) * (lo[i] - point[i]);
+				else if (point[i] > hi[i]) d += (point[i] - hi[i]) * (point[i] - hi[i]);
+			}
+			return d;
+		}
+		public bool IntersectRay(Ray ray)
+		{
+			float distance;
+			return IntersectRay(ray, out distance);
+		}
+		public bool IntersectRay(Ray ray, out float distance)
+		{
+			// slab test; a ray starting inside gives the (negative) distance back to the entry face
+			Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Mathf.Abs(d[i]) < 1E-12f)
+				{
+					if (o[i] < lo[i] || o[i] > hi[i])
+					{
+						distance = 0f;
+						return false;
+					}
+				}
+				else
+				{
+					float t1 = (lo[i] - o[i]) / d[i];
+					float t2 = (hi[i] - o[i]) / d[i];
+					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+					if (t1 > tmin) tmin = t1;
+					if (t2 < tmax) tmax = t2;
+				}
+			}
+			if (tmax < tmin || tmax < 0f)
+			{
+				distance = 0f;
+				return false;
+			}
+			distance = tmin;
+			return true;
+		}
+
+		public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
+		public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Bounds)) return false;
+			Bounds b = (Bounds)other;
+			return m_Center.Equals(b.m_Center) && m_Extents.Equals(b.m_Extents);
+		}
+		public override int GetHashCode() { return m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2); }
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
+		}
+	}
+}

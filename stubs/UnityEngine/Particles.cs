@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.ParticleEmitter (Unity 4 legacy particles): nothing is simulated.
+namespace UnityEngine
+{
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true;
+		public void Emit() { }
+	}
+}

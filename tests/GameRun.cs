@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	// One start of the game from the host, on a fresh data folder (PlayerPrefs, caches).
+	public sealed class GameRun : IDisposable
+	{
+		public readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+		public GameRun(params string[] script)
+		{
+			Directory.CreateDirectory(dataPath);
+			Host.Player.Boot(dataPath);
+			Do(script);
+		}
+
+		public GameRun Do(params string[] script)
+		{
+			foreach (string line in script)
+				Host.Player.Do(line);
+			return this;
+		}
+
+		// A second start of the game on the same data folder.
+		public GameRun Restart(params string[] script)
+		{
+			Host.Player.Boot(dataPath);
+			return Do(script);
+		}
+
+		public int Shown(string text)
+		{
+			return Engine.Output.Count(l => l.Contains(text));
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("GAME_LANGUAGE", null);
+			Directory.Delete(dataPath, true);
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StartTests
+	{
+		[Fact]
+		public void FirstStartReachesTheMenuAndOpensTheCountryChooser()
+		{
+			using (GameRun game = new GameRun("wait 2"))
+			{
+				Assert.Equal("Menu", Application.loadedLevelName);
+				Assert.Equal(1, game.Shown("scene Menu"));
+				Assert.True(LANG.manager && CountryManager.manager && AchievementManager.manager && PlayerManager.manager);
+				Assert.True(CountryManager.manager.listCountries.Count > 11);
+				Assert.NotNull(Object.FindObjectOfType(typeof(MenuChooseCountry)));
+			}
+		}
+
+		[Fact]
+		public void ChosenCountryIsKeptAndTheNextStartGoesStraightToTheMenu()
+		{
+			using (GameRun game = new GameRun("wait 2", "press F", "press France", "press OkButton"))
+			{
+				Assert.Equal("FRA", PlayerPrefs.GetString("COUNTRY"));
+				Assert.Null(Object.FindObjectOfType(typeof(MenuChooseCountry)));
+				game.Restart("wait 2");
+				Assert.Equal("Menu", Application.loadedLevelName);
+				Assert.Null(Object.FindObjectOfType(typeof(MenuChooseCountry)));
+			}
+		}
+
+		[Fact]
+		public void AnEleventhNewCountryIsRefusedButAFormerOneIsTaken()
+		{
+			using (GameRun game = new GameRun("wait 1"))
+			{
+				PlayerPrefs.SetString("FORMER_COUNTRIES", "ARG;AUS;AUT;BEL;BRA;CAN;CHN;DEN;ESP;FIN;");
+				game.Restart("wait 2", "press F", "press France", "press OkButton");
+				Assert.Equal(1, game.Shown("You can't support more than 10 countries"));
+				Assert.Equal("", PlayerPrefs.GetString("COUNTRY"));
+				game.Do("press Finland", "press OkButton");
+				Assert.Equal("FIN", PlayerPrefs.GetString("COUNTRY"));
+			}
+		}
+	}
+}
