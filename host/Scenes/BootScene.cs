@@ -33,8 +33,8 @@ namespace Host
 			appSettings.hmacMd5Key = "KLOOB";
 			appSettings.commonParametersFormatString = "?id={0}&id2={1}";
 			appSettings.moreGamesParametersFormatString = "?pf={0}&g={1}&v={2}&lg={3}&id={4}&id2={5}&h={6}";
-			appSettings.urlWorldChallenge = "";
-			appSettings.urlOtherGames = "";
+			appSettings.urlWorldChallenge = "http://localhost/worldchallenge.php";
+			appSettings.urlOtherGames = "http://localhost/moregames.php";
 			appSettings.targetFrameRate = 30;
 
 			// ResetFlagsShortcutsMenu has no DontDestroyOnLoad of its own: it rides on GameManager's object.

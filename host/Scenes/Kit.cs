@@ -44,6 +44,30 @@ namespace Host
 			return button;
 		}
 
+		// Slide-in of a quarter second, a small swing.
+		public static void Animated(AnimatedPopup popup)
+		{
+			popup.duration = 0.25f;
+			popup.sizeX = 100f;
+			popup.coefScaleSwing = 1.1f;
+		}
+
+		public static SpriteText Label(string name, Transform parent, string langId, Vector3 position)
+		{
+			SpriteText text = Kit.Text(name, parent, langId);
+			text.transform.localPosition = position;
+			return text;
+		}
+
+		public static UIButton Button(string name, Transform parent, MonoBehaviour target, string method, string langId, Vector3 position)
+		{
+			UIButton button = Kit.Button(name, parent, target, method);
+			button.transform.localPosition = position;
+			if (langId != null)
+				Kit.Text(name + "Label", button.transform, langId);
+			return button;
+		}
+
 		public static TextAsset TextFile(string path)
 		{
 			return Resources.Load(path) as TextAsset;

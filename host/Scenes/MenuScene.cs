@@ -38,7 +38,7 @@ namespace Host
 			MenuButton("MarketButton", menu, "MarketButtonHasBeenHit", new Vector3(-100f, -200f, 0f));
 			MenuButton("StatsButton", menu, "StatsButtonHasBeenHit", new Vector3(100f, -200f, 0f));
 			menu.moreGamesButtonGO = MenuButton("MoreGamesButton", menu, "MoreGamesButtonHasBeenHit", new Vector3(300f, -200f, 0f)).gameObject;
-			menu.destroyMoreGamesButtonGO = true;
+			menu.destroyMoreGamesButtonGO = false;
 			UIButton missions = MenuButton("MissionsButton", menu, "MissionsButtonHasBeenHit", new Vector3(400f, -60f, 0f));
 			menu.missionButtonGO = missions.gameObject;
 			menu.missionButtonYPosIfPub = 0f;
@@ -46,6 +46,14 @@ namespace Host
 			menu.missionsNewLabelGO = Kit.Text("MissionsNewLabel", missions.transform, "NEW").gameObject;
 
 			menu.menuChooseCountryGOPrefab = Engine.Prefab("MenuChooseCountry", BuildChooseCountry);
+			menu.menuStatsGOPrefab = Engine.Prefab("MenuStatistiques", MenuStatsPrefabs.BuildStats);
+			menu.menuMissionsGOPrefab = Engine.Prefab("MenuMissions", MenuStatsPrefabs.BuildMissions);
+			menu.menuGameModesGOPrefab = Engine.Prefab("MenuGameModes", MenuGameModesPrefabs.Build);
+			menu.menuSingleEventGOPrefab = Engine.Prefab("MenuSingleEvent", MenuGameModesPrefabs.BuildSingleEvent);
+			menu.menuOptionsGOPrefab = Engine.Prefab("MenuOptions", MenuOptionsPrefabs.BuildOptions);
+			menu.menuHelpGOPrefab = Engine.Prefab("MenuHelp", MenuOptionsPrefabs.BuildHelp);
+			menu.menuMarketGOPrefab = Engine.Prefab("MenuMarket", MenuOptionsPrefabs.BuildMarket);
+			menu.menuBuyCreditsANDROIDHORIZ_GOPrefab = Engine.Prefab("MenuBuyCreditsANDROID", MenuOptionsPrefabs.BuildBuyCreditsANDROID);
 		}
 
 		static UIButton MenuButton(string name, Menu menu, string method, Vector3 position)
