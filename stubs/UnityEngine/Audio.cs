@@ -1,6 +1,23 @@
-// Stand-in for UnityEngine.AudioSource, AudioClip and AudioListener (Unity 4): nothing is heard; play state follows the clip length.
+// Stand-in for UnityEngine.AudioSource, AudioClip, AudioListener, AudioSettings and Microphone (Unity 4): nothing is heard, no microphone; play state follows the clip length.
 namespace UnityEngine
 {
+	public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	public static class AudioSettings
+	{
+		public static int outputSampleRate { get { return 44100; } }
+	}
+
+	// a handset without a microphone: no device, nothing recorded
+	public static class Microphone
+	{
+		public static string[] devices { get { return new string[0]; } }
+		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return null; }
+		public static void End(string deviceName) { }
+		public static int GetPosition(string deviceName) { return 0; }
+	}
+
 	public class AudioClip : Object
 	{
 		public float length { get; set; }
@@ -21,6 +38,8 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
+		public float maxDistance = 500f;
+		public AudioRolloffMode rolloffMode;
 		bool m_Playing;
 		double m_StartedAt;
 
@@ -45,6 +64,10 @@ namespace UnityEngine
 		public void Pause() { m_Playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+
+		// nothing is heard: the output is silence
+		public void GetOutputData(float[] samples, int channel) { System.Array.Clear(samples, 0, samples.Length); }
+		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) { System.Array.Clear(samples, 0, samples.Length); }
 
 		internal override void EngineAwake() { if (playOnAwake && clip != null) Play(); }
 		internal override void AfterClone(Component original) { m_Playing = false; }

@@ -31,6 +31,9 @@ namespace UnityEngine
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public HingeJoint hingeJoint { get { return GetComponent<HingeJoint>(); } }
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Debug (Unity 4): log lines go to Engine.Print ("log ...", "warning ...", "error ...").
+// Stand-in for UnityEngine.Debug (Unity 4): log lines go to Engine.Print ("log ...", "warning ...", "error ..."); lines and Break are editor-only and do nothing.
 using System;
 
 namespace UnityEngine
@@ -15,5 +15,8 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Engine.LogException(exception); }
 		public static bool isDebugBuild { get { return false; } }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir) { }
+		public static void Break() { }
 	}
 }

@@ -61,6 +61,8 @@ namespace UnityEngine
 			s_Behaviours.Clear();
 			s_Cameras.Clear();
 			s_Animations.Clear();
+			s_Colliders.Clear();
+			s_Rigidbodies.Clear();
 			s_Scopes.Clear();
 			s_Invokes.Clear();
 			s_Coroutines.Clear();

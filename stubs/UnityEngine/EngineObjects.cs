@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		internal static List<Camera> s_Cameras = new List<Camera>();
 		internal static List<Animation> s_Animations = new List<Animation>();
+		internal static List<Collider> s_Colliders = new List<Collider>();
+		internal static List<Rigidbody> s_Rigidbodies = new List<Rigidbody>();
 		static List<Scope> s_Scopes = new List<Scope>();
 		static List<PendingDestroy> s_DestroyQueue = new List<PendingDestroy>();
 
@@ -56,6 +58,8 @@ namespace UnityEngine
 			if (c is MonoBehaviour) s_Behaviours.Add((MonoBehaviour)c);
 			else if (c is Camera) s_Cameras.Add((Camera)c);
 			else if (c is Animation) s_Animations.Add((Animation)c);
+			else if (c is Collider) s_Colliders.Add((Collider)c);
+			else if (c is Rigidbody) s_Rigidbodies.Add((Rigidbody)c);
 		}
 
 		internal static Component AddComponent(GameObject go, Type t)
@@ -212,6 +216,8 @@ namespace UnityEngine
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
 			s_Cameras.RemoveAll(b => b.m_Destroyed);
 			s_Animations.RemoveAll(b => b.m_Destroyed);
+			s_Colliders.RemoveAll(b => b.m_Destroyed);
+			s_Rigidbodies.RemoveAll(b => b.m_Destroyed);
 		}
 	}
 }

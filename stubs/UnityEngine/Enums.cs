@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's enums (Unity 4): orientation, platform, language, reachability, messages, space, input.
+// Stand-in for UnityEngine's enums (Unity 4): screen and device orientation, platform, language, reachability, messages, space, input.
 namespace UnityEngine
 {
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
@@ -22,4 +22,5 @@ namespace UnityEngine
 	public enum Space { World, Self }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 }

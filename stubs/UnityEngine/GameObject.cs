@@ -32,6 +32,14 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_Transform; } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
+		public HingeJoint hingeJoint { get { return GetComponent<HingeJoint>(); } }
+		public bool isStatic { get; set; }
 		public GameObject gameObject { get { return this; } }
 
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
@@ -165,6 +173,23 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.s_Live)
 				if (!go.m_Destroyed && go.name == name && go.activeInHierarchy) return go;
 			return null;
+		}
+
+		// a unit primitive with its mesh, a renderer and the matching collider (a cylinder gets a capsule, as in Unity)
+		public static GameObject CreatePrimitive(PrimitiveType type)
+		{
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<MeshFilter>().sharedMesh = Mesh.Primitive(type);
+			go.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Diffuse"));
+			switch (type)
+			{
+				case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
+				case PrimitiveType.Capsule:
+				case PrimitiveType.Cylinder: go.AddComponent<CapsuleCollider>(); break;
+				case PrimitiveType.Cube: go.AddComponent<BoxCollider>(); break;
+				default: go.AddComponent<MeshCollider>().sharedMesh = go.GetComponent<MeshFilter>().sharedMesh; break;
+			}
+			return go;
 		}
 
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }

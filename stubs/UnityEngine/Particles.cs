@@ -4,6 +4,8 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
+		public float minEmission = 50f;
+		public float maxEmission = 50f;
 		public void Emit() { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Renderer, Material and Shader (Unity 4): plain holders of what is set; nothing is drawn.
+// Stand-in for UnityEngine.Renderer, MeshRenderer, TrailRenderer, Projector, Material and Shader (Unity 4): plain holders of what is set; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -42,6 +42,13 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
+	public class TrailRenderer : Renderer { }
+
+	public class Projector : Behaviour
+	{
+		public float orthographicSize = 10f;
+	}
+
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
@@ -75,5 +82,17 @@ namespace UnityEngine
 		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "_ST.scale", Vector2.one); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Props[propertyName + "_ST.offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_ST.offset", Vector2.zero); }
+
+		// colours and floats of the two materials, blended
+		public void Lerp(Material start, Material end, float t)
+		{
+			foreach (KeyValuePair<string, object> kv in start.m_Props)
+			{
+				object other;
+				if (!end.m_Props.TryGetValue(kv.Key, out other)) continue;
+				if (kv.Value is Color && other is Color) m_Props[kv.Key] = Color.Lerp((Color)kv.Value, (Color)other, t);
+				else if (kv.Value is float && other is float) m_Props[kv.Key] = Mathf.Lerp((float)kv.Value, (float)other, t);
+			}
+		}
 	}
 }

@@ -1,6 +1,12 @@
-// Stand-in for UnityEngine.Screen (Unity 4): 960x640 landscape / 640x960 portrait, orientation and autorotate flags.
+// Stand-in for UnityEngine.Screen and SleepTimeout (Unity 4): 960x640 landscape / 640x960 portrait, orientation and autorotate flags.
 namespace UnityEngine
 {
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
 	public static class Screen
 	{
 		static ScreenOrientation s_Orientation = ScreenOrientation.LandscapeLeft;

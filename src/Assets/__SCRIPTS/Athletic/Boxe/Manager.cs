@@ -276,7 +276,7 @@ public class BoxeManager : MonoBehaviour
 					}
 					else {
 						opponentAttackHasBeenBlockedAtLeastOnce = true;
-						boxer.InstantiateBlockedHit(opponent.currAttack.hitZoneIndex);
+						boxer.InstantiateBlockedHit(opponent.currAttack.hitZoneIndex,0.5f);
 						opponent.AttackHasBeenBlocked();
 					}
 				}

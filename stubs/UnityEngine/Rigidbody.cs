@@ -1,0 +1,150 @@
+// Stand-in for UnityEngine.Rigidbody and HingeJoint (Unity 4): gravity, forces, torque, drag and velocity integrated each fixed step as PhysX does, no collision response; joints only hold their settings.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	// joints keep their settings; the stand-in does not solve them
+	public class Joint : Component
+	{
+		public Rigidbody connectedBody;
+		public Vector3 anchor = Vector3.zero;
+	}
+
+	public class HingeJoint : Joint { }
+
+	public class Rigidbody : Component
+	{
+		// Unity's default cap on the spin, in radians per second
+		const float MaxAngularVelocity = 7f;
+
+		Vector3 m_Velocity, m_AngularVelocity;
+		Vector3 m_LinearAccel, m_LinearDelta, m_Torque;
+		bool m_HasMoveRotation;
+		Quaternion m_MoveRotation;
+
+		public float mass = 1f;
+		public float drag;
+		public float angularDrag = 0.05f;
+		public bool useGravity = true;
+		public bool isKinematic;
+
+		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			switch (mode)
+			{
+				case ForceMode.Force: m_LinearAccel += force / Mass; break;
+				case ForceMode.Acceleration: m_LinearAccel += force; break;
+				case ForceMode.Impulse: m_LinearDelta += force / Mass; break;
+				case ForceMode.VelocityChange: m_LinearDelta += force; break;
+			}
+		}
+
+		public void AddTorque(Vector3 torque) { m_Torque += torque; }
+		public void AddRelativeTorque(Vector3 torque) { m_Torque += transform.TransformDirection(torque); }
+
+		// Unity 4 sets the pose of a non-kinematic body at the next step
+		public void MoveRotation(Quaternion rot) { m_MoveRotation = rot; m_HasMoveRotation = true; }
+
+		// nothing ever sleeps here
+		public void WakeUp() { }
+
+		Vector3 CenterOfMass()
+		{
+			Vector3 sum = Vector3.zero;
+			float total = 0f;
+			foreach (Collider c in Attached())
+			{
+				WorldShape s = c.GetShape();
+				float w = Volume(s);
+				sum += s.bounds.center * w;
+				total += w;
+			}
+			return total > 0f ? sum / total : transform.position;
+		}
+
+		float Mass { get { return mass > 1e-7f ? mass : 1e-7f; } }
+
+		List<Collider> Attached()
+		{
+			List<Collider> list = new List<Collider>();
+			foreach (Collider c in m_GameObject.GetComponentsInChildren<Collider>())
+				if (c.enabled && c.attachedRigidbody == this) list.Add(c);
+			return list;
+		}
+
+		static float Volume(WorldShape s)
+		{
+			if (s.kind == ShapeKind.Box) return 8f * s.half.x * s.half.y * s.half.z + 1e-9f;
+			if (s.kind == ShapeKind.Round) return Mathf.PI * s.radius * s.radius * (4f / 3f * s.radius + (s.p1 - s.p0).magnitude) + 1e-9f;
+			Vector3 e = s.bounds.extents;
+			return 8f * e.x * e.y * e.z + 1e-9f;
+		}
+
+		// the world inertia tensor of the attached shapes (mass shared by volume), applied to a world vector: I^-1 v
+		Vector3 InverseInertia(Vector3 v)
+		{
+			List<Collider> cols = Attached();
+			Quaternion r = transform.rotation, ri = Quaternion.Inverse(r);
+			Vector3 com = CenterOfMass();
+			float total = 0f;
+			foreach (Collider c in cols) total += Volume(c.GetShape());
+			Vector3 diag = Vector3.zero;
+			foreach (Collider c in cols)
+			{
+				WorldShape s = c.GetShape();
+				float m = Mass * Volume(s) / total;
+				Vector3 own;
+				if (s.kind == ShapeKind.Round && (s.p1 - s.p0).sqrMagnitude < 1e-12f) own = Vector3.one * (0.4f * m * s.radius * s.radius);
+				else
+				{
+					// a box of the shape's extents along the body's axes
+					Vector3 e = s.kind == ShapeKind.Box ? Collider.Abs(ri * (s.axes[0] * s.half.x)) + Collider.Abs(ri * (s.axes[1] * s.half.y)) + Collider.Abs(ri * (s.axes[2] * s.half.z)) : Collider.Abs(ri * ((s.p1 - s.p0) * 0.5f)) + Vector3.one * s.radius;
+					if (s.kind == ShapeKind.Mesh) e = s.bounds.extents;
+					own = new Vector3(e.y * e.y + e.z * e.z, e.x * e.x + e.z * e.z, e.x * e.x + e.y * e.y) * (m / 3f);
+				}
+				Vector3 d = ri * (s.bounds.center - com);
+				diag += own + new Vector3(d.y * d.y + d.z * d.z, d.x * d.x + d.z * d.z, d.x * d.x + d.y * d.y) * m;
+			}
+			if (cols.Count == 0) diag = Vector3.one * Mass;
+			Vector3 local = ri * v;
+			local = new Vector3(local.x / Mathf.Max(diag.x, 1e-7f), local.y / Mathf.Max(diag.y, 1e-7f), local.z / Mathf.Max(diag.z, 1e-7f));
+			return r * local;
+		}
+
+		// one PhysX step: velocities from gravity and forces, damping, the angular clamp, then the pose
+		internal void Integrate(float dt)
+		{
+			Transform t = transform;
+			if (m_HasMoveRotation) { t.rotation = m_MoveRotation; m_HasMoveRotation = false; }
+			if (isKinematic)
+			{
+				ClearForces();
+				return;
+			}
+			Vector3 v = m_Velocity + (m_LinearAccel + (useGravity ? Physics.gravity : Vector3.zero)) * dt + m_LinearDelta;
+			v *= Mathf.Max(0f, 1f - drag * dt);
+			Vector3 w = m_AngularVelocity;
+			if (m_Torque != Vector3.zero) w += InverseInertia(m_Torque * dt);
+			w *= Mathf.Max(0f, 1f - angularDrag * dt);
+			if (w.magnitude > MaxAngularVelocity) w = w.normalized * MaxAngularVelocity;
+			ClearForces();
+			m_Velocity = v;
+			m_AngularVelocity = w;
+			t.position += v * dt;
+			float angle = w.magnitude * dt;
+			if (angle > 0f) t.rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, w / w.magnitude) * t.rotation;
+		}
+
+		void ClearForces()
+		{
+			m_LinearAccel = m_LinearDelta = m_Torque = Vector3.zero;
+		}
+	}
+}
