@@ -41,6 +41,7 @@ namespace Host
 			GameObject gameManagerGO = Kit.Obj("GameManager", null);
 			GameManager gameManager = gameManagerGO.AddComponent<GameManager>();
 			gameManager.nEventsPerColumn = 6;
+			ScreensPrefabs.Build(gameManager);
 			gameManagerGO.AddComponent<ResetFlagsShortcutsMenu>();
 
 			GameModesManager gameModes = Kit.Comp<GameModesManager>("GameModesManager", null);
@@ -188,6 +189,7 @@ namespace Host
 			Media(gmm, "COTILLONS", go => { });
 			Media(gmm, "POTION_BOOSTER_FIOLE", go => go.AddComponent<PackedSprite>());
 			Media(gmm, "POTION_BOOSTER_BULLES", go => { });
+			ScreensPrefabs.BuildMedia(gmm.listMedias);
 
 			foreach (string clip in new string[] { "CROWD", "MUSIC_BOOSTER", "EVENT_VICTORY", "EVENT_FAIL", "SESSION_VICTORY", "SESSION_FAIL" })
 			{

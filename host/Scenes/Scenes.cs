@@ -8,11 +8,13 @@ namespace Host
 		// 0 Boot: the persistent managers; MediaAssetBundleManagement.Finalize loads the next level.
 		// 1 Intersticiel: AdManager's splash ad; AdManager.LoadNextLevel loads the next level.
 		// 2 Menu.
+		// Then the event scenes (loaded by the sceneName of their event setup) and their media prefabs.
 		public static void RegisterAll()
 		{
 			Engine.RegisterScene("Boot", BootScene.Build);
 			Engine.RegisterScene("Intersticiel", IntersticielScene.Build);
 			Engine.RegisterScene("Menu", MenuScene.Build);
+			HurdlesScene.Register();
 		}
 	}
 }

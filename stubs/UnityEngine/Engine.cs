@@ -55,6 +55,8 @@ namespace UnityEngine
 		{
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			// The game quits: its live objects get OnDestroy, as in Unity, then everything goes.
+			foreach (GameObject go in new List<GameObject>(s_Live)) if (!go.m_Destroyed && go.transform.parent == null) DestroyNow(go);
 			foreach (Object o in new List<Object>(s_AllObjects)) o.m_Destroyed = true;
 			s_AllObjects.Clear();
 			s_Live.Clear();

@@ -447,7 +447,7 @@ public class Runner110Hurdles : MonoBehaviour
 			}
 			else
 			{
-				if( !TapTapFingerTip.manager.gameObject.active && distanceAchieved < HurdlesVariables.manager.offsetXPosHurdles + HurdlesVariables.manager.spaceBetweenHurdles + 2f )
+				if( !TapTapFingerTip.manager.gameObject.active && (transform.position - startPosition).x < HurdlesVariables.manager.offsetXPosHurdles + HurdlesVariables.manager.spaceBetweenHurdles + 2f )
 				{
 					SlidingForthFingerTip.manager.gameObject.SetActiveRecursively( true );
 				}
