@@ -68,6 +68,17 @@ namespace Host
 			return button;
 		}
 
+		public static UIStateToggleBtn Toggle(string name, Transform parent, MonoBehaviour target, string method, string langId, Vector3 position)
+		{
+			UIStateToggleBtn toggle = Comp<UIStateToggleBtn>(name, parent);
+			toggle.transform.localPosition = position;
+			toggle.stateNames = new string[] { "ON", "OFF" };
+			toggle.scriptWithMethodToInvoke = target;
+			toggle.methodToInvoke = method;
+			Text(name + "Label", toggle.transform, langId);
+			return toggle;
+		}
+
 		public static TextAsset TextFile(string path)
 		{
 			return Resources.Load(path) as TextAsset;

@@ -20,8 +20,8 @@ namespace Host
 			Kit.Label("OptionsVersionLabel", root.transform, "VERSION", new Vector3(-200f, -260f, 0f));
 			options.sprTxtGameVersion = Kit.Label("OptionsVersion", root.transform, null, new Vector3(-100f, -260f, 0f));
 
-			options.musicToggleButton = Toggle("OptionsMusicButton", root.transform, options, "MusicButtonHasBeenHit", "MUSIC", new Vector3(-150f, 80f, 0f));
-			options.soundToggleButton = Toggle("OptionsSoundButton", root.transform, options, "SoundButtonHasBeenHit", "SOUNDS", new Vector3(150f, 80f, 0f));
+			options.musicToggleButton = Kit.Toggle("OptionsMusicButton", root.transform, options, "MusicButtonHasBeenHit", "MUSIC", new Vector3(-150f, 80f, 0f));
+			options.soundToggleButton = Kit.Toggle("OptionsSoundButton", root.transform, options, "SoundButtonHasBeenHit", "SOUNDS", new Vector3(150f, 80f, 0f));
 
 			Kit.Button("OptionsCountryButton", root.transform, options, "CountryButtonHasBeenHit", "COUNTRY", new Vector3(-150f, -40f, 0f));
 			Kit.Button("OptionsHelpButton", root.transform, options, "HelpButtonHasBeenHit", "HELP", new Vector3(150f, -40f, 0f));
@@ -90,17 +90,6 @@ namespace Host
 					new Vector3(-300f + 300f * ((i - 1) % 3), i <= 3 ? 60f : -100f, 0f));
 			buy.messagePrefab = Engine.Prefab("BuyCreditsMessage", go => go.AddComponent<SpriteText>());
 			buy.backButton = Kit.Button("BuyCreditsBackButton", root.transform, buy, "BackButtonHasBeenHit", "BACK", new Vector3(380f, -260f, 0f)).gameObject;
-		}
-
-		static UIStateToggleBtn Toggle(string name, Transform parent, MonoBehaviour target, string method, string langId, Vector3 position)
-		{
-			UIStateToggleBtn toggle = Kit.Comp<UIStateToggleBtn>(name, parent);
-			toggle.transform.localPosition = position;
-			toggle.stateNames = new string[] { "ON", "OFF" };
-			toggle.scriptWithMethodToInvoke = target;
-			toggle.methodToInvoke = method;
-			Kit.Text(name + "Label", toggle.transform, langId);
-			return toggle;
 		}
 	}
 }

@@ -112,8 +112,8 @@ namespace Host
 			pause.sprTxtTip = Kit.Label("PauseTip", t, null, new Vector3(0f, 3.5f, 0f));
 			Kit.Label("PauseCreditsLabel", t, "CREDITS", new Vector3(3f, -1f, 0f));
 			pause.sprTxtCredits = Kit.Label("PauseCredits", t, null, new Vector3(0f, -1f, 0f));
-			pause.musicToggleButton = Toggle("PauseMusicButton", t, pause, "MusicButtonHasBeenHit", "MUSIC", new Vector3(-5f, -4f, 0f));
-			pause.soundToggleButton = Toggle("PauseSoundButton", t, pause, "SoundButtonHasBeenHit", "SOUNDS", new Vector3(5f, -4f, 0f));
+			pause.musicToggleButton = Kit.Toggle("PauseMusicButton", t, pause, "MusicButtonHasBeenHit", "MUSIC", new Vector3(-5f, -4f, 0f));
+			pause.soundToggleButton = Kit.Toggle("PauseSoundButton", t, pause, "SoundButtonHasBeenHit", "SOUNDS", new Vector3(5f, -4f, 0f));
 			Kit.Button("PauseCreditsButton", t, pause, "CreditsButtonHasBeenHit", "BUY_CREDITS", new Vector3(6f, -1f, 0f));
 			pause.homeButtonGO = Kit.Button("PauseHomeButton", t, pause, "HomeButtonHasBeenHit", "HOME", new Vector3(-11f, -8f, 0f)).gameObject;
 			Kit.Button("PauseBackButton", t, pause, "BackButtonHasBeenHit", "BACK", new Vector3(11f, -8f, 0f));
@@ -319,17 +319,6 @@ namespace Host
 			foreach (SpriteText text in texts)
 				anim.transforms.Add(text.transform);
 			return anim;
-		}
-
-		static UIStateToggleBtn Toggle(string name, Transform parent, MonoBehaviour target, string method, string langId, Vector3 position)
-		{
-			UIStateToggleBtn toggle = Kit.Comp<UIStateToggleBtn>(name, parent);
-			toggle.transform.localPosition = position;
-			toggle.stateNames = new string[] { "ON", "OFF" };
-			toggle.scriptWithMethodToInvoke = target;
-			toggle.methodToInvoke = method;
-			Kit.Text(name + "Label", toggle.transform, langId);
-			return toggle;
 		}
 	}
 }
