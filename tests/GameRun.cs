@@ -12,6 +12,18 @@ namespace Game.Tests
 	{
 		public readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+		// The first start's country choice (France), then the menu.
+		public static readonly string[] ToMenu = { "wait 2", "press F", "press France", "press OkButton", "wait 1" };
+
+		// A game started once with France chosen and the given PlayerPrefs, then started again.
+		public static GameRun With(Action prefs, params string[] script)
+		{
+			GameRun game = new GameRun("wait 1");
+			PlayerPrefs.SetString("COUNTRY", "FRA");
+			prefs();
+			return game.Restart(script);
+		}
+
 		public GameRun(params string[] script)
 		{
 			Directory.CreateDirectory(dataPath);

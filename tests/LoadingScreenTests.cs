@@ -11,10 +11,7 @@ namespace Game.Tests
 		// Play, single event twice, the hurdles twice, and the time the event scene takes to load.
 		static GameRun HurdlesLoadingScreen(System.Action prefs)
 		{
-			GameRun game = new GameRun("wait 1");
-			PlayerPrefs.SetString("COUNTRY", "FRA");
-			prefs();
-			return game.Restart("wait 2", "press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1",
+			return GameRun.With(prefs, "wait 2", "press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1",
 				"press 110 m hurdles", "press 110 m hurdles", "wait 2");
 		}
 

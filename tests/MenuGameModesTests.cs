@@ -6,15 +6,6 @@ namespace Game.Tests
 {
 	public class MenuGameModesTests
 	{
-		// A game already started once, with France chosen and the given PlayerPrefs, back at the menu.
-		static GameRun MenuWith(System.Action prefs)
-		{
-			GameRun game = new GameRun("wait 1");
-			PlayerPrefs.SetString("COUNTRY", "FRA");
-			prefs();
-			return game.Restart("wait 2");
-		}
-
 		static Transform EventItem(string eventName)
 		{
 			foreach (UIButton b in Object.FindObjectsOfType(typeof(UIButton)))
@@ -29,7 +20,7 @@ namespace Game.Tests
 		[Fact]
 		public void AModeShowsItsRecordsThenSingleEventOpensTheListWhereAnEventShowsItsLevel()
 		{
-			using (GameRun game = MenuWith(() => { PlayerPrefs.SetInt("survival_PERSO_RECORD", 6); PlayerPrefs.SetInt("HURDLES_PERSO_LEVEL", 2); }))
+			using (GameRun game = GameRun.With(() => { PlayerPrefs.SetInt("survival_PERSO_RECORD", 6); PlayerPrefs.SetInt("HURDLES_PERSO_LEVEL", 2); }, "wait 2"))
 			{
 				game.Do("press PlayButton", "wait 1", "press Survival");
 				Assert.Equal(1, game.Shown("text GameModeTitle: Mode Survival :"));
@@ -58,7 +49,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnEventItemShowsOnlyTheMedalsWonAtLeastOnce()
 		{
-			using (GameRun game = MenuWith(() => { PlayerPrefs.SetInt("HURDLES1", 2); PlayerPrefs.SetInt("HURDLES0", 0); }))
+			using (GameRun game = GameRun.With(() => { PlayerPrefs.SetInt("HURDLES1", 2); PlayerPrefs.SetInt("HURDLES0", 0); }, "wait 2"))
 			{
 				game.Do("press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1");
 				Transform hurdles = EventItem("HURDLES");

@@ -6,8 +6,6 @@ namespace Game.Tests
 {
 	public class MenuOptionsTests
 	{
-		static readonly string[] toMenu = { "wait 2", "press F", "press France", "press OkButton", "wait 1" };
-
 		// The help page shown: HelpPage1..3.
 		static string Page()
 		{
@@ -21,7 +19,7 @@ namespace Game.Tests
 		[Fact]
 		public void OptionsTogglesKeepSoundAndMusicAndStopTheMenuMusic()
 		{
-			using (GameRun game = new GameRun(toMenu).Do("press OptionsButton", "wait 1"))
+			using (GameRun game = new GameRun(GameRun.ToMenu).Do("press OptionsButton", "wait 1"))
 			{
 				AudioSource music = Menu.manager.audio;
 				Assert.True(music.isPlaying);
@@ -40,7 +38,7 @@ namespace Game.Tests
 		[Fact]
 		public void HelpOpensFromOptionsTurnsPagesAndCloses()
 		{
-			using (GameRun game = new GameRun(toMenu).Do("press OptionsButton", "wait 1", "press OptionsHelpButton", "wait 1"))
+			using (GameRun game = new GameRun(GameRun.ToMenu).Do("press OptionsButton", "wait 1", "press OptionsHelpButton", "wait 1"))
 			{
 				Assert.Equal("HelpPage1", Page());
 				game.Do("press HelpRightButton");
@@ -55,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void HelpPagesWrapAround()
 		{
-			using (GameRun game = new GameRun(toMenu).Do("press OptionsButton", "wait 1", "press OptionsHelpButton", "wait 1"))
+			using (GameRun game = new GameRun(GameRun.ToMenu).Do("press OptionsButton", "wait 1", "press OptionsHelpButton", "wait 1"))
 			{
 				game.Do("press HelpLeftButton");
 				Assert.Equal("HelpPage3", Page());
@@ -67,7 +65,7 @@ namespace Game.Tests
 		[Fact]
 		public void MarketShowsCreditsAndBoosterCostAndOpensBuyCredits()
 		{
-			using (GameRun game = new GameRun(toMenu))
+			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				CreditsManager.manager.credits = 240;
 				StoreKitANDROIDCustomManager.manager.BoostCost = 70;

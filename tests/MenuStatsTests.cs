@@ -9,8 +9,6 @@ namespace Game.Tests
 {
 	public class MenuStatsTests
 	{
-		static readonly string[] toMenu = { "wait 2", "press F", "press France", "press OkButton", "wait 1" };
-
 		// The item of a scroll list whose child `label` shows `text`.
 		static Transform Item(UIScrollList list, string label, string text)
 		{
@@ -28,7 +26,7 @@ namespace Game.Tests
 		[Fact]
 		public void StatisticsTabsShowGeneralCountriesAndEvents()
 		{
-			using (GameRun game = new GameRun(toMenu))
+			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				PlayerPrefs.SetString("PSEUDO", "TOON42");
 				PlayerPrefs.SetString("WORLDRANK", "#12 / 345");
@@ -66,7 +64,7 @@ namespace Game.Tests
 		[Fact]
 		public void StatisticsCountMedalsPerLevelAndCountryPointsFromPlayerPrefs()
 		{
-			using (GameRun game = new GameRun(toMenu))
+			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				PlayerPrefs.SetString("FORMER_COUNTRIES", "ESP;");
 				PlayerPrefs.SetInt("BMX0", 2);
@@ -102,7 +100,7 @@ namespace Game.Tests
 		[Fact]
 		public void MissionsShowTheAccomplishedCountAndTheListAndAnUnlockPopsUpOnce()
 		{
-			using (GameRun game = new GameRun(toMenu))
+			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				CreditsManager.manager.credits = 350;
 				AchievementManager.manager.IncreaseAccumulateAchievementProgress("MARATHON_CUMUL_42KM", 0.8f);
@@ -131,7 +129,7 @@ namespace Game.Tests
 		[Fact]
 		public void TwoUnlocksPopUpOneAfterTheOther()
 		{
-			using (GameRun game = new GameRun(toMenu))
+			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				CreditsManager.manager.credits = 1500;
 				PopupAchievement first = Popup("Saver"), second = Popup("Rich");
@@ -155,7 +153,7 @@ namespace Game.Tests
 		[Fact]
 		public void LinksOpenTheWorldChallengeAndPseudoPagesAndMoreGamesWithTheParameters()
 		{
-			using (GameRun game = new GameRun(toMenu))
+			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				string id = SystemInfo.deviceUniqueIdentifier;
 				string worldChallenge = "url http://localhost/worldchallenge.php?id=" + id + "&id2=" + id;

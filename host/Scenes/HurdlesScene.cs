@@ -24,12 +24,7 @@ namespace Host
 			Kit.Obj("SCENE_LOADED_SEMAPHORE", null);
 
 			// GUI camera: orthographic, the screens are laid out for orthographicSize 10.
-			GameObject cameraGUIGO = Kit.Obj("CameraGUI", null, new Vector3(0f, 0f, -10f));
-			Camera cameraGUI = cameraGUIGO.AddComponent<Camera>();
-			cameraGUI.orthographic = true;
-			cameraGUI.orthographicSize = 10f;
-			cameraGUI.nearClipPlane = 0.3f;
-			cameraGUI.farClipPlane = 100f;
+			Camera cameraGUI = Kit.GuiCamera(10f, 100f);
 			BuildHud(cameraGUI);
 
 			HurdlesVariables variables = Kit.Comp<HurdlesVariables>("HurdlesVariables", null);
@@ -66,7 +61,7 @@ namespace Host
 			runner.clipAnimWingsRunFast = "wingsrunfast";
 			runner.trailJump = Kit.Obj("TrailJump", runnerGO.transform).AddComponent<TrailRenderer>();
 			runner.startDust = Kit.Obj("StartDust", runnerGO.transform, new Vector3(0f, -1f, 0f)).AddComponent<ParticleEmitter>();
-			runner.tapTapFeedback = cameraGUIGO.transform.Find("TapTapFeedback");
+			runner.tapTapFeedback = cameraGUI.transform.Find("TapTapFeedback");
 
 			// Main camera beside the track, following the runner.
 			GameObject cameraGO = Kit.Obj("Main Camera", null, new Vector3(0f, 2f, -9f));

@@ -20,6 +20,17 @@ namespace Host
 			return go;
 		}
 
+		// "CameraGUI": the orthographic camera the GUI is laid out for.
+		public static Camera GuiCamera(float orthographicSize, float farClipPlane)
+		{
+			Camera camera = Obj("CameraGUI", null, new Vector3(0f, 0f, -10f)).AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = orthographicSize;
+			camera.nearClipPlane = 0.3f;
+			camera.farClipPlane = farClipPlane;
+			return camera;
+		}
+
 		public static T Comp<T>(string name, Transform parent) where T : Component
 		{
 			return Obj(name, parent).AddComponent<T>();

@@ -11,12 +11,7 @@ namespace Host
 		public static void Build()
 		{
 			// GUI camera: orthographic, one world unit per pixel.
-			GameObject cameraGO = Kit.Obj("CameraGUI", null, new Vector3(0f, 0f, -10f));
-			Camera cameraGUI = cameraGO.AddComponent<Camera>();
-			cameraGUI.orthographic = true;
-			cameraGUI.orthographicSize = 320f;
-			cameraGUI.nearClipPlane = 0.3f;
-			cameraGUI.farClipPlane = 1000f;
+			Kit.GuiCamera(320f, 1000f);
 
 			Kit.Comp<UIManager>("UIManager", null);
 

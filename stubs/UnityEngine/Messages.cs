@@ -91,15 +91,22 @@ namespace UnityEngine
 		internal static void SendMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
 		{
 			if (go == null || go.m_Destroyed) return;
+			bool received = Deliver(go, name, value, hasValue);
+			if (!received && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + name + " has no receiver!");
+		}
+
+		// Calls name on every MonoBehaviour of an active object; true if one had it.
+		static bool Deliver(GameObject g, string name, object value, bool hasValue)
+		{
 			bool received = false;
-			if (go.activeInHierarchy)
-				foreach (Component c in go.m_Components.ToArray())
+			if (!g.m_Destroyed && g.activeInHierarchy)
+				foreach (Component c in g.m_Components.ToArray())
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb != null && !mb.m_Destroyed && CallWithValue(mb, name, value, hasValue)) received = true;
 				}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+			return received;
 		}
 
 		internal static void BroadcastMessage(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
@@ -108,14 +115,7 @@ namespace UnityEngine
 			Subtree(go, all);
 			bool received = false;
 			foreach (GameObject g in all)
-			{
-				if (g.m_Destroyed || !g.activeInHierarchy) continue;
-				foreach (Component c in g.m_Components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.m_Destroyed && CallWithValue(mb, name, value, hasValue)) received = true;
-				}
-			}
+				if (Deliver(g, name, value, hasValue)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + name + " has no receiver!");
 		}
@@ -124,15 +124,7 @@ namespace UnityEngine
 		{
 			bool received = false;
 			for (Transform t = go.transform; t != null; t = t.m_Parent)
-			{
-				GameObject g = t.m_GameObject;
-				if (g.m_Destroyed || !g.activeInHierarchy) continue;
-				foreach (Component c in g.m_Components.ToArray())
-				{
-					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null && !mb.m_Destroyed && CallWithValue(mb, name, value, hasValue)) received = true;
-				}
-			}
+				if (Deliver(t.m_GameObject, name, value, hasValue)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessageUpwards " + name + " has no receiver!");
 		}
