@@ -15,6 +15,15 @@ namespace Game.Tests
 		// The first start's country choice (France), then the menu.
 		public static readonly string[] ToMenu = { "wait 2", "press F", "press France", "press OkButton", "wait 1" };
 
+		// A first start, France chosen, then Play, single event, the event's name twice (its list item shows
+		// the event, then starts the session) and Play on the event's loading screen.
+		public static GameRun ToEvent(string eventLabel, params string[] script)
+		{
+			return new GameRun("wait 2", "press F", "press France", "press OkButton", "press PlayButton", "wait 1",
+				"press SingleEvent", "press SingleEvent", "wait 1", "press " + eventLabel, "press " + eventLabel, "wait 3",
+				"press PlayButton").Do(script);
+		}
+
 		// A game started once with France chosen and the given PlayerPrefs, then started again.
 		public static GameRun With(Action prefs, params string[] script)
 		{

@@ -14,9 +14,7 @@ namespace Game.Tests
 		// screen and the runner's start until GO.
 		static GameRun AtTheStart()
 		{
-			return new GameRun("wait 2", "press F", "press France", "press OkButton", "press PlayButton", "wait 1",
-				"press SingleEvent", "press SingleEvent", "wait 1", "press 110 m hurdles", "press 110 m hurdles", "wait 3",
-				"press PlayButton", "wait 2.2");
+			return GameRun.ToEvent("110 m hurdles", "wait 2.2");
 		}
 
 		// Taps every tapWait (+ the tap's two frames), an upward swipe between two counts of taps.

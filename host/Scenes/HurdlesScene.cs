@@ -13,26 +13,14 @@ namespace Host
 
 		public static void Register()
 		{
-			Engine.RegisterScene(SceneName, Build);
-			Engine.RegisterResource(MediaName, Engine.Prefab(MediaName, BuildMedia));
+			EventKit.Register(SceneName, Build, MediaName, BuildMedia);
 		}
 
 		public static void Build()
 		{
-			Kit.Comp<UIManager>("UIManager", null);
-			// EventLoadingScreen destroys it once the scene is loaded (EventLoadingScreen.cs:87).
-			Kit.Obj("SCENE_LOADED_SEMAPHORE", null);
-
-			// GUI camera: orthographic, the screens are laid out for orthographicSize 10.
-			Camera cameraGUI = Kit.GuiCamera(10f, 100f);
-			BuildHud(cameraGUI);
-
-			HurdlesVariables variables = Kit.Comp<HurdlesVariables>("HurdlesVariables", null);
-			variables.eventName = "HURDLES";
-			variables.nSetups = 1;
-			variables.setupXMLdefault = Kit.TextFile("HurdlesVariables");
-
-			Kit.Comp<TimeManager>("TimeManager", null);
+			Camera cameraGUI = EventKit.Start();
+			BuildFingerTips(cameraGUI);
+			EventKit.Variables<HurdlesVariables>("HURDLES");
 
 			// The runner: moved by its transform; a kinematic rigidbody and a trigger at its legs
 			// meet the hurdles and the arrival.
@@ -123,40 +111,10 @@ namespace Host
 			hurdleEvent.musicMaxVolume = 1f;
 		}
 
-		// The in-event display under CameraGUI: time and objective, the progress bar, the finger tips.
-		static void BuildHud(Camera cameraGUI)
+		// The finger tips under CameraGUI, and where a tap lands while running.
+		static void BuildFingerTips(Camera cameraGUI)
 		{
 			Transform gui = cameraGUI.transform;
-
-			GameObject timeGO = Kit.Obj("TimeAndMetrics", gui, new Vector3(9f, 8.5f, 5f));
-			TimeAndMetrics time = timeGO.AddComponent<TimeAndMetrics>();
-			Transform perf = Kit.Obj("PerfTime", timeGO.transform).transform;
-			time.sprTxtPerfTimeSeconds = Kit.Text("PerfTimeSeconds", perf, null);
-			time.sprTxtPerfTimeSeparator = Kit.Text("PerfTimeSeparator", perf, null);
-			time.sprTxtPerfTimeCents = Kit.Text("PerfTimeCents", perf, null);
-			Transform objective = Kit.Obj("ObjectiveTime", timeGO.transform, new Vector3(0f, -1f, 0f)).transform;
-			time.sprTxtObjectiveTimeSeconds = Kit.Text("ObjectiveTimeSeconds", objective, null);
-			time.sprTxtObjectiveTimeSeparator = Kit.Text("ObjectiveTimeSeparator", objective, null);
-			time.sprTxtObjectiveTimeCents = Kit.Text("ObjectiveTimeCents", objective, null);
-			Transform metrics = Kit.Obj("Metrics", timeGO.transform).transform;
-			time.sprTxtPerfMetricsMeters = Kit.Text("PerfMetricsMeters", metrics, null);
-			time.sprTxtPerfMetricsCm = Kit.Text("PerfMetricsCm", metrics, null);
-			time.sprTxtPerfMetricsSeparator = Kit.Text("PerfMetricsSeparator", metrics, null);
-			time.sprTxtPerfMetricsUnits = Kit.Text("PerfMetricsUnits", metrics, null);
-			time.sprTxtObjectiveMetricsMeters = Kit.Text("ObjectiveMetricsMeters", metrics, null);
-			time.sprTxtObjectiveMetricsCm = Kit.Text("ObjectiveMetricsCm", metrics, null);
-			time.sprTxtObjectiveMetricsSeparator = Kit.Text("ObjectiveMetricsSeparator", metrics, null);
-			time.sprTxtObjectiveMetricsUnits = Kit.Text("ObjectiveMetricsUnits", metrics, null);
-			time.sprTxtPerfCardinal = Kit.Text("PerfCardinal", metrics, null);
-			time.sprTxtObjectiveCardinal = Kit.Text("ObjectiveCardinal", metrics, null);
-			time.medalPosTransf = Kit.Obj("MedalPos", timeGO.transform, new Vector3(-2f, -1f, 0f)).transform;
-
-			GameObject progressGO = Kit.Obj("AchievedVSObjective", gui, new Vector3(0f, 8.5f, 5f));
-			AchievedVSObjective progress = progressGO.AddComponent<AchievedVSObjective>();
-			progress.sprTxtAchieved = Kit.Text("Achieved", progressGO.transform, null);
-			progress.sprTxtObjective = Kit.Text("Objective", progressGO.transform, null);
-			progress.bar = Kit.Obj("Bar", progressGO.transform).transform;
-			progress.bar.localScale = new Vector3(8f, 0.3f, 1f);
 
 			GameObject tapTipGO = Kit.Obj("TapTapFingerTip", gui, new Vector3(0f, -4f, 5f));
 			TapTapFingerTip tapTip = tapTipGO.AddComponent<TapTapFingerTip>();
@@ -185,68 +143,41 @@ namespace Host
 		}
 
 		// HURDLES_MEDIA: the event's MediaManager with the graphics and sounds it hands out by name.
-		static void BuildMedia(GameObject root)
+		static void BuildMedia(MediaManager media)
 		{
-			MediaManager media = root.AddComponent<MediaManager>();
 
-			Media(media, "RUNNER", go =>
+			EventKit.Media(media, "RUNNER", go =>
 			{
 				Animation anim = go.AddComponent<Animation>();
-				Clip(anim, "start", 2f, WrapMode.Once);
-				Clip(anim, "idle", 1f, WrapMode.Loop);
-				Clip(anim, "run", 0.7f, WrapMode.Loop);
-				Clip(anim, "runfast", 0.6f, WrapMode.Loop);
-				Clip(anim, "jump", 0.6f, WrapMode.Once);
-				Clip(anim, "hit", 0.5f, WrapMode.Once);
+				EventKit.Clip(anim, "start", 2f, WrapMode.Once);
+				EventKit.Clip(anim, "idle", 1f, WrapMode.Loop);
+				EventKit.Clip(anim, "run", 0.7f, WrapMode.Loop);
+				EventKit.Clip(anim, "runfast", 0.6f, WrapMode.Loop);
+				EventKit.Clip(anim, "jump", 0.6f, WrapMode.Once);
+				EventKit.Clip(anim, "hit", 0.5f, WrapMode.Once);
 				Kit.Obj("Spine", go.transform, new Vector3(0f, 1.3f, 0f));
 				Wings(Kit.Obj("WINGS", go.transform, new Vector3(0f, 1.4f, -0.2f)));
 			});
-			Media(media, "BOOSTER", Wings);
-			Media(media, "HURDLE", go => go.AddComponent<MeshRenderer>());
-			Media(media, "DUST_PARTICLES", go =>
+			EventKit.Media(media, "BOOSTER", Wings);
+			EventKit.Media(media, "HURDLE", go => go.AddComponent<MeshRenderer>());
+			EventKit.Media(media, "DUST_PARTICLES", go =>
 			{
 				go.AddComponent<ParticleEmitter>();
 				Kit.Obj("Dust", go.transform).AddComponent<ParticleEmitter>();
 			});
 			foreach (string name in new string[] { "TRACK_START", "TRACK_ARRIVAL", "TRACK_MIDDLE", "TRACK_ALMOST_ARRIVAL", "RAIL_CAMERA", "FENCE_FLAG", "GRASS", "BOOSTER_BULLES" })
-				Media(media, name, go => go.AddComponent<MeshRenderer>());
-			Media(media, "FLYING_CAMERA", go => Kit.Obj("objectif", go.transform, new Vector3(0f, -0.3f, 0f)));
-			Media(media, "INSTRUCTIONS_ANDROID", go => Kit.Text("Instructions", go.transform, "HURDLES_TIP"));
-			Media(media, "INSTRUCTIONS", go => Kit.Text("Instructions", go.transform, "HURDLES_TIP"));
-			Media(media, "BOOSTER_LOADING_SCREEN", go => go.AddComponent<PackedSprite>());
-			Media(media, "POTION_ANIM", go => Clip(go.AddComponent<Animation>(), "potion", 3f, WrapMode.Once));
+				EventKit.Media(media, name, go => go.AddComponent<MeshRenderer>());
+			EventKit.Media(media, "FLYING_CAMERA", go => Kit.Obj("objectif", go.transform, new Vector3(0f, -0.3f, 0f)));
+			EventKit.LoadingScreenMedia(media, "HURDLES_TIP");
 
-			foreach (string name in new string[] { "MUSIC", "START", "JUMP", "FOOTSTEP", "HIT", "CAMERA1", "CAMERA2", "CAMERA3" })
-			{
-				MediaManager.MEDIA_AUDIO audio = new MediaManager.MEDIA_AUDIO();
-				audio.name = name;
-				audio.clip = Kit.Clip(name, name == "MUSIC" ? 60f : 1f);
-				media.listMediasAudio.Add(audio);
-			}
+			EventKit.Sounds(media, "MUSIC", "START", "JUMP", "FOOTSTEP", "HIT", "CAMERA1", "CAMERA2", "CAMERA3");
 		}
 
 		static void Wings(GameObject go)
 		{
 			Animation anim = go.AddComponent<Animation>();
-			Clip(anim, "wingsrun", 0.7f, WrapMode.Loop);
-			Clip(anim, "wingsrunfast", 0.6f, WrapMode.Loop);
-		}
-
-		static void Clip(Animation anim, string name, float length, WrapMode wrap)
-		{
-			AnimationClip clip = new AnimationClip();
-			clip.name = name;
-			clip.length = length;
-			clip.wrapMode = wrap;
-			anim.AddClip(clip, name);
-		}
-
-		static void Media(MediaManager media, string name, System.Action<GameObject> build)
-		{
-			MediaManager.MEDIA m = new MediaManager.MEDIA();
-			m.name = name;
-			m.prefab = Engine.Prefab(name, build);
-			media.listMedias.Add(m);
+			EventKit.Clip(anim, "wingsrun", 0.7f, WrapMode.Loop);
+			EventKit.Clip(anim, "wingsrunfast", 0.6f, WrapMode.Loop);
 		}
 	}
 }
