@@ -252,6 +252,7 @@ public class JavelinThrowerFieldManager : MonoBehaviour{
 		{
 			float angle = Mathf.PI/2 + arcAngle/2 - (j + 0.5f) * arcSegmentAngle;
 			GameObject go = Instantiate(listBaseElements[i]) as GameObject;
+			go.active = true; // the base elements are inactive by now (Init)
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3( Mathf.Cos(angle), 0 , Mathf.Sin(angle)) * radius + Vector3.up * 0.01f;
 			go.transform.LookAt(transform.TransformPoint(go.transform.localPosition + go.transform.localPosition.normalized));
