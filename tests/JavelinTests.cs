@@ -1,0 +1,66 @@
+// The javelin (E06) from the menu: a throw on a swipe, its distance and result screen; the foul.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class JavelinTests
+	{
+		// A first start to the javelin's Play, the run-up and GO, then a swipe 3 m before the foul line.
+		static GameRun Throw(string swipe)
+		{
+			return GameRun.ToEvent("Javelin", "wait 4.6", swipe, "wait 8");
+		}
+
+		static AthleticEventsSetup.Result Result()
+		{
+			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
+		}
+
+		[Fact]
+		public void ASwipeAt45DegreesThrowsTheJavelinPastTheObjectiveArcAndScoresItsDistance()
+		{
+			using (GameRun game = Throw("swipe 300 200 590 490 0.19"))
+			{
+				Javelin javelin = JavelinThrower.manager.javelin;
+				float line = JavelinThrowerFieldManager.manager.refPosition.x;
+				Assert.True(javelin.rigidbody.isKinematic);   // its tip stuck in the ground
+				Assert.InRange(javelin.transform.position.y, 0f, 1.3f);
+				float performance = Result().performance;
+				Assert.Equal(javelin.performance, performance);
+				Assert.InRange(performance, 60f, 70f);
+				// measured at the impact that the ray along the javelin finds on the ground, ahead of its middle
+				Assert.InRange(performance - (javelin.transform.position.x - line), 0.1f, 1.3f);
+				Assert.True(Result().objectiveReached);
+				Assert.Equal(1, game.Shown("text ResultResult: Result: " + performance.ToString("0.00") + " m"));
+
+				// the objective's arc lies 60 m past the foul line
+				Material record = JavelinThrowerFieldManager.manager.lineMaterialRecord;
+				float[] arc = Object.FindObjectsOfType(typeof(MeshRenderer)).Cast<MeshRenderer>().Where(r => r.sharedMaterial == record).Select(r => r.transform.position.x - line).ToArray();
+				Assert.NotEmpty(arc);
+				Assert.All(arc, x => Assert.InRange(x, 59.9f, 60.1f));
+
+				Assert.Equal(performance, PlayerPrefs.GetFloat("JAVELIN_PERSO_RECORD"));
+				Assert.Equal(1, PlayerPrefs.GetInt("JAVELIN0"));
+				Assert.Equal(100 + Result().credits, PlayerPrefs.GetInt("CREDITS"));
+			}
+		}
+
+		[Fact]
+		public void ASwipeTooShortThrowsNothingAndRunningOverTheLineIsAFoulScoredZero()
+		{
+			using (GameRun game = Throw("swipe 300 200 330 230 0.1"))
+			{
+				Assert.False(JavelinThrower.manager.javelinHasBeenThrown);
+				Assert.Equal(JavelinThrower.STEP.failed, JavelinThrower.manager.step);
+				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): FOUL!"));
+				Assert.Equal(0f, Result().performance);
+				Assert.False(Result().objectiveReached);
+				Assert.Equal(1, game.Shown("text ResultObjective: Objective not reached: 60.00 m"));
+				Assert.Equal(-1f, PlayerPrefs.GetFloat("JAVELIN_PERSO_RECORD"));
+				Assert.Equal(0, PlayerPrefs.GetInt("JAVELIN0"));
+			}
+		}
+	}
+}
