@@ -16,6 +16,7 @@ namespace Host
 			Engine.RegisterScene("Menu", MenuScene.Build);
 			HurdlesScene.Register();
 			JavelinScene.Register();
+			HammerThrowScene.Register();
 		}
 	}
 }
