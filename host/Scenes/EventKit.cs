@@ -37,6 +37,32 @@ namespace Host
 			return variables;
 		}
 
+		// The event's AthleticEvent, with the audio source its sounds play on and its music's loop.
+		public static T Event<T>(string name, string bullesParentName) where T : AthleticEvent
+		{
+			GameObject eventGO = Kit.Obj(name, null);
+			eventGO.AddComponent<AudioSource>();
+			T athleticEvent = eventGO.AddComponent<T>();
+			athleticEvent.bullesParentName = bullesParentName;
+			athleticEvent.musicManageLoop = true;
+			athleticEvent.musicTimeFadeInOut = 1f;
+			athleticEvent.musicMaxVolume = 1f;
+			return athleticEvent;
+		}
+
+		// The finger tip that shows a swipe under CameraGUI, going to and fro by amplitude.
+		public static void SlideTip(Camera cameraGUI, Vector2 amplitude)
+		{
+			GameObject slideTipGO = Kit.Obj("SlidingForthFingerTip", cameraGUI.transform, new Vector3(0f, -4f, 5f));
+			SlidingForthFingerTip slideTip = slideTipGO.AddComponent<SlidingForthFingerTip>();
+			slideTip.cameraGUI = cameraGUI;
+			slideTip.finger = Kit.Obj("SlideFinger", slideTipGO.transform).transform;
+			slideTip.amplitude = amplitude;
+			slideTip.speed = 6f;
+			slideTip.duration = 2f;
+			slideTip.offsetPos = new Vector3(0f, -1f, 0f);
+		}
+
 		// The in-event display: time and objective, metrics, the progress bar.
 		static void BuildHud(Transform gui)
 		{
