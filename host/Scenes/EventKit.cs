@@ -50,6 +50,18 @@ namespace Host
 			return athleticEvent;
 		}
 
+		// The finger tip that shows a tap under CameraGUI (at the event's refTapFingerPoint).
+		public static void TapTip(Camera cameraGUI)
+		{
+			GameObject tapTipGO = Kit.Obj("TapTapFingerTip", cameraGUI.transform, new Vector3(0f, -4f, 5f));
+			TapTapFingerTip tapTip = tapTipGO.AddComponent<TapTapFingerTip>();
+			tapTip.cameraGUI = cameraGUI;
+			tapTip.finger = Kit.Obj("TapFinger", tapTipGO.transform).AddComponent<PackedSprite>();
+			UVAnimation tapping = new UVAnimation();
+			tapping.name = "tap";
+			tapTip.finger.animations = new UVAnimation[] { tapping };
+		}
+
 		// The finger tip that shows a swipe under CameraGUI, going to and fro by amplitude.
 		public static void SlideTip(Camera cameraGUI, Vector2 amplitude)
 		{

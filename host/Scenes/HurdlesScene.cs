@@ -110,14 +110,7 @@ namespace Host
 		{
 			Transform gui = cameraGUI.transform;
 
-			GameObject tapTipGO = Kit.Obj("TapTapFingerTip", gui, new Vector3(0f, -4f, 5f));
-			TapTapFingerTip tapTip = tapTipGO.AddComponent<TapTapFingerTip>();
-			tapTip.cameraGUI = cameraGUI;
-			tapTip.finger = Kit.Obj("TapFinger", tapTipGO.transform).AddComponent<PackedSprite>();
-			UVAnimation tapping = new UVAnimation();
-			tapping.name = "tap";
-			tapTip.finger.animations = new UVAnimation[] { tapping };
-
+			EventKit.TapTip(cameraGUI);
 			EventKit.SlideTip(cameraGUI, new Vector2(0f, 2f));
 
 			// Where a tap lands while running: a fading spot, switched off at its end.
