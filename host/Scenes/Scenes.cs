@@ -14,6 +14,7 @@ namespace Host
 			Engine.RegisterScene("Boot", BootScene.Build);
 			Engine.RegisterScene("Intersticiel", IntersticielScene.Build);
 			Engine.RegisterScene("Menu", MenuScene.Build);
+			BoxingScene.Register();
 			HurdlesScene.Register();
 		}
 	}
