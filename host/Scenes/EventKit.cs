@@ -71,6 +71,20 @@ namespace Host
 			progress.bar.localScale = new Vector3(8f, 0.3f, 1f);
 		}
 
+		// The swipe-up tip under CameraGUI: a finger sliding up, shown for 2 s.
+		public static SlidingForthFingerTip SlideTip(Camera cameraGUI)
+		{
+			GameObject slideTipGO = Kit.Obj("SlidingForthFingerTip", cameraGUI.transform, new Vector3(0f, -4f, 5f));
+			SlidingForthFingerTip slideTip = slideTipGO.AddComponent<SlidingForthFingerTip>();
+			slideTip.cameraGUI = cameraGUI;
+			slideTip.finger = Kit.Obj("SlideFinger", slideTipGO.transform).transform;
+			slideTip.amplitude = new Vector2(0f, 2f);
+			slideTip.speed = 6f;
+			slideTip.duration = 2f;
+			slideTip.offsetPos = new Vector3(0f, -1f, 0f);
+			return slideTip;
+		}
+
 		// What the loading screen takes from the event's media: the instructions (the LANG id of the
 		// event's tip), the booster picture and the magic potion's animation.
 		public static void LoadingScreenMedia(MediaManager media, string tipId)

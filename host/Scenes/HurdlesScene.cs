@@ -124,14 +124,7 @@ namespace Host
 			tapping.name = "tap";
 			tapTip.finger.animations = new UVAnimation[] { tapping };
 
-			GameObject slideTipGO = Kit.Obj("SlidingForthFingerTip", gui, new Vector3(0f, -4f, 5f));
-			SlidingForthFingerTip slideTip = slideTipGO.AddComponent<SlidingForthFingerTip>();
-			slideTip.cameraGUI = cameraGUI;
-			slideTip.finger = Kit.Obj("SlideFinger", slideTipGO.transform).transform;
-			slideTip.amplitude = new Vector2(0f, 2f);
-			slideTip.speed = 6f;
-			slideTip.duration = 2f;
-			slideTip.offsetPos = new Vector3(0f, -1f, 0f);
+			EventKit.SlideTip(cameraGUI);
 
 			// Where a tap lands while running: a fading spot, switched off at its end.
 			GameObject feedbackGO = Kit.Obj("TapTapFeedback", gui, new Vector3(0f, 0f, 5f));
