@@ -63,7 +63,7 @@ namespace Host
 		}
 
 		// The finger tip that shows a swipe under CameraGUI, going to and fro by amplitude.
-		public static void SlideTip(Camera cameraGUI, Vector2 amplitude)
+		public static SlidingForthFingerTip SlideTip(Camera cameraGUI, Vector2 amplitude)
 		{
 			GameObject slideTipGO = Kit.Obj("SlidingForthFingerTip", cameraGUI.transform, new Vector3(0f, -4f, 5f));
 			SlidingForthFingerTip slideTip = slideTipGO.AddComponent<SlidingForthFingerTip>();
@@ -73,6 +73,7 @@ namespace Host
 			slideTip.speed = 6f;
 			slideTip.duration = 2f;
 			slideTip.offsetPos = new Vector3(0f, -1f, 0f);
+			return slideTip;
 		}
 
 		// The in-event display: time and objective, metrics, the progress bar.

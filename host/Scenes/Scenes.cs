@@ -18,6 +18,7 @@ namespace Host
 			HurdlesScene.Register();
 			JavelinScene.Register();
 			HammerThrowScene.Register();
+			PingPongScene.Register();
 		}
 	}
 }
