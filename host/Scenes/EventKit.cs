@@ -26,6 +26,42 @@ namespace Host
 			return cameraGUI;
 		}
 
+		// The finger sliding along amplitude (the swipe the event asks for), under CameraGUI.
+		public static void SlidingTip(Camera cameraGUI, Vector2 amplitude)
+		{
+			GameObject slideTipGO = Kit.Obj("SlidingForthFingerTip", cameraGUI.transform, new Vector3(0f, -4f, 5f));
+			SlidingForthFingerTip slideTip = slideTipGO.AddComponent<SlidingForthFingerTip>();
+			slideTip.cameraGUI = cameraGUI;
+			slideTip.finger = Kit.Obj("SlideFinger", slideTipGO.transform).transform;
+			slideTip.amplitude = amplitude;
+			slideTip.speed = 6f;
+			slideTip.duration = 2f;
+			slideTip.offsetPos = new Vector3(0f, -1f, 0f);
+		}
+
+		// The event on an object with the AudioSource its sounds play on; its music loops, fading in and out in 1 s.
+		public static T Event<T>(string name, string bullesParentName) where T : AthleticEvent
+		{
+			GameObject eventGO = Kit.Obj(name, null);
+			eventGO.AddComponent<AudioSource>();
+			T athleticEvent = eventGO.AddComponent<T>();
+			athleticEvent.bullesParentName = bullesParentName;
+			athleticEvent.musicManageLoop = true;
+			athleticEvent.musicTimeFadeInOut = 1f;
+			athleticEvent.musicMaxVolume = 1f;
+			return athleticEvent;
+		}
+
+		// The opponent's medals (bronze, silver, gold) above it: it shows the level's one.
+		public static GameObject[] Medals(Transform opponent)
+		{
+			return new GameObject[] {
+				Kit.Obj("OpponentBronze", opponent, new Vector3(0f, 1.5f, 0f)),
+				Kit.Obj("OpponentSilver", opponent, new Vector3(0f, 1.5f, 0f)),
+				Kit.Obj("OpponentGold", opponent, new Vector3(0f, 1.5f, 0f)),
+			};
+		}
+
 		// The event's tuning variables from src/Resources/<Class>.xml, then the event's clock.
 		public static T Variables<T>(string eventName) where T : EventVariables
 		{

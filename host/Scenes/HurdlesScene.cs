@@ -85,30 +85,20 @@ namespace Host
 			// The opponent in the next lane runs the objective time; it shows the level's medal.
 			GameObject opponentGO = Kit.Obj("Opponent", null, new Vector3(0f, 1f, 1.44f));
 			HurdlesOpponent opponent = opponentGO.AddComponent<HurdlesOpponent>();
-			opponent.medalsGO = new GameObject[] {
-				Kit.Obj("OpponentBronze", opponentGO.transform, new Vector3(0f, 1.5f, 0f)),
-				Kit.Obj("OpponentSilver", opponentGO.transform, new Vector3(0f, 1.5f, 0f)),
-				Kit.Obj("OpponentGold", opponentGO.transform, new Vector3(0f, 1.5f, 0f)),
-			};
+			opponent.medalsGO = EventKit.Medals(opponentGO.transform);
 			opponent.speedRotMedal = 3f;
 
 			HurdlesFlyingCamera flying = Kit.Comp<HurdlesFlyingCamera>("FlyingCamera", null);
 			flying.transform.position = new Vector3(2f, 3f, 3f);
 			flying.target = runnerGO.transform;
 
-			GameObject eventGO = Kit.Obj("HurdleEvent", null);
-			eventGO.AddComponent<AudioSource>();
-			HurdleEvent hurdleEvent = eventGO.AddComponent<HurdleEvent>();
+			HurdleEvent hurdleEvent = EventKit.Event<HurdleEvent>("HurdleEvent", "Spine");
 			hurdleEvent.runner = runner;
 			hurdleEvent.hurdles = hurdles;
 			hurdleEvent.cameraFollowingRunner = follow;
 			hurdleEvent.trackManager = track;
 			hurdleEvent.flyingCamera = flying;
 			hurdleEvent.hurdlesOpponent = opponent;
-			hurdleEvent.bullesParentName = "Spine";
-			hurdleEvent.musicManageLoop = true;
-			hurdleEvent.musicTimeFadeInOut = 1f;
-			hurdleEvent.musicMaxVolume = 1f;
 		}
 
 		// The finger tips under CameraGUI, and where a tap lands while running.
@@ -124,14 +114,7 @@ namespace Host
 			tapping.name = "tap";
 			tapTip.finger.animations = new UVAnimation[] { tapping };
 
-			GameObject slideTipGO = Kit.Obj("SlidingForthFingerTip", gui, new Vector3(0f, -4f, 5f));
-			SlidingForthFingerTip slideTip = slideTipGO.AddComponent<SlidingForthFingerTip>();
-			slideTip.cameraGUI = cameraGUI;
-			slideTip.finger = Kit.Obj("SlideFinger", slideTipGO.transform).transform;
-			slideTip.amplitude = new Vector2(0f, 2f);
-			slideTip.speed = 6f;
-			slideTip.duration = 2f;
-			slideTip.offsetPos = new Vector3(0f, -1f, 0f);
+			EventKit.SlidingTip(cameraGUI, new Vector2(0f, 2f));
 
 			// Where a tap lands while running: a fading spot, switched off at its end.
 			GameObject feedbackGO = Kit.Obj("TapTapFeedback", gui, new Vector3(0f, 0f, 5f));
