@@ -1,0 +1,72 @@
+// The canoe slalom from the menu (E03): a descent between the buoys on strokes, and one that leaves the
+// path, gets penalty seconds in its result and is put back on the path.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class CanoeTests
+	{
+		// From GO, a downward swipe on the right (R) or left (L) half every 1.07 s.
+		static string[] Strokes(string sides)
+		{
+			List<string> lines = new List<string> { "wait 2.4" };
+			foreach (char side in sides)
+			{
+				string x = side == 'R' ? "700" : "260";
+				lines.Add("swipe " + x + " 400 " + x + " 200 0.1");
+				lines.Add("wait 0.9");
+			}
+			lines.Add("wait 4");
+			return lines.ToArray();
+		}
+
+		static AthleticEventsSetup.Result Result()
+		{
+			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
+		}
+
+		[Fact]
+		public void StrokesBetweenTheBuoysReachTheArrivalAndTheBronzeObjective()
+		{
+			using (GameRun game = GameRun.ToEvent("Canoe slalom"))
+			{
+				game.Do(Strokes("RLRLLRLRLLRRRLRLRLRLRRLLRLLRRLLRLLRRRLLRRL"));
+				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): FINISH!"));
+				Assert.Equal(0, game.Shown("+2 s"));
+				Assert.True(Canoe.manager.transform.position.z > CanoeSlalomPathManager.manager.arrival.position.z);
+				float time = TimeManager.manager.elapsedTime;
+				Assert.InRange(time, 40f, 50f);
+				AthleticEventsSetup.Result result = Result();
+				Assert.Equal(time, result.performance);
+				Assert.True(result.objectiveReached);
+				Assert.Equal(1, PlayerPrefs.GetInt("CANOE0"));
+				Assert.Equal(time, PlayerPrefs.GetFloat("CANOE_PERSO_RECORD"));
+				Assert.Equal(100 + result.credits, PlayerPrefs.GetInt("CREDITS"));
+			}
+		}
+
+		[Fact]
+		public void OutOfThePathEachSecondAddsTwoSecondsAndAfterFiveTheCanoeIsPutBack()
+		{
+			using (GameRun game = GameRun.ToEvent("Canoe slalom"))
+			{
+				bool crossShown = false;
+				foreach (string line in Strokes("RLRLLRRRRRRRRRLRLRLRRLRLRLRLLRRLLRLRLLRLRRRLLRL"))
+				{
+					game.Do(line);
+					crossShown |= RedCrossManager.manager.gameObject.activeSelf;
+				}
+				Assert.True(crossShown);
+				Assert.False(RedCrossManager.manager.gameObject.activeSelf);
+				Assert.Equal(5, game.Shown("text TEXT(Clone): +2 s"));
+				Assert.Equal(1, game.Shown("FINISH!"));
+				AthleticEventsSetup.Result result = Result();
+				Assert.Equal(TimeManager.manager.elapsedTime + 10f, result.performance, 3);
+				Assert.True(result.objectiveReached);
+				Assert.Equal(result.performance, PlayerPrefs.GetFloat("CANOE_PERSO_RECORD"));
+			}
+		}
+	}
+}
