@@ -26,6 +26,16 @@ namespace Host
 			return cameraGUI;
 		}
 
+		// The opponent's medals (bronze, silver, gold) above it: it shows the level's one.
+		public static GameObject[] Medals(Transform opponent)
+		{
+			return new GameObject[] {
+				Kit.Obj("OpponentBronze", opponent, new Vector3(0f, 1.5f, 0f)),
+				Kit.Obj("OpponentSilver", opponent, new Vector3(0f, 1.5f, 0f)),
+				Kit.Obj("OpponentGold", opponent, new Vector3(0f, 1.5f, 0f)),
+			};
+		}
+
 		// The event's tuning variables from src/Resources/<Class>.xml, then the event's clock.
 		public static T Variables<T>(string eventName) where T : EventVariables
 		{

@@ -85,11 +85,7 @@ namespace Host
 			// The opponent in the next lane runs the objective time; it shows the level's medal.
 			GameObject opponentGO = Kit.Obj("Opponent", null, new Vector3(0f, 1f, 1.44f));
 			HurdlesOpponent opponent = opponentGO.AddComponent<HurdlesOpponent>();
-			opponent.medalsGO = new GameObject[] {
-				Kit.Obj("OpponentBronze", opponentGO.transform, new Vector3(0f, 1.5f, 0f)),
-				Kit.Obj("OpponentSilver", opponentGO.transform, new Vector3(0f, 1.5f, 0f)),
-				Kit.Obj("OpponentGold", opponentGO.transform, new Vector3(0f, 1.5f, 0f)),
-			};
+			opponent.medalsGO = EventKit.Medals(opponentGO.transform);
 			opponent.speedRotMedal = 3f;
 
 			HurdlesFlyingCamera flying = Kit.Comp<HurdlesFlyingCamera>("FlyingCamera", null);
