@@ -76,6 +76,16 @@ namespace Host
 			return slideTip;
 		}
 
+		// The finger tip that shows circles drawn clockwise around the event's rotatingFingerPoint, under CameraGUI.
+		public static void RotatingTip(Camera cameraGUI)
+		{
+			RotatingFingerTip tip = Kit.Comp<RotatingFingerTip>("RotatingFingerTip", cameraGUI.transform);
+			tip.cameraGUI = cameraGUI;
+			tip.finger = Kit.Obj("RotatingFinger", tip.transform).transform;
+			tip.radius = 2f;
+			tip.speed = -6f;
+		}
+
 		// The in-event display: time and objective, metrics, the progress bar.
 		static void BuildHud(Transform gui)
 		{

@@ -22,11 +22,7 @@ namespace Host
 		{
 			Camera cameraGUI = EventKit.Start();
 			// The tip drawing circles around the thrower while he hardly turns.
-			RotatingFingerTip tip = Kit.Comp<RotatingFingerTip>("RotatingFingerTip", cameraGUI.transform);
-			tip.cameraGUI = cameraGUI;
-			tip.finger = Kit.Obj("RotatingFinger", tip.transform).transform;
-			tip.radius = 2f;
-			tip.speed = -6f;
+			EventKit.RotatingTip(cameraGUI);
 			EventKit.Variables<HammerThrowVariables>("HAMMERTHROW");
 
 			// The field: its top at y = 0; the hammer's landing ends the throw.
