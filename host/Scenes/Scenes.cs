@@ -20,6 +20,7 @@ namespace Host
 			HammerThrowScene.Register();
 			PingPongScene.Register();
 			CanoeSlalomScene.Register();
+			SwimmingScene.Register();
 		}
 	}
 }
