@@ -13,6 +13,7 @@ public class SkeetEvent:AthleticEvent
 		base.InitEvent(false);
 		shooter.Init();
 		thrower.Init();
+		ThrowGO();
 	}
 
 	public override void MediaManagerIsReady()

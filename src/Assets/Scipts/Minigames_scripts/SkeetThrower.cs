@@ -64,6 +64,7 @@ public class SkeetThrower : MonoBehaviour
 		{
 			Destroy(skeet);
 			listSkeets.Remove(skeet);
+			((SkeetEvent)AthleticEvent.manager).shooter.score++;
 		}
 
 	}
