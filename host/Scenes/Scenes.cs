@@ -21,6 +21,7 @@ namespace Host
 			PingPongScene.Register();
 			CanoeSlalomScene.Register();
 			SwimmingScene.Register();
+			SkeetScene.Register();
 		}
 	}
 }
