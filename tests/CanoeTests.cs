@@ -22,11 +22,6 @@ namespace Game.Tests
 			return lines.ToArray();
 		}
 
-		static AthleticEventsSetup.Result Result()
-		{
-			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
-		}
-
 		[Fact]
 		public void StrokesBetweenTheBuoysReachTheArrivalAndTheBronzeObjective()
 		{
@@ -38,7 +33,7 @@ namespace Game.Tests
 				Assert.True(Canoe.manager.transform.position.z > CanoeSlalomPathManager.manager.arrival.position.z);
 				float time = TimeManager.manager.elapsedTime;
 				Assert.InRange(time, 40f, 50f);
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(time, result.performance);
 				Assert.True(result.objectiveReached);
 				Assert.Equal(1, PlayerPrefs.GetInt("CANOE0"));
@@ -62,7 +57,7 @@ namespace Game.Tests
 				Assert.False(RedCrossManager.manager.gameObject.activeSelf);
 				Assert.Equal(5, game.Shown("text TEXT(Clone): +2 s"));
 				Assert.Equal(1, game.Shown("FINISH!"));
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(TimeManager.manager.elapsedTime + 10f, result.performance, 3);
 				Assert.True(result.objectiveReached);
 				Assert.Equal(result.performance, PlayerPrefs.GetFloat("CANOE_PERSO_RECORD"));

@@ -14,11 +14,6 @@ namespace Game.Tests
 			return GameRun.ToEvent("Hammer throw", "wait 2.2", "circle 480 320 120 -" + turns + " " + seconds, "wait 7");
 		}
 
-		static AthleticEventsSetup.Result Result()
-		{
-			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
-		}
-
 		[Fact]
 		public void CirclesSpinTheThrowerUpAndTheHammerLandsPastTheBronzeObjective()
 		{
@@ -30,7 +25,7 @@ namespace Game.Tests
 				Assert.Equal(new Vector2(landing.x, landing.z).magnitude, hammer.Performance, 1);
 				Assert.Equal(0, game.Shown("FOUL!"));
 
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(hammer.Performance, result.performance);
 				Assert.InRange(result.performance, 60f, 70f);
 				Assert.True(result.objectiveReached);
@@ -53,8 +48,8 @@ namespace Game.Tests
 				Assert.False(HammerThrowerFieldManager.manager.ContainsPoint(hammer.Boulet.position));
 				Assert.True(hammer.Performance > 60f);
 				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): FOUL!"));
-				Assert.Equal(0f, Result().performance);
-				Assert.False(Result().objectiveReached);
+				Assert.Equal(0f, GameRun.Result().performance);
+				Assert.False(GameRun.Result().objectiveReached);
 				Assert.Equal(-1f, PlayerPrefs.GetFloat("HAMMERTHROW_PERSO_RECORD", -1f));
 			}
 		}
@@ -67,7 +62,7 @@ namespace Game.Tests
 				Assert.Equal(HammerThrower.STEP.failed, HammerThrower.manager.step);
 				Assert.True(HammerThrower.manager.transform.position.x - HammerThrower.manager.startPosTransf.position.x > HammerThrowVariables.manager.throwerMaxMoveDist);
 				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): FOUL!"));
-				Assert.Equal(0f, Result().performance);
+				Assert.Equal(0f, GameRun.Result().performance);
 				Assert.Equal(-1f, PlayerPrefs.GetFloat("HAMMERTHROW_PERSO_RECORD", -1f));
 			}
 		}
@@ -80,7 +75,7 @@ namespace Game.Tests
 				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): TIME OUT!"));
 				Assert.True(((HammerThrowEvent)AthleticEvent.manager).hammer.rigidbody.isKinematic);
 				Assert.Equal(0, game.Shown("FOUL!"));
-				Assert.Equal(-1f, Result().performance);
+				Assert.Equal(-1f, GameRun.Result().performance);
 				Assert.Equal(100, PlayerPrefs.GetInt("CREDITS"));
 			}
 		}

@@ -13,11 +13,6 @@ namespace Game.Tests
 			return GameRun.ToEvent("Javelin", "wait 4.6", swipe, "wait 8");
 		}
 
-		static AthleticEventsSetup.Result Result()
-		{
-			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
-		}
-
 		[Fact]
 		public void ASwipeAt45DegreesThrowsTheJavelinPastTheObjectiveArcAndScoresItsDistance()
 		{
@@ -27,12 +22,12 @@ namespace Game.Tests
 				float line = JavelinThrowerFieldManager.manager.refPosition.x;
 				Assert.True(javelin.rigidbody.isKinematic);   // its tip stuck in the ground
 				Assert.InRange(javelin.transform.position.y, 0f, 1.3f);
-				float performance = Result().performance;
+				float performance = GameRun.Result().performance;
 				Assert.Equal(javelin.performance, performance);
 				Assert.InRange(performance, 60f, 70f);
 				// measured at the impact that the ray along the javelin finds on the ground, ahead of its middle
 				Assert.InRange(performance - (javelin.transform.position.x - line), 0.1f, 1.3f);
-				Assert.True(Result().objectiveReached);
+				Assert.True(GameRun.Result().objectiveReached);
 				Assert.Equal(1, game.Shown("text ResultResult: Result: " + performance.ToString("0.00") + " m"));
 
 				// the objective's arc lies 60 m past the foul line
@@ -43,7 +38,7 @@ namespace Game.Tests
 
 				Assert.Equal(performance, PlayerPrefs.GetFloat("JAVELIN_PERSO_RECORD"));
 				Assert.Equal(1, PlayerPrefs.GetInt("JAVELIN0"));
-				Assert.Equal(100 + Result().credits, PlayerPrefs.GetInt("CREDITS"));
+				Assert.Equal(100 + GameRun.Result().credits, PlayerPrefs.GetInt("CREDITS"));
 			}
 		}
 
@@ -55,8 +50,8 @@ namespace Game.Tests
 				Assert.False(JavelinThrower.manager.javelinHasBeenThrown);
 				Assert.Equal(JavelinThrower.STEP.failed, JavelinThrower.manager.step);
 				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): FOUL!"));
-				Assert.Equal(0f, Result().performance);
-				Assert.False(Result().objectiveReached);
+				Assert.Equal(0f, GameRun.Result().performance);
+				Assert.False(GameRun.Result().objectiveReached);
 				Assert.Equal(1, game.Shown("text ResultObjective: Objective not reached: 60.00 m"));
 				Assert.Equal(-1f, PlayerPrefs.GetFloat("JAVELIN_PERSO_RECORD"));
 				Assert.Equal(0, PlayerPrefs.GetInt("JAVELIN0"));

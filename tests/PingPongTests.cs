@@ -26,11 +26,6 @@ namespace Game.Tests
 			return lines.ToArray();
 		}
 
-		static AthleticEventsSetup.Result Result()
-		{
-			return ((EventResultsScreen)UnityEngine.Object.FindObjectOfType(typeof(EventResultsScreen))).result;
-		}
-
 		[Fact]
 		public void ReturnsAndFastShotsWinTheMatchWhichTheTimeLimitEnds()
 		{
@@ -42,7 +37,7 @@ namespace Game.Tests
 				Assert.InRange(TimeManager.manager.elapsedTime, 90f, 91.5f);   // the countdown to the 90 s limit
 				Assert.Equal(1, game.Shown("Score 5-1\\nFINISH!"));
 
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(5f, result.performance);
 				Assert.True(result.objectiveReached);
 				Assert.Equal(50 + 50 + 100, result.totalPoints);   // record, first bronze, objective
@@ -64,7 +59,7 @@ namespace Game.Tests
 				Assert.True(TimeManager.manager.elapsedTime < 120f - 5f);   // before the countdown
 				Assert.Equal(1, game.Shown("text CountDownText: 5"));   // the first match's only
 
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(0f, result.performance);
 				Assert.False(result.objectiveReached);
 				Assert.Equal(1, game.Shown("text ResultObjective: Objective not reached: 7 pts"));

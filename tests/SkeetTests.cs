@@ -30,11 +30,6 @@ namespace Game.Tests
 			return game.Do("wait " + (65f - TimeManager.manager.elapsedTime));
 		}
 
-		static AthleticEventsSetup.Result Result()
-		{
-			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
-		}
-
 		[Fact]
 		public void TapsOnTheClaysScoreAndTheTimeLimitEndsTheRoundAtBronze()
 		{
@@ -44,7 +39,7 @@ namespace Game.Tests
 				Assert.Equal(1, game.Shown("text CountDownText: 0"));
 				Assert.Equal(1, game.Shown("Score 6\\nFINISH!"));
 
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(6f, result.performance);
 				Assert.True(result.objectiveReached);
 				Assert.Equal(1, game.Shown("text ResultObjective: Objective reached: 5 pts"));
@@ -62,7 +57,7 @@ namespace Game.Tests
 				Assert.Equal(0, ((SkeetEvent)AthleticEvent.manager).shooter.score);
 				Assert.Equal(1, game.Shown("Score 0\\nFINISH!"));
 
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(0f, result.performance);
 				Assert.False(result.objectiveReached);
 				Assert.Equal(1, game.Shown("text ResultObjective: Objective not reached: 5 pts"));

@@ -11,11 +11,6 @@ namespace Game.Tests
 		// From the dive to the first wall: clockwise circles around the right rotation point, 1.5 turns a second.
 		static readonly string[] FirstLength = { "wait 1.6", "circle 720 200 120 -37.5 25" };
 
-		static AthleticEventsSetup.Result Result()
-		{
-			return ((EventResultsScreen)Object.FindObjectOfType(typeof(EventResultsScreen))).result;
-		}
-
 		[Fact]
 		public void CirclesAndAFlipTurnSwimTwoLengthsUnderTheBronzeObjective()
 		{
@@ -33,7 +28,7 @@ namespace Game.Tests
 				Assert.InRange(time, 2 * 47.5f / SwimmingVariables.manager.swimmerMaxSpeed, 70f);
 
 				game.Do("wait 4");
-				AthleticEventsSetup.Result result = Result();
+				AthleticEventsSetup.Result result = GameRun.Result();
 				Assert.Equal(time, result.performance);
 				Assert.True(result.objectiveReached);
 				Assert.Equal(1, game.Shown("text ResultResult: Result: " + AthleticEventsSetup.manager.GetRecordString(AthleticEventsSetup.RECORD.time, time)));
@@ -58,8 +53,8 @@ namespace Game.Tests
 				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): TIME OUT!"));
 				Assert.Equal(x, swimmer.transform.position.x);
 				Assert.Equal(1, swimmer.nHits);
-				Assert.Equal(-1f, Result().performance);
-				Assert.False(Result().objectiveReached);
+				Assert.Equal(-1f, GameRun.Result().performance);
+				Assert.False(GameRun.Result().objectiveReached);
 				Assert.Equal(-1f, PlayerPrefs.GetFloat("SWIMMING_PERSO_RECORD", -1f));
 				Assert.Equal(100, PlayerPrefs.GetInt("CREDITS"));
 			}
