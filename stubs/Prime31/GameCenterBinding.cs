@@ -1,21 +1,26 @@
-// Stand-in for Prime31's GameCenterBinding: Game Center is there but no player signs in; score reports and leaderboard requests are only logged.
+// Stand-in for Prime31's GameCenterBinding: Game Center is there and signs in a local player when asked; score reports and leaderboards shown are printed.
 using UnityEngine;
 
 public static class GameCenterBinding
 {
+	static bool authenticated;
+
 	public static bool isGameCenterAvailable()
 	{
 		return true;
 	}
 
-	// No player signs in, so GameCenterManager.playerAuthenticated is never raised.
+	// The local player signs in at once: GameCenterManager.playerAuthenticated is raised.
 	public static void authenticateLocalPlayer()
 	{
+		authenticated = true;
+		Debug.Log("GameCenter local player authenticated");
+		GameCenterManager.RaisePlayerAuthenticated();
 	}
 
 	public static bool isPlayerAuthenticated()
 	{
-		return false;
+		return authenticated;
 	}
 
 	public static void reportScore(long score, string leaderboardId)

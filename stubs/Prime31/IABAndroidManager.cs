@@ -1,4 +1,4 @@
-// Stand-in for Prime31's IABAndroidManager (Android in-app billing): the billing events, raised by a hidden object one frame after IABAndroid's call; only a test's TestPurchaseSucceeded makes a purchase succeed.
+// Stand-in for Prime31's IABAndroidManager (Android in-app billing): the billing events, raised by a hidden object after IABAndroid's call; only a test's TestPurchaseSucceeded makes a purchase succeed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,17 +11,27 @@ public class IABAndroidManager : MonoBehaviour
 	public static event Action<string> purchaseFailedEvent;
 	public static event Action<string> purchaseRefundedEvent;
 
-	static IABAndroidManager instance;
-	List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
+	// An answer of the store: raised once the game time is past `due`; productId for a purchase's answer.
+	class Answer
+	{
+		public float due;
+		public string productId;
+		public Action raise;
+	}
 
-	// For tests only: the store reports that the purchase of productId went through.
+	static IABAndroidManager instance;
+	List<Answer> pending = new List<Answer>();
+
+	// For tests only: the store reports that the purchase of productId went through (in place of its cancellation).
 	public static void TestPurchaseSucceeded(string productId)
 	{
+		if (instance != null)
+			instance.pending.RemoveAll(a => a.productId == productId);
 		if (purchaseSucceededEvent != null)
 			purchaseSucceededEvent(productId);
 	}
 
-	internal static void RaiseNextFrame(Action raise)
+	internal static void RaiseAfter(float seconds, string productId, Action raise)
 	{
 		if (instance == null)
 		{
@@ -29,7 +39,11 @@ public class IABAndroidManager : MonoBehaviour
 			DontDestroyOnLoad(go);
 			instance = go.AddComponent<IABAndroidManager>();
 		}
-		instance.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, raise));
+		Answer a = new Answer();
+		a.due = Time.time + seconds;
+		a.productId = productId;
+		a.raise = raise;
+		instance.pending.Add(a);
 	}
 
 	internal static void RaiseBillingSupported(bool supported)
@@ -46,9 +60,9 @@ public class IABAndroidManager : MonoBehaviour
 
 	void Update()
 	{
-		List<KeyValuePair<int, Action>> due = pending.FindAll(p => p.Key < Time.frameCount);
-		pending.RemoveAll(p => p.Key < Time.frameCount);
-		foreach (KeyValuePair<int, Action> p in due)
-			p.Value();
+		List<Answer> due = pending.FindAll(a => a.due < Time.time);
+		pending.RemoveAll(a => a.due < Time.time);
+		foreach (Answer a in due)
+			a.raise();
 	}
 }
