@@ -446,7 +446,7 @@ public class GameManager : MonoBehaviour
 			PlayerManager.manager.SetPersonalSessionRecord(GameModesManager.GAME_MODES.survival, Round - 1);
 		
 		// Ajout au Game Center
-		GameCenterCustomManager.manager.GameCenterSetBestScore(PlayerManager.manager.globalScore, "YOUR_LEADERBOARD_ID");
+		GameCenterCustomManager.manager.GameCenterSetBestScore(PlayerManager.manager.globalScore, "JO2012LB1");
 		
 		PlayerManager.manager.SynchronizeRecords();
 	}
@@ -478,7 +478,7 @@ public class GameManager : MonoBehaviour
 			PlayerManager.manager.SetPersonalSessionRecord(GameModesManager.GAME_MODES.challenge, PlayerManager.manager.sessionScore);
 		
 		// Ajout au Game Center
-		GameCenterCustomManager.manager.GameCenterSetBestScore(PlayerManager.manager.globalScore, "YOUR_LEADERBOARD_ID");
+		GameCenterCustomManager.manager.GameCenterSetBestScore(PlayerManager.manager.globalScore, "JO2012LB1");
 		
 		PlayerManager.manager.SynchronizeRecords();
 	}
@@ -507,7 +507,7 @@ public class GameManager : MonoBehaviour
 			PlayerManager.manager.SetPersonalSessionRecord(GameModesManager.GAME_MODES.singleEvent, Level - 1);
 		
 		// Ajout au Game Center
-		GameCenterCustomManager.manager.GameCenterSetBestScore(PlayerManager.manager.globalScore, "YOUR_LEADERBOARD_ID");
+		GameCenterCustomManager.manager.GameCenterSetBestScore(PlayerManager.manager.globalScore, "JO2012LB1");
 		
 		PlayerManager.manager.SynchronizeRecords();
 	}

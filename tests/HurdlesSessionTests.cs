@@ -137,6 +137,7 @@ namespace Game.Tests
 				Assert.NotNull(Object.FindObjectOfType(typeof(EventSessionScreen)));
 				Assert.Equal(1, game.Shown("text SessionSuccessFail: What a pity !"));
 				Assert.Equal(1, game.Shown("text SessionModeName: 110 m hurdles"));
+				Assert.Equal(1, game.Shown("GameCenter reportScore 60 JO2012LB1"));
 
 				game.Do("press SessionHomeButton", "wait 1");
 				Assert.Equal("Menu", Application.loadedLevelName);
