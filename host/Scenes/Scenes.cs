@@ -22,6 +22,7 @@ namespace Host
 			CanoeSlalomScene.Register();
 			SwimmingScene.Register();
 			SkeetScene.Register();
+			WeightLiftingScene.Register();
 		}
 	}
 }
