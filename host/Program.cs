@@ -22,6 +22,7 @@ namespace Host
 			string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 			if (string.IsNullOrEmpty(dataPath))
 				dataPath = Path.Combine(Path.GetTempPath(), "athletics-game");
+			Servers.Start();
 			Boot(dataPath);
 			TextReader script = args[0] == "-" ? Console.In : new StreamReader(args[0]);
 			string line;
@@ -60,6 +61,18 @@ namespace Host
 				Gesture(F(w[5]), t => c + r * new Vector2(Mathf.Cos(t * turns * 2f * Mathf.PI), Mathf.Sin(t * turns * 2f * Mathf.PI)));
 				break;
 			case "tilt": Engine.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
+			case "restart":
+				// the game quits; those PlayerPrefs are written (KEY=VALUE); it starts again on the same data
+				for (int i = 1; i < w.Length; i++)
+				{
+					string[] kv = w[i].Split('=');
+					int n;
+					if (int.TryParse(kv[1], NumberStyles.Integer, inv, out n)) PlayerPrefs.SetInt(kv[0], n);
+					else PlayerPrefs.SetString(kv[0], kv[1]);
+				}
+				Boot(Application.persistentDataPath);
+				break;
+			case "stop": if (w[1] == "servers") Servers.Stop(); break;
 			case "prefs":
 				for (int i = 1; i < w.Length; i++)
 					Engine.Print("prefs " + w[i] + "=" + Pref(w[i]));

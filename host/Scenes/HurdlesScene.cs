@@ -99,6 +99,15 @@ namespace Host
 			hurdleEvent.trackManager = track;
 			hurdleEvent.flyingCamera = flying;
 			hurdleEvent.hurdlesOpponent = opponent;
+
+			// An ad billboard across the track, above the start (PubDisplayPanel on its box collider), under
+			// the object that opens the ad's page when it is tapped.
+			GameObject billboardsGO = Kit.Obj("Billboards", null);
+			billboardsGO.AddComponent<ManageClicksOnPub>();
+			GameObject panelGO = Kit.Obj("Billboard", billboardsGO.transform, new Vector3(2f, 4.5f, 6f));
+			panelGO.AddComponent<MeshRenderer>().sharedMaterials = new Material[] { new Material(Shader.Find("Diffuse")) };
+			panelGO.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 0.1f);
+			panelGO.AddComponent<PubDisplayPanel>().pubMaterialName = IntersticielScene.Billboard;
 		}
 
 		// The finger tips under CameraGUI, and where a tap lands while running.

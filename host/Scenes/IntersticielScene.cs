@@ -1,16 +1,21 @@
-// Stand-in for the Unity scene file of scene 1 "Intersticiel": AdManager and its ads (splash, menus).
+// Stand-in for the Unity scene file of scene 1 "Intersticiel": AdManager and its ads (splash, menus,
+// billboards), and PubMaterialsManager with the billboards' material.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
 {
 	public static class IntersticielScene
 	{
+		public const string Billboard = "BILLBOARD";   // the PUBMATERIAL a PubDisplayPanel names
+
 		public static void Build()
 		{
-			// No ad server is set: the splash request fails and AdManager loads the next level.
+			// The ad server the host started (Servers); none started: the requests fail and the menu comes.
 			GameObject adManagerGO = Kit.Obj("AdManager", null);
 			AdManager adManager = adManagerGO.AddComponent<AdManager>();
-			adManager.baseURL = "";
+			adManager.baseURL = Servers.AdURL;
+			adManager.debug = true;
 			adManager.formatStringParametersAdRequest = "?app={0}&place={1}&v={2}&cat={3}&id={5}&id2={6}&sw={7}&sh={8}&w={9}&h={10}&lg={13}&key={14}&fmt={15}&net={16}";
 			adManager.key = "";
 			adManager.applicationID = "JO2012";
@@ -31,7 +36,17 @@ namespace Host
 			adMain.type = AdMenu.TYPE.mainMenu;
 			AdMenu adOthers = Ad<AdMenu>("AD_MENU_OTHERS", adManagerGO.transform, AdManager.PLACEID.Menu);
 			adOthers.type = AdMenu.TYPE.otherMenus;
-			adManager.ads = new Ad[] { adMain, adOthers };
+			Ad adPub = Ad<Ad>("AD_PUB", adManagerGO.transform, AdManager.PLACEID.InGame);
+			adManager.ads = new Ad[] { adMain, adOthers, adPub };
+
+			// The billboards' material: it gets AD_PUB's picture; the stadiums' PubDisplayPanels show it.
+			PubMaterialsManager pubs = Kit.Comp<PubMaterialsManager>("PubMaterialsManager", null);
+			PubMaterialsManager.PUBMATERIAL billboard = new PubMaterialsManager.PUBMATERIAL();
+			billboard.name = Billboard;
+			billboard.adName = adPub.name;
+			billboard.material = new Material(Shader.Find("Diffuse"));
+			billboard.textureScale = Vector2.one;
+			pubs.pubMaterials = new List<PubMaterialsManager.PUBMATERIAL> { billboard };
 		}
 
 		static T Ad<T>(string name, Transform parent, AdManager.PLACEID placeID) where T : Ad
