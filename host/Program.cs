@@ -61,17 +61,7 @@ namespace Host
 				Gesture(F(w[5]), t => c + r * new Vector2(Mathf.Cos(t * turns * 2f * Mathf.PI), Mathf.Sin(t * turns * 2f * Mathf.PI)));
 				break;
 			case "tilt": Engine.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
-			case "restart":
-				// the game quits; those PlayerPrefs are written (KEY=VALUE); it starts again on the same data
-				for (int i = 1; i < w.Length; i++)
-				{
-					string[] kv = w[i].Split('=');
-					int n;
-					if (int.TryParse(kv[1], NumberStyles.Integer, inv, out n)) PlayerPrefs.SetInt(kv[0], n);
-					else PlayerPrefs.SetString(kv[0], kv[1]);
-				}
-				Boot(Application.persistentDataPath);
-				break;
+			case "restart": Boot(Application.persistentDataPath); break;   // the game quits and starts again on the same data
 			case "stop": if (w[1] == "servers") Servers.Stop(); break;
 			case "prefs":
 				for (int i = 1; i < w.Length; i++)
