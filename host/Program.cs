@@ -22,6 +22,7 @@ namespace Host
 			string dataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 			if (string.IsNullOrEmpty(dataPath))
 				dataPath = Path.Combine(Path.GetTempPath(), "athletics-game");
+			Servers.Start();
 			Boot(dataPath);
 			TextReader script = args[0] == "-" ? Console.In : new StreamReader(args[0]);
 			string line;
@@ -60,6 +61,8 @@ namespace Host
 				Gesture(F(w[5]), t => c + r * new Vector2(Mathf.Cos(t * turns * 2f * Mathf.PI), Mathf.Sin(t * turns * 2f * Mathf.PI)));
 				break;
 			case "tilt": Engine.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
+			case "restart": Boot(Application.persistentDataPath); break;   // the game quits and starts again on the same data
+			case "stop": if (w[1] == "servers") Servers.Stop(); break;
 			case "prefs":
 				for (int i = 1; i < w.Length; i++)
 					Engine.Print("prefs " + w[i] + "=" + Pref(w[i]));
