@@ -23,6 +23,7 @@ namespace Host
 			SwimmingScene.Register();
 			SkeetScene.Register();
 			WeightLiftingScene.Register();
+			WindsurfScene.Register();
 		}
 	}
 }
