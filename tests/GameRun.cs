@@ -24,6 +24,15 @@ namespace Game.Tests
 				"press PlayButton").Do(script);
 		}
 
+		// The lines of host/NAME before its n-th line `stop` (the result screen's tap of the n-th event).
+		public static string[] Script(string name, string stop, int n)
+		{
+			string dir = AppContext.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "host", name)))
+				dir = Path.GetDirectoryName(dir);
+			return File.ReadAllLines(Path.Combine(dir, "host", name)).TakeWhile(line => line != stop || --n > 0).ToArray();
+		}
+
 		// A game started once with France chosen and the given PlayerPrefs, then started again.
 		public static GameRun With(Action prefs, params string[] script)
 		{

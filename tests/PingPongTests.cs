@@ -13,17 +13,7 @@ namespace Game.Tests
 		// host/pingpong.txt up to its taps-th "tap 950 10" (the result screen of the taps-th match)
 		static string[] Script(int taps)
 		{
-			string dir = AppContext.BaseDirectory;
-			while (!File.Exists(Path.Combine(dir, "host", "pingpong.txt")))
-				dir = Path.GetDirectoryName(dir);
-			List<string> lines = new List<string>();
-			foreach (string line in File.ReadAllLines(Path.Combine(dir, "host", "pingpong.txt")))
-			{
-				if (line == "tap 950 10" && --taps == 0)
-					break;
-				lines.Add(line);
-			}
-			return lines.ToArray();
+			return GameRun.Script("pingpong.txt", "tap 950 10", taps);
 		}
 
 		[Fact]
