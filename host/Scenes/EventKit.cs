@@ -96,6 +96,27 @@ namespace Host
 			tip.speed = -6f;
 		}
 
+		// The finger tip that shows strokes up and down across the event's rotatingFingerPoint, under CameraGUI.
+		public static SlidingBackForthFingerTip BackForthTip(Camera cameraGUI)
+		{
+			SlidingBackForthFingerTip tip = Kit.Comp<SlidingBackForthFingerTip>("SlidingBackForthFingerTip", cameraGUI.transform);
+			tip.cameraGUI = cameraGUI;
+			tip.finger = Kit.Obj("SlideFinger", tip.transform).transform;
+			tip.radius = 2f;
+			tip.speed = 6f;
+			return tip;
+		}
+
+		// The tip that shows a device shaken, under CameraGUI.
+		public static void ShakeTip(Camera cameraGUI)
+		{
+			ShakeDeviceTip tip = Kit.Comp<ShakeDeviceTip>("ShakeDeviceTip", cameraGUI.transform);
+			tip.cameraGUI = cameraGUI;
+			tip.toBeShaken = Kit.Obj("Device", tip.transform).transform;
+			tip.ampRotShake = 20f;
+			tip.speedRotShake = 20f;
+		}
+
 		// The in-event display: time and objective, metrics, the progress bar.
 		static void BuildHud(Transform gui)
 		{

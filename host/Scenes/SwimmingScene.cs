@@ -25,11 +25,7 @@ namespace Host
 			Camera cameraGUI = EventKit.Start();
 			// The tips: a finger circling the rotation point, a device shaken at the wall.
 			EventKit.RotatingTip(cameraGUI);
-			ShakeDeviceTip shake = Kit.Comp<ShakeDeviceTip>("ShakeDeviceTip", cameraGUI.transform);
-			shake.cameraGUI = cameraGUI;
-			shake.toBeShaken = Kit.Obj("Device", shake.transform).transform;
-			shake.ampRotShake = 20f;
-			shake.speedRotShake = 20f;
+			EventKit.ShakeTip(cameraGUI);
 			EventKit.Variables<SwimmingVariables>("SWIMMING");
 
 			// The splashes at the arms, behind the feet and at the dive.

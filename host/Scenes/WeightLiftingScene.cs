@@ -21,11 +21,7 @@ namespace Host
 		{
 			Camera cameraGUI = EventKit.Start();
 			// The tips: a finger going up and down over the bar, a device tilting to and fro.
-			SlidingBackForthFingerTip slideTip = Kit.Comp<SlidingBackForthFingerTip>("SlidingBackForthFingerTip", cameraGUI.transform);
-			slideTip.cameraGUI = cameraGUI;
-			slideTip.finger = Kit.Obj("SlideFinger", slideTip.transform).transform;
-			slideTip.radius = 2f;
-			slideTip.speed = 6f;
+			EventKit.BackForthTip(cameraGUI);
 			TiltDeviceTip tiltTip = Kit.Comp<TiltDeviceTip>("TiltDeviceTip", cameraGUI.transform);
 			tiltTip.cameraGUI = cameraGUI;
 			tiltTip.toBeTilt = Kit.Obj("Device", tiltTip.transform).transform;

@@ -148,17 +148,9 @@ namespace Host
 		// The tips under CameraGUI: pump up and down, tilt the device, turn back.
 		static void BuildTips(Camera cameraGUI)
 		{
-			SlidingBackForthFingerTip pumpTip = Kit.Comp<SlidingBackForthFingerTip>("SlidingBackForthFingerTip", cameraGUI.transform);
-			pumpTip.cameraGUI = cameraGUI;
-			pumpTip.useCameraGUIForRotatingPoint = true;
-			pumpTip.finger = Kit.Obj("PumpFinger", pumpTip.transform).transform;
-			pumpTip.radius = 2f;
-			pumpTip.speed = 6f;
-			ShakeDeviceTip shakeTip = Kit.Comp<ShakeDeviceTip>("ShakeDeviceTip", cameraGUI.transform);
-			shakeTip.cameraGUI = cameraGUI;
-			shakeTip.toBeShaken = Kit.Obj("Device", shakeTip.transform).transform;
-			shakeTip.ampRotShake = 20f;
-			shakeTip.speedRotShake = 4f;
+			// the pump is on the GUI: its point is read through the GUI camera
+			EventKit.BackForthTip(cameraGUI).useCameraGUIForRotatingPoint = true;
+			EventKit.ShakeTip(cameraGUI);
 			Kit.Comp<UTurnManager>("UTurn", cameraGUI.transform);
 		}
 
