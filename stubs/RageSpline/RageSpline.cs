@@ -39,10 +39,10 @@ public class RageSpline : MonoBehaviour, IRageSpline
 		points.Insert(index, p);
 	}
 
-	// shifts the points after index down by one, as RageSpline's copy does: an index below 0 drops the first point
+	// the points after index shift down by one
 	public void RemovePoint(int index)
 	{
-		points.RemoveAt(Mathf.Max(index, 0));
+		points.RemoveAt(index);
 	}
 
 	public int GetPointCount()

@@ -69,7 +69,7 @@ public class ProceduralLandscapeBMX : MonoBehaviour
             if(rageSpline.GetPositionWorldSpace(i+1).x < cam.transform.position.x - 20)
 			{
                 
-                rageSpline.RemovePoint(i-1);
+                rageSpline.RemovePoint(i);
                 float newPointPositionX = rageSpline.GetPositionWorldSpace(rageSpline.GetPointCount()-1).x + pointGapWidth;
                 rageSpline.AddPointWorldSpace(rageSpline.GetPointCount(), GetNewLandscapePoint(newPointPositionX), transform.right * pointGapWidth * 0.33f);
                 
