@@ -170,7 +170,7 @@ namespace Host
 				notif.backgroundTargetHeight = 1f;
 				notif.text = Kit.Text("NotificationText", go.transform, null);
 			});
-			foreach (int n in new int[] { 1, 2, 4 })
+			foreach (int n in new int[] { 1, 2, 3, 4 })
 				Media(gmm, "HIT" + n, go =>
 				{
 					ScaleAndFadeOut fade = go.AddComponent<ScaleAndFadeOut>();

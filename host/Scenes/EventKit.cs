@@ -81,6 +81,31 @@ namespace Host
 			Media(media, "POTION_ANIM", go => Clip(go.AddComponent<Animation>(), "potion", 3f, WrapMode.Once));
 		}
 
+		// The event's object: its AthleticEvent and the AudioSource of its sounds; the music loops, faded in
+		// and out over 1 s; boost 2's bubbles go on the player's child bullesParentName.
+		public static T Event<T>(string bullesParentName) where T : AthleticEvent
+		{
+			GameObject go = Kit.Obj(typeof(T).Name, null);
+			go.AddComponent<AudioSource>();
+			T athleticEvent = go.AddComponent<T>();
+			athleticEvent.bullesParentName = bullesParentName;
+			athleticEvent.musicManageLoop = true;
+			athleticEvent.musicTimeFadeInOut = 1f;
+			athleticEvent.musicMaxVolume = 1f;
+			return athleticEvent;
+		}
+
+		// The tip that shows a device being tilted, under CameraGUI (it hides itself at Start).
+		public static void ShakeDeviceTip(Camera cameraGUI)
+		{
+			ShakeDeviceTip tip = Kit.Comp<ShakeDeviceTip>("ShakeDeviceTip", cameraGUI.transform);
+			tip.transform.localPosition = new Vector3(0f, 0f, 5f);
+			tip.cameraGUI = cameraGUI;
+			tip.toBeShaken = Kit.Obj("Device", tip.transform).transform;
+			tip.ampRotShake = 20f;
+			tip.speedRotShake = 5f;
+		}
+
 		public static void Media(MediaManager media, string name, Action<GameObject> build)
 		{
 			MediaManager.MEDIA m = new MediaManager.MEDIA();

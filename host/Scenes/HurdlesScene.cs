@@ -96,19 +96,13 @@ namespace Host
 			flying.transform.position = new Vector3(2f, 3f, 3f);
 			flying.target = runnerGO.transform;
 
-			GameObject eventGO = Kit.Obj("HurdleEvent", null);
-			eventGO.AddComponent<AudioSource>();
-			HurdleEvent hurdleEvent = eventGO.AddComponent<HurdleEvent>();
+			HurdleEvent hurdleEvent = EventKit.Event<HurdleEvent>("Spine");
 			hurdleEvent.runner = runner;
 			hurdleEvent.hurdles = hurdles;
 			hurdleEvent.cameraFollowingRunner = follow;
 			hurdleEvent.trackManager = track;
 			hurdleEvent.flyingCamera = flying;
 			hurdleEvent.hurdlesOpponent = opponent;
-			hurdleEvent.bullesParentName = "Spine";
-			hurdleEvent.musicManageLoop = true;
-			hurdleEvent.musicTimeFadeInOut = 1f;
-			hurdleEvent.musicMaxVolume = 1f;
 		}
 
 		// The finger tips under CameraGUI, and where a tap lands while running.

@@ -15,6 +15,7 @@ namespace Host
 			Engine.RegisterScene("Intersticiel", IntersticielScene.Build);
 			Engine.RegisterScene("Menu", MenuScene.Build);
 			HurdlesScene.Register();
+			BMXScene.Register();
 		}
 	}
 }
