@@ -21,7 +21,7 @@ namespace Game.Tests
 			{
 				HammerThrowerHammer hammer = ((HammerThrowEvent)AthleticEvent.manager).hammer;
 				Assert.False(hammer.rigidbody.isKinematic);
-				Vector3 landing = hammer.Boulet.position;
+				Vector3 landing = GameObject.Find("MOLE_HOLE(Clone)").transform.position;   // dug where the ball landed
 				Assert.Equal(new Vector2(landing.x, landing.z).magnitude, hammer.Performance, 1);
 				Assert.Equal(0, game.Shown("FOUL!"));
 

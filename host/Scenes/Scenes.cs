@@ -24,6 +24,7 @@ namespace Host
 			SkeetScene.Register();
 			WeightLiftingScene.Register();
 			WindsurfScene.Register();
+			BMXScene.Register();
 		}
 	}
 }
