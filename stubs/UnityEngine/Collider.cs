@@ -10,9 +10,12 @@ namespace UnityEngine
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
+	// Unity's default material: friction 0.6, no bounce; two materials in contact give their average
 	public class PhysicMaterial : Object
 	{
 		public float bounciness;
+		public float dynamicFriction = 0.6f;
+		public float staticFriction = 0.6f;
 	}
 
 	public class Collider : Component

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics, Collision and ContactPoint (Unity 4): the fixed step moves the rigidbodies, finds the overlaps and sends the trigger and collision messages; ray casts.
+// Stand-in for UnityEngine.Physics, Collision and ContactPoint (Unity 4): the fixed step moves the rigidbodies, pushes them out of static colliders, finds the overlaps and sends the trigger and collision messages; ray casts.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -91,6 +91,11 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody rb in Engine.s_Rigidbodies.ToArray())
 				if (!rb.m_Destroyed && rb.m_GameObject.activeInHierarchy) rb.Integrate(dt);
+			List<Collider> statics = new List<Collider>();
+			foreach (Collider c in Engine.s_Colliders)
+				if (c.Active && !c.isTrigger && !Dynamic(c.attachedRigidbody)) statics.Add(c);
+			foreach (Rigidbody rb in Engine.s_Rigidbodies.ToArray())
+				if (!rb.m_Destroyed && rb.m_GameObject.activeInHierarchy) rb.Collide(statics);
 
 			s_Step++;
 			List<Entry> entries = new List<Entry>();

@@ -1,9 +1,12 @@
-// Stand-in for UnityEngine.Rigidbody and HingeJoint (Unity 4): gravity, forces, torque, drag and velocity integrated each fixed step as PhysX does, no collision response; joints only hold their settings.
+// Stand-in for UnityEngine.Rigidbody and HingeJoint (Unity 4): gravity, forces, torque, drag and velocity integrated each fixed step as PhysX does, and the response to contacts with static colliders; joints only hold their settings.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	// the world axes along which a body does not move or about which it does not turn
+	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
 	// joints keep their settings; the stand-in does not solve them
 	public class Joint : Component
@@ -29,6 +32,7 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
+		public RigidbodyConstraints constraints;
 
 		public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 		public Vector3 angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
@@ -115,7 +119,7 @@ namespace UnityEngine
 			if (cols.Count == 0) diag = Vector3.one * Mass;
 			Vector3 local = ri * v;
 			local = new Vector3(local.x / Mathf.Max(diag.x, 1e-7f), local.y / Mathf.Max(diag.y, 1e-7f), local.z / Mathf.Max(diag.z, 1e-7f));
-			return r * local;
+			return Free(r * local, 16);
 		}
 
 		// one PhysX step: velocities from gravity and forces, damping, the angular clamp, then the pose
@@ -135,12 +139,65 @@ namespace UnityEngine
 			w *= Mathf.Max(0f, 1f - angularDrag * dt);
 			if (w.magnitude > MaxAngularVelocity) w = w.normalized * MaxAngularVelocity;
 			ClearForces();
-			m_Velocity = v;
-			m_AngularVelocity = w;
+			m_Velocity = v = Free(v, 2);
+			m_AngularVelocity = w = Free(w, 16);
 			t.position += v * dt;
 			float angle = w.magnitude * dt;
 			if (angle > 0f) t.rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, w / w.magnitude) * t.rotation;
 		}
+
+		// Unity 4's defaults: a contact may sink this deep before it is pushed out; slower impacts do not bounce
+		const float MinPenetration = 0.01f, BounceThreshold = 2f;
+
+		// the contact response against static colliders (no rigidbody, or a kinematic one): each solid collider
+		// of the body is pushed out along the contact normal and loses the velocity going into the surface, with
+		// the two materials' average friction and bounciness; a few passes settle several contacts
+		internal void Collide(List<Collider> statics)
+		{
+			if (isKinematic) return;
+			List<Collider> own = Attached();
+			for (int pass = 0; pass < 4; pass++)
+				foreach (Collider c in own)
+					foreach (Collider s in statics)
+					{
+						Vector3 n, p;
+						float depth;
+						if (c.isTrigger || !Shapes.Contact(c.GetShape(), s.GetShape(), out n, out depth, out p)) continue;
+						if (depth > MinPenetration) transform.position += Free(n, 2) * (depth - MinPenetration);
+						Respond(n, p, c.material, s.material);
+					}
+		}
+
+		void Respond(Vector3 n, Vector3 point, PhysicMaterial m1, PhysicMaterial m2)
+		{
+			Vector3 r = point - CenterOfMass();
+			Vector3 v = m_Velocity + Vector3.Cross(m_AngularVelocity, r);
+			float vn = Vector3.Dot(v, n);
+			if (vn >= 0f) return;
+			float bounce = vn < -BounceThreshold ? (m1.bounciness + m2.bounciness) * 0.5f : 0f;
+			Vector3 impulse = n * (-(1f + bounce) * vn / Resistance(r, n));
+			Vector3 slide = v - n * vn;
+			if (slide.sqrMagnitude > 1e-12f)
+			{
+				// friction stops the sliding within the static limit, else holds it back by the dynamic one
+				Vector3 t = slide.normalized;
+				float stop = slide.magnitude / Resistance(r, t), press = impulse.magnitude;
+				impulse -= t * (stop <= (m1.staticFriction + m2.staticFriction) * 0.5f * press ? stop : (m1.dynamicFriction + m2.dynamicFriction) * 0.5f * press);
+			}
+			m_Velocity += Free(impulse / Mass, 2);
+			m_AngularVelocity += InverseInertia(Vector3.Cross(r, impulse));
+		}
+
+		// v without its components along the world axes frozen by the constraints (first: the flag of x)
+		Vector3 Free(Vector3 v, int first)
+		{
+			for (int i = 0; i < 3; i++)
+				if (((int)constraints & (first << i)) != 0) v[i] = 0f;
+			return v;
+		}
+
+		// the velocity change along d at r that a unit impulse along d at r gives
+		float Resistance(Vector3 r, Vector3 d) { return Mathf.Max(Vector3.Dot(d, Free(d, 2)) / Mass + Vector3.Dot(d, Vector3.Cross(InverseInertia(Vector3.Cross(r, d)), r)), 1e-7f); }
 
 		void ClearForces()
 		{

@@ -54,17 +54,8 @@ namespace UnityEngine
 		// separating axes; the contact is the mean of the corners inside the other box
 		static bool BoxBox(WorldShape a, WorldShape b, List<Vector3> contacts)
 		{
-			List<Vector3> axes = new List<Vector3>();
-			axes.AddRange(a.axes);
-			axes.AddRange(b.axes);
-			foreach (Vector3 u in a.axes)
-				foreach (Vector3 v in b.axes)
-				{
-					Vector3 c = Vector3.Cross(u, v);
-					if (c.sqrMagnitude > 1e-8f) axes.Add(c.normalized);
-				}
 			Vector3 between = a.center - b.center;
-			foreach (Vector3 l in axes)
+			foreach (Vector3 l in SeparatingAxes(a, b))
 				if (Mathf.Abs(Vector3.Dot(between, l)) > BoxRadius(a, l) + BoxRadius(b, l)) return false;
 			Vector3 sum = Vector3.zero;
 			int count = 0;
@@ -75,11 +66,35 @@ namespace UnityEngine
 			return true;
 		}
 
+		// the faces of two boxes and the crossings of their edges
+		static List<Vector3> SeparatingAxes(WorldShape a, WorldShape b)
+		{
+			List<Vector3> axes = new List<Vector3>();
+			axes.AddRange(a.axes);
+			axes.AddRange(b.axes);
+			foreach (Vector3 u in a.axes)
+				foreach (Vector3 v in b.axes)
+				{
+					Vector3 c = Vector3.Cross(u, v);
+					if (c.sqrMagnitude > 1e-8f) axes.Add(c.normalized);
+				}
+			return axes;
+		}
+
 		// a round shape or a box against the triangles of a mesh near it
 		static bool WithMesh(WorldShape a, WorldShape m, List<Vector3> contacts)
 		{
+			bool any = false;
+			foreach (Vector3[] w in NearTriangles(a, m))
+				if (a.kind == ShapeKind.Round ? RoundTriangle(a, w[0], w[1], w[2], contacts) : BoxTriangle(a, w[0], w[1], w[2], contacts)) any = true;
+			return any;
+		}
+
+		// the mesh's triangles in world space whose boxes meet a's box
+		static IEnumerable<Vector3[]> NearTriangles(WorldShape a, WorldShape m)
+		{
 			Mesh mesh = m.mesh.sharedMesh;
-			if (mesh == null) return false;
+			if (mesh == null) yield break;
 			Matrix4x4 toWorld = m.mesh.transform.localToWorldMatrix;
 			Matrix4x4 toLocal = toWorld.inverse;
 			Bounds local = new Bounds(toLocal.MultiplyPoint3x4(a.bounds.min), Vector3.zero);
@@ -89,18 +104,98 @@ namespace UnityEngine
 			local.Expand(1e-3f);
 			Vector3[] v = mesh.m_Vertices;
 			int[] t = mesh.m_Triangles;
-			bool any = false;
 			for (int i = 0; i + 2 < t.Length; i += 3)
 			{
 				Vector3 l0 = v[t[i]], l1 = v[t[i + 1]], l2 = v[t[i + 2]];
 				Bounds tb = new Bounds(l0, Vector3.zero);
 				tb.Encapsulate(l1);
 				tb.Encapsulate(l2);
-				if (!tb.Intersects(local)) continue;
-				Vector3 w0 = toWorld.MultiplyPoint3x4(l0), w1 = toWorld.MultiplyPoint3x4(l1), w2 = toWorld.MultiplyPoint3x4(l2);
-				if (a.kind == ShapeKind.Round ? RoundTriangle(a, w0, w1, w2, contacts) : BoxTriangle(a, w0, w1, w2, contacts)) any = true;
+				if (tb.Intersects(local)) yield return new Vector3[] { toWorld.MultiplyPoint3x4(l0), toWorld.MultiplyPoint3x4(l1), toWorld.MultiplyPoint3x4(l2) };
+			}
+		}
+
+		// ---- contact response: how a moving shape a gets out of a fixed shape b ----
+
+		// the deepest contact: the normal pushes a out of b by depth; point is where they touch. A triangle
+		// pushes out through its front face only (a mesh on a moving body is not handled, as PhysX refuses it)
+		internal static bool Contact(WorldShape a, WorldShape b, out Vector3 normal, out float depth, out Vector3 point)
+		{
+			normal = point = Vector3.zero;
+			depth = 0f;
+			if (!a.bounds.Intersects(b.bounds) || a.kind == ShapeKind.Mesh) return false;
+			if (b.kind == ShapeKind.Round && a.kind == ShapeKind.Box)
+			{
+				if (!Contact(b, a, out normal, out depth, out point)) return false;
+				normal = -normal;
+				return true;
+			}
+			if (b.kind != ShapeKind.Mesh) return ConvexContact(a, b, null, out normal, out depth, out point);
+			bool any = false;
+			foreach (Vector3[] tri in NearTriangles(a, b))
+			{
+				Vector3 n, p;
+				float d;
+				if (ConvexContact(a, b, tri, out n, out d, out p) && (!any || d > depth)) { normal = n; depth = d; point = p; any = true; }
 			}
 			return any;
+		}
+
+		// a against b's sphere, capsule or box, or against one triangle tri of b
+		static bool ConvexContact(WorldShape a, WorldShape b, Vector3[] tri, out Vector3 normal, out float depth, out Vector3 point)
+		{
+			normal = point = Vector3.zero;
+			depth = 0f;
+			Vector3 face = tri != null ? Vector3.Cross(tri[1] - tri[0], tri[2] - tri[0]).normalized : Vector3.zero;
+			if (a.kind == ShapeKind.Box)
+			{
+				// out of a box along the separating axis of least overlap; out of a triangle through its face
+				if (tri != null && !BoxTriangle(a, tri[0], tri[1], tri[2], new List<Vector3>())) return false;
+				normal = face;
+				depth = float.PositiveInfinity;
+				if (tri == null)
+					foreach (Vector3 l in SeparatingAxes(a, b))
+					{
+						float between = Vector3.Dot(a.center - b.center, l), overlap = BoxRadius(a, l) + BoxRadius(b, l) - Mathf.Abs(between);
+						if (overlap <= 0f) return false;
+						if (overlap < depth) { depth = overlap; normal = between < 0f ? -l : l; }
+					}
+				// the contact: the corners deepest along the normal
+				Vector3[] corners = Corners(a);
+				float least = float.PositiveInfinity;
+				foreach (Vector3 c in corners) least = Mathf.Min(least, Vector3.Dot(c, normal));
+				if (tri != null) depth = Vector3.Dot(tri[0], face) - least;
+				int n = 0;
+				foreach (Vector3 c in corners) if (Vector3.Dot(c, normal) < least + 1e-2f) { point += c; n++; }
+				point /= n;
+				return true;
+			}
+			Vector3 p, q;
+			if (b.kind == ShapeKind.Round)
+			{
+				ClosestSegmentSegment(a.p0, a.p1, b.p0, b.p1, out p, out q);
+				float len = (p - q).magnitude;
+				if (len > a.radius + b.radius) return false;
+				normal = len > 1e-5f ? (p - q) / len : Vector3.up;
+				depth = a.radius + b.radius - len;
+				point = q + normal * b.radius;
+				return true;
+			}
+			float dist = tri != null ? SegmentDistance(a.p0, a.p1, x => ClosestOnTriangle(x, tri[0], tri[1], tri[2]), out p, out q) : SegmentDistance(a.p0, a.p1, x => ClosestOnBox(b, x), out p, out q);
+			if (dist > a.radius) return false;
+			point = q;
+			float s = tri != null ? Vector3.Dot(p - tri[0], face) : 1f;
+			if (s >= 0f && dist > 1e-5f) { normal = (p - q) / dist; depth = a.radius - dist; return true; }
+			if (tri != null) { normal = face; depth = a.radius - s; return true; }
+			// the axis inside the box: out through the nearest face
+			Vector3 d = p - b.center;
+			depth = float.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				float along = Vector3.Dot(d, b.axes[i]);
+				if (b.half[i] - Mathf.Abs(along) < depth) { depth = b.half[i] - Mathf.Abs(along); normal = along < 0f ? -b.axes[i] : b.axes[i]; }
+			}
+			depth += a.radius;
+			return true;
 		}
 
 		static bool RoundTriangle(WorldShape a, Vector3 t0, Vector3 t1, Vector3 t2, List<Vector3> contacts)
