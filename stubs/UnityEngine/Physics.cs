@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics, Collision and ContactPoint (Unity 4): the fixed step moves the rigidbodies, pushes them out of static colliders, finds the overlaps and sends the trigger and collision messages; ray casts.
+// Stand-in for UnityEngine.Physics, Collision and ContactPoint (Unity 4): the fixed step moves the rigidbodies, pushes them out of static colliders and of each other, finds the overlaps and sends the trigger and collision messages; ray casts.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -96,6 +96,9 @@ namespace UnityEngine
 				if (c.Active && !c.isTrigger && !Dynamic(c.attachedRigidbody)) statics.Add(c);
 			foreach (Rigidbody rb in Engine.s_Rigidbodies.ToArray())
 				if (!rb.m_Destroyed && rb.m_GameObject.activeInHierarchy) rb.Collide(statics);
+			List<Rigidbody> moving = Engine.s_Rigidbodies.FindAll(rb => !rb.m_Destroyed && rb.m_GameObject.activeInHierarchy && !rb.isKinematic);
+			for (int i = 0; i < moving.Count; i++)
+				for (int j = i + 1; j < moving.Count; j++) moving[i].Collide(moving[j]);
 
 			s_Step++;
 			List<Entry> entries = new List<Entry>();

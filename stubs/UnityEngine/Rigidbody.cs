@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Rigidbody and HingeJoint (Unity 4): gravity, forces, torque, drag and velocity integrated each fixed step as PhysX does, and the response to contacts with static colliders; joints only hold their settings.
+// Stand-in for UnityEngine.Rigidbody and HingeJoint (Unity 4): gravity, forces, torque, drag and velocity integrated each fixed step as PhysX does, and the response to contacts with static colliders and with other moving bodies; joints only hold their settings.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -168,25 +168,51 @@ namespace UnityEngine
 					}
 		}
 
-		void Respond(Vector3 n, Vector3 point, PhysicMaterial m1, PhysicMaterial m2)
+		// against another moving body: the push-out shared in inverse proportion to the masses, then the
+		// impulse at the contact, given to this body and taken from the other
+		internal void Collide(Rigidbody other)
+		{
+			foreach (Collider c in Attached())
+				foreach (Collider o in other.Attached())
+				{
+					Vector3 n, p;
+					float depth;
+					if (c.isTrigger || o.isTrigger || !Shapes.Contact(c.GetShape(), o.GetShape(), out n, out depth, out p)) continue;
+					float share = other.Mass / (Mass + other.Mass), excess = Mathf.Max(depth - MinPenetration, 0f);
+					transform.position += Free(n, 2) * (excess * share);
+					other.transform.position -= other.Free(n, 2) * (excess * (1f - share));
+					Respond(n, p, c.material, o.material, other);
+				}
+		}
+
+		// other: the moving body on the far side of the contact, if any
+		void Respond(Vector3 n, Vector3 point, PhysicMaterial m1, PhysicMaterial m2, Rigidbody other = null)
 		{
 			Vector3 r = point - CenterOfMass();
+			Vector3 ro = other != null ? point - other.CenterOfMass() : Vector3.zero;
 			Vector3 v = m_Velocity + Vector3.Cross(m_AngularVelocity, r);
+			if (other != null) v -= other.m_Velocity + Vector3.Cross(other.m_AngularVelocity, ro);
 			float vn = Vector3.Dot(v, n);
 			if (vn >= 0f) return;
 			float bounce = vn < -BounceThreshold ? (m1.bounciness + m2.bounciness) * 0.5f : 0f;
-			Vector3 impulse = n * (-(1f + bounce) * vn / Resistance(r, n));
+			Vector3 impulse = n * (-(1f + bounce) * vn / Resistance(r, n, other, ro));
 			Vector3 slide = v - n * vn;
 			if (slide.sqrMagnitude > 1e-12f)
 			{
 				// friction stops the sliding within the static limit, else holds it back by the dynamic one
 				Vector3 t = slide.normalized;
-				float stop = slide.magnitude / Resistance(r, t), press = impulse.magnitude;
+				float stop = slide.magnitude / Resistance(r, t, other, ro), press = impulse.magnitude;
 				impulse -= t * (stop <= (m1.staticFriction + m2.staticFriction) * 0.5f * press ? stop : (m1.dynamicFriction + m2.dynamicFriction) * 0.5f * press);
 			}
 			m_Velocity += Free(impulse / Mass, 2);
 			m_AngularVelocity += InverseInertia(Vector3.Cross(r, impulse));
+			if (other == null) return;
+			other.m_Velocity -= other.Free(impulse / other.Mass, 2);
+			other.m_AngularVelocity -= other.InverseInertia(Vector3.Cross(ro, impulse));
 		}
+
+		// the two bodies' resistances add up
+		float Resistance(Vector3 r, Vector3 d, Rigidbody other, Vector3 ro) { return Resistance(r, d) + (other != null ? other.Resistance(ro, d) : 0f); }
 
 		// v without its components along the world axes frozen by the constraints (first: the flag of x)
 		Vector3 Free(Vector3 v, int first)
