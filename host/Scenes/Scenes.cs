@@ -19,6 +19,7 @@ namespace Host
 			JavelinScene.Register();
 			HammerThrowScene.Register();
 			PingPongScene.Register();
+			PoleVaultScene.Register();
 		}
 	}
 }
