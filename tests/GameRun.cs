@@ -54,6 +54,12 @@ namespace Game.Tests
 			return Do(script);
 		}
 
+		// What the event's result screen shows.
+		public AthleticEventsSetup.Result Result
+		{
+			get { return ((EventResultsScreen)UnityEngine.Object.FindObjectOfType(typeof(EventResultsScreen))).result; }
+		}
+
 		public int Shown(string text)
 		{
 			return Engine.Output.Count(l => l.Contains(text));

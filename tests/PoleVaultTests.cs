@@ -1,0 +1,53 @@
+// The pole vault (E07) from the menu: a drag on the jumper bends the pole, letting go throws him; the
+// height where he enters the trigger over the bar is the result; knocking the bar off is a foul.
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PoleVaultTests
+	{
+		// A first start to the pole vault's Play (bar at 4.50 m), GO, then a drag from the jumper 1 s after GO.
+		static GameRun Jump(string drag)
+		{
+			return GameRun.ToEvent("Pole vault", "wait 3.9", drag, "wait 5");
+		}
+
+		[Fact]
+		public void ALongDragThrowsTheJumperOverTheBarAndScoresTheHeightWhereHeCrossesIt()
+		{
+			using (GameRun game = Jump("swipe 426 299 330 195 0.79"))
+			{
+				PoleVaultJumper jumper = PoleVaultManager.manager.jumper;
+				Assert.True(PoleVaultSuccessCollider.manager.jumperEnteredCollider);
+				Assert.True(PoleVaultBarManager.manager.barStillInPlace);
+				Assert.Equal(PoleVaultManager.STEP.animEnd, PoleVaultManager.manager.step);
+				float performance = game.Result.performance;
+				Assert.Equal(jumper.Performance, performance);
+				Assert.InRange(performance, 5.2f, 5.7f);
+				Assert.True(game.Result.objectiveReached);
+				Assert.Equal(1, game.Shown("text ResultResult: Result: " + performance.ToString("0.00") + " m"));
+				Assert.Equal(performance, PlayerPrefs.GetFloat("POLEVAULT_PERSO_RECORD"));
+				Assert.Equal(1, PlayerPrefs.GetInt("POLEVAULT0"));
+				Assert.Equal(100 + game.Result.credits, PlayerPrefs.GetInt("CREDITS"));
+			}
+		}
+
+		[Fact]
+		public void AShorterDragReachesTheBarKnocksItOffAndIsAFoulScoredZero()
+		{
+			using (GameRun game = Jump("swipe 426 299 348 205 0.79"))
+			{
+				Assert.True(PoleVaultManager.manager.jumper.touchedTheBar);
+				Assert.False(PoleVaultBarManager.manager.barStillInPlace);
+				Assert.InRange(PoleVaultBarManager.manager.bar.position.y, 0.8f, 1f);   // on the pit's mat
+				Assert.Equal(1, game.Shown("text BIG_RESCALING_MESSAGE(Clone): FOUL!"));
+				Assert.Equal(0f, game.Result.performance);
+				Assert.False(game.Result.objectiveReached);
+				Assert.Equal(1, game.Shown("text ResultObjective: Objective not reached: 4.50 m"));
+				Assert.Equal(-1f, PlayerPrefs.GetFloat("POLEVAULT_PERSO_RECORD"));
+				Assert.Equal(0, PlayerPrefs.GetInt("POLEVAULT0"));
+			}
+		}
+	}
+}
