@@ -25,6 +25,7 @@ namespace Host
 			WeightLiftingScene.Register();
 			WindsurfScene.Register();
 			BMXScene.Register();
+			PoleVaultScene.Register();
 		}
 	}
 }
