@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.SystemInfo (Unity 4): the description of a plain Android handset.
+// Stand-in for UnityEngine.SystemInfo (Unity 4): the description of a plain Android handset; each data folder
+// (persistentDataPath) is one handset, with an identifier of its own.
 using System.Text;
 
 namespace UnityEngine
@@ -14,7 +15,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				byte[] h = System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(deviceModel + "/" + deviceName));
+				byte[] h = System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(deviceModel + "/" + deviceName + "/" + Application.persistentDataPath));
 				StringBuilder b = new StringBuilder();
 				foreach (byte x in h) b.Append(x.ToString("x2"));
 				return b.ToString();

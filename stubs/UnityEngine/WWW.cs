@@ -81,7 +81,11 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Bundle == null && m_Error == null && m_Bytes.Length > 0) m_Bundle = new AssetBundle(Encoding.UTF8.GetString(m_Bytes).Trim());
+				if (m_Bundle == null && m_Error == null && m_Bytes.Length > 0)
+				{
+					m_Bundle = new AssetBundle(Encoding.UTF8.GetString(m_Bytes).Trim());
+					Engine.Print("bundle " + m_Url + ": " + m_Bundle.name);
+				}
 				return m_Bundle;
 			}
 		}
