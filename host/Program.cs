@@ -11,6 +11,7 @@ namespace Host
 	public static class Player
 	{
 		static readonly CultureInfo inv = CultureInfo.InvariantCulture;
+		static string devices;   // the data folder the host started on: another device's is a folder in it
 
 		public static void Main(string[] args)
 		{
@@ -23,6 +24,7 @@ namespace Host
 			if (string.IsNullOrEmpty(dataPath))
 				dataPath = Path.Combine(Path.GetTempPath(), "athletics-game");
 			Servers.Start();
+			devices = dataPath;
 			Boot(dataPath);
 			TextReader script = args[0] == "-" ? Console.In : new StreamReader(args[0]);
 			string line;
@@ -61,7 +63,7 @@ namespace Host
 				Gesture(F(w[5]), t => c + r * new Vector2(Mathf.Cos(t * turns * 2f * Mathf.PI), Mathf.Sin(t * turns * 2f * Mathf.PI)));
 				break;
 			case "tilt": Engine.SetAcceleration(new Vector3(F(w[1]), F(w[2]), F(w[3]))); break;
-			case "restart": Boot(Application.persistentDataPath); break;   // the game quits and starts again on the same data
+			case "restart": Boot(w.Length > 1 ? Path.Combine(devices, w[1]) : Application.persistentDataPath); break;   // the game quits and starts again on the same data, or on another device
 			case "stop": if (w[1] == "servers") Servers.Stop(); break;
 			case "prefs":
 				for (int i = 1; i < w.Length; i++)

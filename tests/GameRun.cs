@@ -7,6 +7,14 @@ using UnityEngine;
 
 namespace Game.Tests
 {
+	// The tests of a class that plays or lists the javelin, whose media the game server brings: the server up
+	// for each test, as the host starts it.
+	public abstract class WithGameServer : IDisposable
+	{
+		protected WithGameServer() { Host.Servers.StartGameServer(); }
+		public void Dispose() { Host.Servers.Stop(); }
+	}
+
 	// One start of the game from the host, on a fresh data folder (PlayerPrefs, caches).
 	public sealed class GameRun : IDisposable
 	{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class JavelinTests
+	public class JavelinTests : WithGameServer
 	{
 		// A first start to the javelin's Play, the run-up and GO, then a swipe 3 m before the foul line.
 		static GameRun Throw(string swipe)

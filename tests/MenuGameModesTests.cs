@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class MenuGameModesTests
+	public class MenuGameModesTests : WithGameServer
 	{
 		static Transform EventItem(string eventName)
 		{

@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-	public class MenuStatsTests
+	public class MenuStatsTests : WithGameServer
 	{
 		// The item of a scroll list whose child `label` shows `text`.
 		static Transform Item(UIScrollList list, string label, string text)

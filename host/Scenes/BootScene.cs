@@ -22,6 +22,11 @@ namespace Host
 			{ "WINDSURF", "Windsurf", AthleticEventsSetup.RECORD.time, ScreenOrientation.Portrait },
 		};
 
+		// the events whose media the game server's bundles bring (mediaIsInResources false)
+		static readonly string[] downloaded = { "JAVELIN" };
+
+		public const string HmacKey = "KLOOB";   // AppSettings.hmacMd5Key, that the game server shares
+
 		public static void Build()
 		{
 			// LANG first: CountryManager.Awake reads LANG.manager.lang.
@@ -30,7 +35,7 @@ namespace Host
 			AppSettings appSettings = Kit.Comp<AppSettings>("AppSettings", null);
 			appSettings.appName = "JO2012";
 			appSettings.appVersion = "1.0";
-			appSettings.hmacMd5Key = "KLOOB";
+			appSettings.hmacMd5Key = HmacKey;
 			appSettings.commonParametersFormatString = "?id={0}&id2={1}";
 			appSettings.moreGamesParametersFormatString = "?pf={0}&g={1}&v={2}&lg={3}&id={4}&id2={5}&h={6}";
 			appSettings.urlWorldChallenge = "http://localhost/worldchallenge.php";
@@ -79,10 +84,11 @@ namespace Host
 
 			BuildAchievementManager();
 
-			// No media server is set: the config request fails and Finalize loads the next level.
+			// The game server the host started (Servers): the config, then the bundles, then Finalize loads the
+			// next level; none started: the config request fails and Finalize loads the next level.
 			MediaAssetBundleManagement media = Kit.Comp<MediaAssetBundleManagement>("MediaAssetBundleManagement", null);
 			media.mediaConfigBaseName = "MediaConfig";
-			media.urlMediaRequest = "";
+			media.urlMediaRequest = Servers.MediaURL;
 			media.formatStringParametersMediaRequest = "?pf={0}&g={1}&v={2}&lg={6}&id={7}&id2={8}&h={9}";
 			media.timeOutFetchMediaConfig = 10f;
 			media.defaultMediaConfigFile = Kit.TextFile("MediaConfig");
@@ -139,7 +145,7 @@ namespace Host
 			es.friendlyNameLANGID = eventName + "_NAME";
 			es.descriptionLANGID = eventName + "_DESCR";
 			es.sceneName = sceneName;
-			es.mediaIsInResources = true;
+			es.mediaIsInResources = System.Array.IndexOf(downloaded, eventName) < 0;
 			es.screenOrientation = orientation;
 			es.recordType = recordType;
 			es.logoPrefab = Engine.Prefab("LOGO_" + eventName, go => go.AddComponent<PackedSprite>());

@@ -7,11 +7,12 @@ namespace Host
 {
 	public static class EventKit
 	{
-		// The scene under its sceneName, its media prefab (a MediaManager) under its media name.
-		public static void Register(string sceneName, Action build, string mediaName, Action<MediaManager> buildMedia)
+		// The scene under its sceneName, its media prefab (a MediaManager) under its media name in Resources; a
+		// downloaded one not in Resources but under the name that the game server's bundle file holds.
+		public static void Register(string sceneName, Action build, string mediaName, Action<MediaManager> buildMedia, bool downloaded = false)
 		{
 			Engine.RegisterScene(sceneName, build);
-			Engine.RegisterResource(mediaName, Engine.Prefab(mediaName, root => buildMedia(root.AddComponent<MediaManager>())));
+			Engine.RegisterResource((downloaded ? "AssetBundles/" : "") + mediaName, Engine.Prefab(mediaName, root => buildMedia(root.AddComponent<MediaManager>())));
 		}
 
 		// UIManager, the loading semaphore, "CameraGUI" and the time and progress display under it.

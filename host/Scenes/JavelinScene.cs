@@ -1,5 +1,6 @@
 // Stand-in for the Unity scene "Javelin" (the javelin throw) and its media prefab JAVELIN_MEDIA
-// (the asset bundle that EventLoadingScreen loads by the event's media name, here from Resources).
+// (the asset bundle that EventLoadingScreen loads by the event's media name: not in Resources, the bundle
+// downloaded from the game server, stubs/Servers/Media/JAVELIN_MEDIA.unity3d, names it).
 // The thrower starts at x = 0 and runs along +x to the foul line at x = 30; the ground is the
 // trigger "GROUND" whose top is y = 0. The tuning numbers come from src/Resources/JavelinVariables.xml.
 using UnityEngine;
@@ -13,7 +14,7 @@ namespace Host
 
 		public static void Register()
 		{
-			EventKit.Register(SceneName, Build, MediaName, BuildMedia);
+			EventKit.Register(SceneName, Build, MediaName, BuildMedia, true);
 		}
 
 		public static void Build()

@@ -6,46 +6,23 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Xml;
 
-public sealed class AdServer
+public sealed class AdServer : LoopbackServer
 {
-	public readonly string URL;
 	readonly string folder = Path.Combine(AppContext.BaseDirectory, "Servers", "Ads");
 	readonly XmlDocument list = new XmlDocument();
 	readonly Dictionary<string, int> served = new Dictionary<string, int>();
-	readonly HttpListener listener = new HttpListener();
 
 	public AdServer()
 	{
 		list.Load(Path.Combine(folder, "ads.xml"));
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		URL = "http://" + IPAddress.Loopback + ":" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-		free.Stop();
-		listener.Prefixes.Add(URL);
-		listener.Start();
-		listener.BeginGetContext(Serve, null);
 	}
 
-	public void Stop()
+	protected override byte[] Answer(HttpListenerRequest request, HttpListenerResponse response)
 	{
-		listener.Close();
-	}
-
-	void Serve(IAsyncResult result)
-	{
-		HttpListenerContext context;
-		try
-		{
-			context = listener.EndGetContext(result);
-			listener.BeginGetContext(Serve, null);
-		}
-		catch (Exception) { return; }   // stopped
-		HttpListenerResponse response = context.Response;
-		string path = context.Request.Url.AbsolutePath;
+		string path = request.Url.AbsolutePath;
 		byte[] body;
 		if (path.StartsWith("/pix/"))
 		{
@@ -57,11 +34,10 @@ public sealed class AdServer
 		}
 		else
 		{
-			body = Encoding.UTF8.GetBytes(NextAd(context.Request.QueryString["place"]));
+			body = Encoding.UTF8.GetBytes(NextAd(request.QueryString["place"]));
 			response.ContentType = "text/xml";
 		}
-		response.OutputStream.Write(body, 0, body.Length);
-		response.Close();
+		return body;
 	}
 
 	string NextAd(string place)
