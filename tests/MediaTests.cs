@@ -41,6 +41,9 @@ namespace Game.Tests
 				best = PlayerPrefs.GetFloat("JAVELIN_PERSO_RECORD");
 				Assert.Equal("#1 / 1", PlayerPrefs.GetString("WORLDRANK"));
 				Assert.Equal(best, PlayerPrefs.GetFloat("JAVELIN_WORLD_RECORD"));
+				// started again, the device takes the server's config, which it kept, and so where to post
+				first.Restart("wait 2");
+				Assert.StartsWith(Host.Servers.MediaURL.Replace("media", ""), MediaAssetBundleManagement.manager.ActionsBaseUrl);
 			}
 			// another device (data folder): a short throw ends its session; the world record is the first one's
 			using (GameRun second = Throw("swipe 300 200 510 410 0.19", "tap 950 10", "wait 1", "press SessionHomeButton", "wait 1", "press StatsButton", "wait 1"))

@@ -226,11 +226,11 @@ public class MediaAssetBundleManagement : MonoBehaviour
 			if(!File.Exists(mediaConfigName))
 			{
 	           	File.WriteAllText(mediaConfigName, www.text);
+			}
 	    		
 	           	PlayerPrefs.SetString("CURRMEDIACONFIGFILEDATE", date);
 	
 				xmlDocMediaConfig.Load(currMediaConfigFileName);
-			}
 			
 			if(xmlDocMediaConfig.FirstChild["MEDIA"].Attributes["Available"].Value.Equals("1"))
 			{
