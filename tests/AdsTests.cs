@@ -92,5 +92,29 @@ namespace Game.Tests
 				Assert.Equal("Menu", Application.loadedLevelName);
 			}
 		}
+
+		[Fact]
+		public void WithAServerTooSlowToAnswerTheSplashTimeOutGoesOnToTheMenu()
+		{
+			// a server that takes the request and does not answer
+			System.Net.Sockets.TcpListener slow = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			slow.Start();
+			Environment.SetEnvironmentVariable("GAME_AD_SERVER", "http://127.0.0.1:" + ((System.Net.IPEndPoint)slow.LocalEndpoint).Port + "/ad");
+			try
+			{
+				using (GameRun game = new GameRun("wait 4"))
+				{
+					Assert.Equal("Intersticiel", Application.loadedLevelName);   // the wait screen
+					game.Do("wait 2");
+					Assert.Equal("Menu", Application.loadedLevelName);   // limitTimeForIntersticielXMLRetrieval: 5 s
+					Assert.Equal(0, game.Shown("Ad AD_INTERSTICIEL"));
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("GAME_AD_SERVER", null);
+				slow.Stop();
+			}
+		}
 	}
 }

@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal double m_Until;
 		internal int m_YieldFrame;
 		internal Coroutine m_WaitFor;
+		internal WWW m_WaitWWW;
 		internal bool m_Done;
 		internal Coroutine() { }
 	}
@@ -67,6 +68,7 @@ namespace UnityEngine
 				co.m_Wait = WaitKind.Frame;
 				co.m_Until = 0;
 				co.m_WaitFor = null;
+				co.m_WaitWWW = y as WWW;
 				if (y is IEnumerator) { co.m_Stack.Push((IEnumerator)y); continue; }
 				if (y is Coroutine)
 				{
@@ -101,7 +103,7 @@ namespace UnityEngine
 			{
 				if (co.m_Done || co.m_Wait != kind) continue;
 				if (co.m_Owner.m_Destroyed) { Finish(co); continue; }
-				if (kind == WaitKind.Frame && (co.m_YieldFrame >= s_FrameCount || s_Time + 1e-6 < co.m_Until)) continue;
+				if (kind == WaitKind.Frame && (co.m_YieldFrame >= s_FrameCount || s_Time + 1e-6 < co.m_Until || (co.m_WaitWWW != null && !co.m_WaitWWW.isDone))) continue;
 				if (kind == WaitKind.EndOfFrame && co.m_YieldFrame > s_FrameCount) continue;
 				Step(co);
 			}

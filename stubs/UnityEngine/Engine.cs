@@ -72,6 +72,7 @@ namespace UnityEngine
 			s_Scenes.Clear();
 			s_Resources.Clear();
 			s_PendingLoad = null;
+			WWW.Forget();
 			s_LoadedLevel = -1;
 			s_LoadedLevelName = "";
 			s_Time = s_FixedTime = s_Unscaled = s_FixedAccum = s_LevelLoadTime = 0;
@@ -131,6 +132,7 @@ namespace UnityEngine
 		{
 			int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
 			double step = 1.0 / fps;
+			WWW.Pace(step);
 			s_FrameCount++;
 			s_UnscaledDelta = (float)step;
 			s_Unscaled += step;

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle (Unity 4): synchronous HTTP and file:// done in the constructor.
+// Stand-in for UnityEngine.WWW, WWWForm and AssetBundle (Unity 4): file:// read in the constructor; HTTP waited for
+// there for up to a second of real time, after which the request goes on while the frames run (see Pace).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +13,11 @@ namespace UnityEngine
 	public sealed class WWW : IDisposable
 	{
 		static HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		// a server that answers within this much real time is done at once; a slower one is waited for by the frames
+		const int AnswerWait = 1000;
+		static List<WWW> s_Pending = new List<WWW>();
+
+		System.Threading.Tasks.Task m_Task;
 
 		string m_Url;
 		string m_Error;
@@ -38,6 +44,12 @@ namespace UnityEngine
 			}
 			if (uri.Scheme != "http" && uri.Scheme != "https") { m_Error = "<url> malformed"; return; }
 			if (!Application.Online && !uri.IsLoopback) { m_Error = "Could not resolve host: " + uri.Host; return; }
+			m_Task = System.Threading.Tasks.Task.Run(() => Send(uri, post, contentType));
+			if (!m_Task.Wait(AnswerWait)) s_Pending.Add(this);
+		}
+
+		void Send(Uri uri, byte[] post, string contentType)
+		{
 			try
 			{
 				HttpRequestMessage req = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, uri);
@@ -61,18 +73,30 @@ namespace UnityEngine
 		static bool TaskCanceledExceptionLike(Exception e) { return e is System.Threading.Tasks.TaskCanceledException || e is OperationCanceledException; }
 
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return true; } }
+		// While a request is waited for, the game runs no faster than real time: a frame lasts at least its step.
+		internal static void Pace(double step)
+		{
+			if (s_Pending.Count == 0) return;
+			System.Threading.Tasks.Task.WaitAny(s_Pending.ConvertAll(w => w.m_Task).ToArray(), (int)(step * 1000));
+			s_Pending.RemoveAll(w => w.m_Task.IsCompleted);
+		}
+
+		internal static void Forget() { s_Pending.Clear(); }
+
+		void Wait() { if (m_Task != null) m_Task.Wait(); }
+
+		public bool isDone { get { return m_Task == null || m_Task.IsCompleted; } }
 		public float progress { get { return 1f; } }
 		public float uploadProgress { get { return 1f; } }
-		public string error { get { return m_Error; } }
-		public byte[] bytes { get { return m_Bytes; } }
-		public string text { get { return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
+		public string error { get { Wait(); return m_Error; } }
+		public byte[] bytes { get { Wait(); return m_Bytes; } }
+		public string text { get { Wait(); return Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF'); } }
 
 		public Texture2D texture
 		{
 			get
 			{
-				if (m_Texture == null) { m_Texture = new Texture2D(2, 2); m_Texture.LoadImage(m_Bytes); }
+				if (m_Texture == null) { m_Texture = new Texture2D(2, 2); m_Texture.LoadImage(bytes); }
 				return m_Texture;
 			}
 		}
@@ -81,7 +105,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (m_Bundle == null && m_Error == null && m_Bytes.Length > 0)
+				if (m_Bundle == null && error == null && m_Bytes.Length > 0)
 				{
 					m_Bundle = new AssetBundle(Encoding.UTF8.GetString(m_Bytes).Trim());
 					Engine.Print("bundle " + m_Url + ": " + m_Bundle.name);
@@ -90,7 +114,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(m_Bytes); }
+		public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(bytes); }
 		public void Dispose() { }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
