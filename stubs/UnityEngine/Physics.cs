@@ -91,11 +91,13 @@ namespace UnityEngine
 		{
 			foreach (Rigidbody rb in Engine.s_Rigidbodies.ToArray())
 				if (!rb.m_Destroyed && rb.m_GameObject.activeInHierarchy) rb.Integrate(dt);
+			// the static colliders do not move during the step: their shapes are taken once
 			List<Collider> statics = new List<Collider>();
+			List<WorldShape> staticShapes = new List<WorldShape>();
 			foreach (Collider c in Engine.s_Colliders)
-				if (c.Active && !c.isTrigger && !Dynamic(c.attachedRigidbody)) statics.Add(c);
+				if (c.Active && !c.isTrigger && !Dynamic(c.attachedRigidbody)) { statics.Add(c); staticShapes.Add(c.GetShape()); }
 			foreach (Rigidbody rb in Engine.s_Rigidbodies.ToArray())
-				if (!rb.m_Destroyed && rb.m_GameObject.activeInHierarchy) rb.Collide(statics);
+				if (!rb.m_Destroyed && rb.m_GameObject.activeInHierarchy) rb.Collide(statics, staticShapes);
 			List<Rigidbody> moving = Engine.s_Rigidbodies.FindAll(rb => !rb.m_Destroyed && rb.m_GameObject.activeInHierarchy && !rb.isKinematic);
 			for (int i = 0; i < moving.Count; i++)
 				for (int j = i + 1; j < moving.Count; j++) moving[i].Collide(moving[j]);

@@ -152,20 +152,28 @@ namespace UnityEngine
 		// the contact response against static colliders (no rigidbody, or a kinematic one): each solid collider
 		// of the body is pushed out along the contact normal and loses the velocity going into the surface, with
 		// the two materials' average friction and bounciness; a few passes settle several contacts
-		internal void Collide(List<Collider> statics)
+		internal void Collide(List<Collider> statics, List<WorldShape> shapes)
 		{
 			if (isKinematic) return;
 			List<Collider> own = Attached();
 			for (int pass = 0; pass < 4; pass++)
 				foreach (Collider c in own)
-					foreach (Collider s in statics)
+				{
+					if (c.isTrigger) continue;
+					WorldShape shape = c.GetShape();   // taken again only when a push-out moves the body
+					for (int i = 0; i < statics.Count; i++)
 					{
 						Vector3 n, p;
 						float depth;
-						if (c.isTrigger || !Shapes.Contact(c.GetShape(), s.GetShape(), out n, out depth, out p)) continue;
-						if (depth > MinPenetration) transform.position += Free(n, 2) * (depth - MinPenetration);
-						Respond(n, p, c.material, s.material);
+						if (!Shapes.Contact(shape, shapes[i], out n, out depth, out p)) continue;
+						if (depth > MinPenetration)
+						{
+							transform.position += Free(n, 2) * (depth - MinPenetration);
+							shape = c.GetShape();
+						}
+						Respond(n, p, c.material, statics[i].material);
 					}
+				}
 		}
 
 		// against another moving body: the push-out shared in inverse proportion to the masses, then the
