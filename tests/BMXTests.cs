@@ -71,5 +71,31 @@ namespace Game.Tests
 				Assert.Equal(fallen.x, rider.transform.position.x, 0);
 			}
 		}
+
+		[Fact]
+		public void ARideStartedAgainPutsTheArrivalFlagOnTheGroundAgain()
+		{
+			// the ride without input: 30 m before the arrival the flag is put on the ground
+			using (GameRun game = GameRun.ToEvent("BMX", "wait 1"))
+			{
+				BMXRider rider = BMXRider.manager;
+				Vector3 raw = rider.arrivalFlag.position;
+				for (int i = 0; i < 800 && rider.arrivalFlag.position == raw; i++)
+					game.Do("wait 0.1");
+				Vector3 placed = rider.arrivalFlag.position;
+				Assert.NotEqual(raw, placed);
+				Assert.True(rider.nFalls > 0);
+
+				// Init again; the landscape behind is gone, so the new start is put back where the ride was
+				Vector3 there = rider.transform.position;
+				rider.Init();
+				Assert.Equal(raw, rider.arrivalFlag.position);
+				Assert.Equal(0, rider.nFalls);
+				rider.transform.position = there;
+				game.Do("wait 2.1");
+				Assert.Equal(BMXRider.STEP.run, rider.step);
+				Assert.Equal(0f, (rider.arrivalFlag.position - placed).magnitude, 3);
+			}
+		}
 	}
 }

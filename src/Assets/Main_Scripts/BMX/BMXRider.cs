@@ -280,9 +280,11 @@ public class BMXRider: MonoBehaviour {
 		inTheAir = true;
 		maxDistAboveGroundInTheAir = 0f;
 		arrivalFlag.position = new Vector3(distanceToRide, 0f, 0f);
+		arrivalHasBeenSet = false;
 		nTricksInTheAir = 0;
 		nTricks = 0;
 		nMaxTricksInTheAir = 0;
+		nFalls = 0;
 	}
 	
 
