@@ -63,5 +63,20 @@ namespace Game.Tests
 				Assert.Equal(result.performance, PlayerPrefs.GetFloat("CANOE_PERSO_RECORD"));
 			}
 		}
+
+		[Fact]
+		public void ASharpTurnWhoseBankCrossesBehindItsStartLeavesTheBanksCorner()
+		{
+			using (GameRun game = GameRun.ToEvent("Canoe slalom"))
+			{
+				// a 135 degree turn 10 m after the start: the inner bank's two lines (8 m off each leg) cross behind it
+				CanoeSlalomPathManager paths = CanoeSlalomPathManager.manager;
+				Vector3[] turn = { Vector3.zero, new Vector3(0f, 0f, 10f), new Vector3(10f, 0f, 0f) };
+				Vector3 corner = Assert.Single(paths.GetPathSide(turn, paths.curveWidthPath, 1));
+				Assert.Equal(8f, corner.x, 3);
+				Assert.Equal(2f - 8f * Mathf.Sqrt(2f), corner.z, 3);
+				Assert.Equal(2, paths.GetPathSide(turn, paths.curveWidthPath, -1).Count);
+			}
+		}
 	}
 }

@@ -207,7 +207,7 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 							//until we find intersection, remove semi-lines
 							break;
 						}
-					} while(index-- >= 0);
+					} while(--index >= 0);
 					
 					var l = (listSemiLines.Count - 1) - index;
 					for(int s=0;s<l;s++) {
