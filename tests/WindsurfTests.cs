@@ -69,5 +69,15 @@ namespace Game.Tests
 				Assert.Equal(0, PlayerPrefs.GetInt("WINDSURF0"));
 			}
 		}
+
+		[Fact]
+		public void AfterAPauseInThePumpingTheNextStrokeFillsTheGaugeAgain()
+		{
+			// pumped from GO, 8 s without pumping, then one stroke (a turn of the finger round the pump)
+			using (GameRun game = GameRun.ToEvent("Windsurfing", "wait 6", "circle 512 192 100 4 2.02", "wait 8", "circle 512 192 100 1 0.49"))
+			{
+				Assert.True(Windsurf.manager.microHandle.matBlowingJauge.mainTextureOffset.y < -0.02f);
+			}
+		}
 	}
 }

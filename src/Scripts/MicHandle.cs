@@ -153,7 +153,7 @@ public class MicHandle : MonoBehaviour {
 			}
 		}
 		
-		pumpingAvancement -= pumpingDecCoef*Time.deltaTime;
+		pumpingAvancement = Mathf.Max(0, pumpingAvancement - pumpingDecCoef*Time.deltaTime);
 		
 		if (startingPumping)
 		{
