@@ -50,14 +50,14 @@ public class PingPongBall : MonoBehaviour {
 		while(elapsedTime < duration)
 		{
 			float t = elapsedTime/duration;
-			transform.localPosition = Vector3.Lerp(startPos,targetPos,Mathf.Sqrt(t));
+			transform.position = Vector3.Lerp(startPos,targetPos,Mathf.Sqrt(t));
 			
 			elapsedTime += Time.deltaTime;
 			
 			yield return null;
 		}
 		
-		transform.localPosition = targetPos;
+		transform.position = targetPos;
 	}
 	
 	public void JoinServicePosition(float duration)
