@@ -1,6 +1,7 @@
 // Swimming (E10) from the menu on the gestures of host/swimming.txt: finger circles swim the lengths,
 // a shake at the wall turns, the last wall stops the time; circles the wrong way pause the stroke;
 // a swimmer left waiting at the wall without the shake runs into the time-out.
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +58,19 @@ namespace Game.Tests
 				Assert.False(GameRun.Result().objectiveReached);
 				Assert.Equal(-1f, PlayerPrefs.GetFloat("SWIMMING_PERSO_RECORD", -1f));
 				Assert.Equal(100, PlayerPrefs.GetInt("CREDITS"));
+			}
+		}
+
+		[Fact]
+		public void AFingerKeptDownAtTheWallForOverAMinuteLeavesTheShakeTurning()
+		{
+			using (GameRun game = GameRun.ToEvent("Swimming", FirstLength))
+			{
+				// a finger put down at the wall and kept there 70 s (2100 frames), the shake while it stays down
+				Engine.SetFingers(new List<Vector2> { new Vector2(720f, 320f) });
+				game.Do("wait 70", "tilt 0 2 -1", "wait 0.19", "tilt 0 0 -1");
+				Engine.SetFingers(new List<Vector2>());
+				Assert.Equal(-1f, Swimmer.manager.swimDir);
 			}
 		}
 	}

@@ -489,7 +489,7 @@ public class Swimmer : MonoBehaviour
 			if (Input.touchCount == 1 && (Input.touches[0].phase == TouchPhase.Moved || Input.touches[0].phase == TouchPhase.Stationary))
 			{
 				
-				FINGERPOS nextFP = listFingerPos[indexStartListFingerPos + indexCountListFingerPos];
+				FINGERPOS nextFP = listFingerPos[(indexStartListFingerPos + indexCountListFingerPos) % listFingerPos.Count];
 				nextFP.pos = Input.touches[0].position;
 				nextFP.time = Time.time;
 								
@@ -532,13 +532,13 @@ public class Swimmer : MonoBehaviour
 			{
 					
 				
-					Vector2 diffV2 = listFingerPos[kk].pos - rotationPointPos;
+					Vector2 diffV2 = listFingerPos[kk % listFingerPos.Count].pos - rotationPointPos;
 					
 					if (diffV2.magnitude > minFingerRotRadius)
 					{
 						float currentAngle = Mathf.Acos(diffV2.normalized.x)*Mathf.Sign(diffV2.y)*180/Mathf.PI;						
 						listAngles[cccont] = currentAngle;
-						listTimes[cccont] = listFingerPos[kk].time;
+						listTimes[cccont] = listFingerPos[kk % listFingerPos.Count].time;
 						cccont++;
 					}
 
