@@ -124,6 +124,7 @@ public class FootballBall : MonoBehaviour {
 	public void BallVanish()
 	{
 		StopAllCoroutines();
+		CancelInvoke("ResetBallInvoke");
 		rigidbody.isKinematic = true;
 		collider.enabled = false;
 		ballGfxGO.renderer.enabled = false;
