@@ -106,12 +106,12 @@ public class BMXTinyWings : MonoBehaviour {
 		
 		
 		
-		//We are no more on the ground if the bmx has been lifted more than 1 unit
-		if((transform.position-hit.point).magnitude>1)
+		//We are no more on the ground if the bmx has been lifted more than 1 unit or has no landscape under it
+		if(!hasHit || (transform.position-hit.point).magnitude>1)
 			onGround = false;
 		
 		//Here we trigger the jump animation during a jump
-		if(!onGround && (transform.position-hit.point).magnitude>10 && !spriteJump.gameObject.active && Time.time-timeLastJumpAnim>3)
+		if(!onGround && hasHit && (transform.position-hit.point).magnitude>10 && !spriteJump.gameObject.active && Time.time-timeLastJumpAnim>3)
 		{
 			timeLastJumpAnim = Time.time;
 			StartJumpAnim();
