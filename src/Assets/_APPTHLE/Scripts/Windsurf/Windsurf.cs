@@ -507,7 +507,7 @@ public class Windsurf : MonoBehaviour
                         if (Time.time - timeLatestCollisionForceAndTorque > timeBetweenExpulsions)
                         {
                             moveVectLocale += -transform.forward * expulsionForce;
-                            rotateVectLocale += Mathf.Sign(rigidbody.angularVelocity.z) * Vector3.up * expulsionTorque;
+                            rotateVectLocale += Mathf.Sign(rigidbody.angularVelocity.y) * Vector3.up * expulsionTorque;
                             timeLatestCollisionForceAndTorque = Time.time;
                         }
                         addOppositeForceNextFrame = false;
