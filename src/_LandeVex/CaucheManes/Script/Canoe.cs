@@ -505,7 +505,7 @@ public class Canoe : MonoBehaviour {
 				{
 					force += -transform.forward * expulsionForce;
 
-					torque += (Mathf.Sign(rigidbody.angularVelocity.z) * Vector3.up) * expulsionTorque;
+					torque += (Mathf.Sign(rigidbody.angularVelocity.y) * Vector3.up) * expulsionTorque;
 				
 					timeLatestCollisionForceAndTorque = Time.time;
 				}
