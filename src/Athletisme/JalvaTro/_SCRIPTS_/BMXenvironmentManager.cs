@@ -29,6 +29,7 @@ public class BMXEnvironmentManager : MonoBehaviour {
 	public void Init () 
 	{
 		listElements.Clear ();
+		bigJumpDone = false;
 		
 		float xPos = AthleticEvent.manager.cameraAnimGO.transform.position.x - (nElementsToDisplay - 1) * elementWidth / 2 + offsetX;
 		
