@@ -96,7 +96,7 @@ public class CanoeChickenPath : MonoBehaviour {
 				transform.LookAt(transform.position +
 													Vector3.RotateTowards(transform.forward,
 																		(targetPos-initPos).normalized,
-																		flySpeedRotate * Mathf.PI/180/Time.deltaTime,
+																		flySpeedRotate * Mathf.PI/180*Time.deltaTime,
 																		float.PositiveInfinity));
 				elapsedTime +=Time.deltaTime;
 				yield return null;
