@@ -37,6 +37,7 @@ public class BMXDinosaureManager : MonoBehaviour {
 	
 	public void Init ()
 	{
+		listDinosaures.Clear ();
 		float minPosX = 0;
 		float posX = minPosX;
 		for (int i = 0; i < nDinosaures; i ++)
