@@ -142,7 +142,7 @@ public class PingPongRacket : MonoBehaviour
 		else
 			animationPongiste.Play(clipAnimLeftServe);	
 			
-		Invoke("ServiceFinished", animationPongiste[clipAnimRightServe].length);
+		Invoke("ServiceFinished", animationPongiste[transform.position.x > 0 ? clipAnimRightServe : clipAnimLeftServe].length / PingPongManager.manager.coefSpeedServiceAnim);
 	}
 	
 	private void Awake()
