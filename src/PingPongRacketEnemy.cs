@@ -56,7 +56,7 @@ public class PingPongRacketEnemy : MonoBehaviour
 	{
 		get 
 		{
-			return (int)PingPongVariables.manager.minEnemyDist;
+			return PingPongVariables.manager.minEnemyDist;
 		}
 	}
 	
@@ -64,7 +64,7 @@ public class PingPongRacketEnemy : MonoBehaviour
 	{
 		get 
 		{
-			return (int)PingPongVariables.manager.maxEnemyDist;
+			return PingPongVariables.manager.maxEnemyDist;
 		}
 	}
 	
