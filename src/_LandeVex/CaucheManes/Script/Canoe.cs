@@ -674,12 +674,12 @@ public class Canoe : MonoBehaviour {
 		AnimationEvent animEvent;
 		
 		animEvent = new AnimationEvent();
-		animEvent.time = timeRowEntersWaterAnimRow/coefSpeedAnimRow;
+		animEvent.time = timeRowEntersWaterAnimRow;
 		animEvent.functionName = "RightRowEntersWater";
 		animationRower.GetClip(clipAnimRowingRight).AddEvent(animEvent);
 		
 		animEvent = new AnimationEvent();
-		animEvent.time =timeRowEntersWaterAnimRow/coefSpeedAnimRow;
+		animEvent.time =timeRowEntersWaterAnimRow;
 		animEvent.functionName = "LeftRowEntersWater";
 		animationRower.GetClip(clipAnimRowingLeft).AddEvent(animEvent);
 		
