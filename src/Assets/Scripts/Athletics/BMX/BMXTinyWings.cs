@@ -174,7 +174,7 @@ public class BMXTinyWings : MonoBehaviour {
 		{
 			Vector3 vectorTangent = ComputeTangentVectToTerrain(transform.position);
 			targetForce = Mathf.Clamp01(Vector3.Dot(vectorTangent.normalized, transform.right))*1.0f;
-			relMoveForce = Mathf.Lerp(relMoveForce, targetForce, Time.smoothDeltaTime*2);
+			relMoveForce = Mathf.Lerp(relMoveForce, targetForce, Time.fixedDeltaTime*2);
 			
 			rigidbody.AddForce( vectorTangent.normalized*relMoveForce*maxMoveForce*(currSpeed -  Mathf.Clamp(rigidbody.velocity.magnitude, 0, currSpeed)), ForceMode.Force);
 
@@ -184,13 +184,13 @@ public class BMXTinyWings : MonoBehaviour {
 
 		if(onGround)
 		{
-			speedRelPedalAnim = Mathf.Lerp(speedRelPedalAnim, 1, Time.smoothDeltaTime*4);
+			speedRelPedalAnim = Mathf.Lerp(speedRelPedalAnim, 1, Time.fixedDeltaTime*4);
 
 
 		}
 		else
 		{
-			speedRelPedalAnim=Mathf.Clamp01(speedRelPedalAnim - speedPedalAnimDecRate*Time.smoothDeltaTime);
+			speedRelPedalAnim=Mathf.Clamp01(speedRelPedalAnim - speedPedalAnimDecRate*Time.fixedDeltaTime);
 		}
 		
 		UVAnimation uvAnim = spritePedal.GetAnim("Pedale");
