@@ -505,7 +505,7 @@ public class Canoe : MonoBehaviour {
 				{
 					force += -transform.forward * expulsionForce;
 
-					torque += (Mathf.Sign(rigidbody.angularVelocity.z) * Vector3.up) * expulsionTorque;
+					torque += (Mathf.Sign(rigidbody.angularVelocity.y) * Vector3.up) * expulsionTorque;
 				
 					timeLatestCollisionForceAndTorque = Time.time;
 				}
@@ -674,12 +674,12 @@ public class Canoe : MonoBehaviour {
 		AnimationEvent animEvent;
 		
 		animEvent = new AnimationEvent();
-		animEvent.time = timeRowEntersWaterAnimRow/coefSpeedAnimRow;
+		animEvent.time = timeRowEntersWaterAnimRow;
 		animEvent.functionName = "RightRowEntersWater";
 		animationRower.GetClip(clipAnimRowingRight).AddEvent(animEvent);
 		
 		animEvent = new AnimationEvent();
-		animEvent.time =timeRowEntersWaterAnimRow/coefSpeedAnimRow;
+		animEvent.time =timeRowEntersWaterAnimRow;
 		animEvent.functionName = "LeftRowEntersWater";
 		animationRower.GetClip(clipAnimRowingLeft).AddEvent(animEvent);
 		
