@@ -78,6 +78,10 @@ namespace Game.Tests
 				Assert.Equal(TimeOf(game, "FINISH!") - TimeOf(game, "GO!"), time, 1);
 				Assert.InRange(time, 16f, 18f);
 				Assert.Equal("text PerfTimeSeconds: " + (int)time, Engine.Output.Last(l => l.Contains("PerfTimeSeconds")).Substring(9));
+				// the cents shown at each frame are those of the seconds shown, as on the result screen
+				Assert.Equal(0, game.Shown("text PerfTimeCents: 100"));
+				Assert.EndsWith("''" + Engine.Output.Last(l => l.Contains("PerfTimeCents")).Substring(29),
+					AthleticEventsSetup.manager.GetRecordString(AthleticEventsSetup.RECORD.time, time));
 				Assert.Equal("text Achieved: 400", Engine.Output.Last(l => l.Contains("text Achieved")).Substring(9));
 			}
 		}

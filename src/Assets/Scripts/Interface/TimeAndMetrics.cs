@@ -142,7 +142,7 @@ public class TimeAndMetrics : MonoBehaviour
 		{
 		case AthleticEventsSetup.RECORD.time:
 			sprTxtPerfTimeSeconds.Text = ((int)value).ToString();
-			sprTxtPerfTimeCents.Text = (Mathf.RoundToInt((value-(int)value)*100)).ToString("D02");
+			sprTxtPerfTimeCents.Text = ((int)((value-(int)value)*100)).ToString("D02");
 			break;
 			
 		case AthleticEventsSetup.RECORD.distance:
