@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,33 @@ namespace Game.Tests
 				Assert.Equal("", PlayerPrefs.GetString("COUNTRY"));
 				game.Do("press Finland", "press OkButton");
 				Assert.Equal("FIN", PlayerPrefs.GetString("COUNTRY"));
+			}
+		}
+
+		// The events' setup (AthleticEventsSetup.xml) read again, as at a first start, on a device whose decimal
+		// separator is a comma (the engine starts each run in the invariant culture).
+		[Fact]
+		public void ADeviceWithADecimalCommaReadsTheEventsSetupAndPostsItsRecordsWithDots()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				CultureInfo culture = CultureInfo.CurrentCulture;
+				CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+				try
+				{
+					PlayerPrefs.DeleteKey("HAMMERTHROW_REFBESTRECORD");
+					AthleticEventsSetup boot = AthleticEventsSetup.manager;
+					AthleticEventsSetup.manager = null;
+					Object.Instantiate(boot.gameObject);
+					Assert.NotSame(boot, AthleticEventsSetup.manager);
+					Assert.Equal(86.74f, AthleticEventsSetup.manager.GetEventRefBestRecord("HAMMERTHROW"));
+					PlayerManager.manager.SetPersonalEventRecord("HAMMERTHROW", 62.5f);
+					Assert.Contains("record=\"62.5\"", PlayerManager.manager.GetPlayerScoresAndPerfsXML());
+				}
+				finally
+				{
+					CultureInfo.CurrentCulture = culture;
+				}
 			}
 		}
 	}

@@ -531,7 +531,7 @@ public class PlayerManager : MonoBehaviour {
 					if(setup.eventIsAvailable) {
 						writer.WriteStartElement("PERF_EVENT");
 							writer.WriteAttributeString("event", setup.eventName);
-							writer.WriteAttributeString("record", GetPersonalEventRecord(setup.eventName).ToString());
+							writer.WriteAttributeString("record", GetPersonalEventRecord(setup.eventName).ToString(System.Globalization.CultureInfo.InvariantCulture));
 							writer.WriteAttributeString("level", GetPersonalEventLevel(setup.eventName).ToString());
 							writer.WriteAttributeString("ctry", GetPersonalEventRecordCountry(setup.eventName));
 							writer.WriteAttributeString("gold", GetNumberOfMedals(setup.eventName, 2).ToString());
@@ -558,8 +558,8 @@ public class PlayerManager : MonoBehaviour {
 						writer.WriteAttributeString("type", ach.type.ToString());
 						switch(ach.type) {
 						case AchievementManager.ACHIEVEMENT_TYPE.accumulate:
-						writer.WriteAttributeString("progress", AchievementManager.manager.GetAccumulateAchievementProgress(ach.name).ToString());
-						writer.WriteAttributeString("target", ach.accumulateLimit.ToString());
+						writer.WriteAttributeString("progress", AchievementManager.manager.GetAccumulateAchievementProgress(ach.name).ToString(System.Globalization.CultureInfo.InvariantCulture));
+						writer.WriteAttributeString("target", ach.accumulateLimit.ToString(System.Globalization.CultureInfo.InvariantCulture));
 						break;
 						case AchievementManager.ACHIEVEMENT_TYPE.boolean:
 						
@@ -628,22 +628,22 @@ public class PlayerManager : MonoBehaviour {
 						foreach(XmlNode node in superNode) {
 							if(node.Name.Equals("RECORD_EVENT") && node.Attributes["event"]!=null){
 								if(node.Attributes["record"]!=null) {
-									SetWorldEventRecord(node.Attributes["event"].Value, float.Parse(node.Attributes["record"].Value));
+									SetWorldEventRecord(node.Attributes["event"].Value, float.Parse(node.Attributes["record"].Value, System.Globalization.CultureInfo.InvariantCulture));
 								}
 								if(node.Attributes["level"]!=null) {
 									SetWorldEventLevel(node.Attributes["event"].Value, int.Parse(node.Attributes["level"].Value));
 								}
 								if(node.Attributes["refbestrecord"]!=null) {
-									AthleticEventsSetup.manager.SetEventRefBestRecord(node.Attributes["event"].Value, float.Parse(node.Attributes["refbestrecord"].Value));
+									AthleticEventsSetup.manager.SetEventRefBestRecord(node.Attributes["event"].Value, float.Parse(node.Attributes["refbestrecord"].Value, System.Globalization.CultureInfo.InvariantCulture));
 								}
 							}
 							if(node.Name.Equals("RECORD_GAMEMODE")){
 								switch(node.Attributes["gamemode"].Value) {
 									case "survival":
-										SetWorldSessionRecord(GameModesManager.GAME_MODES.survival, float.Parse(node.Attributes["record"].Value));
+										SetWorldSessionRecord(GameModesManager.GAME_MODES.survival, float.Parse(node.Attributes["record"].Value, System.Globalization.CultureInfo.InvariantCulture));
 									break;
 									case "challenge":
-										SetWorldSessionRecord(GameModesManager.GAME_MODES.challenge, float.Parse(node.Attributes["record"].Value));
+										SetWorldSessionRecord(GameModesManager.GAME_MODES.challenge, float.Parse(node.Attributes["record"].Value, System.Globalization.CultureInfo.InvariantCulture));
 									break;
 								}
 							}

@@ -249,13 +249,13 @@ public class AthleticEventsSetup : MonoBehaviour
 			EventSetup es = dicoEventSetups[eventNode.Attributes["name"].Value];
 			es.ptsIfPersonalRecordBeaten = int.Parse(eventNode.Attributes["ptsIfPersonalRecordBeaten"].Value);
 			
-			es.objectiveIncrementAboveGold = float.Parse(eventNode.Attributes["objectiveIncrementAboveGold"].Value);
-			es.minObjective = float.Parse(eventNode.Attributes["minObjective"].Value);
-			es.maxObjective = float.Parse (eventNode.Attributes["maxObjective"].Value);
+			es.objectiveIncrementAboveGold = float.Parse(eventNode.Attributes["objectiveIncrementAboveGold"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			es.minObjective = float.Parse(eventNode.Attributes["minObjective"].Value, System.Globalization.CultureInfo.InvariantCulture);
+			es.maxObjective = float.Parse (eventNode.Attributes["maxObjective"].Value, System.Globalization.CultureInfo.InvariantCulture);
 			
 			if(!PlayerPrefs.HasKey(es.eventName + "_REFBESTRECORD"))
 			{
-				SetEventRefBestRecord(es.eventName,float.Parse(eventNode.Attributes["refBestRecord"].Value));
+				SetEventRefBestRecord(es.eventName,float.Parse(eventNode.Attributes["refBestRecord"].Value, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			foreach (XmlNode medalNode in eventNode.ChildNodes)
 			{
@@ -274,14 +274,14 @@ public class AthleticEventsSetup : MonoBehaviour
 				}
 				
 				ObjectiveSetup os = es.GetObjectiveSetup(medalId);
-				os.limitedTime = float.Parse(medalNode.Attributes["limitedTime"].Value);
-				os.objective = float.Parse(medalNode.Attributes["objective"].Value);
+				os.limitedTime = float.Parse(medalNode.Attributes["limitedTime"].Value, System.Globalization.CultureInfo.InvariantCulture);
+				os.objective = float.Parse(medalNode.Attributes["objective"].Value, System.Globalization.CultureInfo.InvariantCulture);
 				os.ptsIfObjectiveReached = int.Parse(medalNode.Attributes["ptsIfObjectiveReached"].Value);
 				os.ptsIfObjectiveReachedFirstTime = int.Parse(medalNode.Attributes["ptsIfObjectiveReachedFirstTime"].Value);
 				os.ptsIfObjectiveNotReached = int.Parse(medalNode.Attributes["ptsIfObjectiveNotReached"].Value);
-				os.param1 = float.Parse(medalNode.Attributes["param1"].Value);
-				os.param2 = float.Parse(medalNode.Attributes["param2"].Value);
-				os.param3 = float.Parse(medalNode.Attributes["param3"].Value);
+				os.param1 = float.Parse(medalNode.Attributes["param1"].Value, System.Globalization.CultureInfo.InvariantCulture);
+				os.param2 = float.Parse(medalNode.Attributes["param2"].Value, System.Globalization.CultureInfo.InvariantCulture);
+				os.param3 = float.Parse(medalNode.Attributes["param3"].Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 	}
