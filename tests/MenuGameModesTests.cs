@@ -60,5 +60,17 @@ namespace Game.Tests
 				Assert.False(bmx.Find("bronzeMedal").gameObject.activeSelf || bmx.Find("silverMedal").gameObject.activeSelf || bmx.Find("goldMedal").gameObject.activeSelf);
 			}
 		}
+
+		[Fact]
+		public void WithTheFirstCountryChoiceCancelledTheModesOpenWithoutACountry()
+		{
+			using (GameRun game = new GameRun("wait 2", "press CancelButton", "press PlayButton", "wait 1"))
+			{
+				Assert.Equal("", PlayerManager.manager.currentCountry);
+				Assert.Null(CountryManager.manager.GetCountry(""));
+				Assert.Equal(1, game.Shown("text GameModeTitle: Mode Tournament :"));
+				Assert.Equal(0, game.Shown("exception"));
+			}
+		}
 	}
 }

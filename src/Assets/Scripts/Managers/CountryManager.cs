@@ -29,7 +29,9 @@ public class CountryManager : MonoBehaviour
 	public TextAsset countriesXML;
 	
 	public Country GetCountry(string code){
-		return dicoCountries[code];
+		Country country = null;
+		dicoCountries.TryGetValue(code, out country);
+		return country;
 	}
 	
 	public class CountryComparer : IComparer<Country> {
