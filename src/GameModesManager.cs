@@ -32,7 +32,7 @@ public class GameModesManager : MonoBehaviour
 				dicoGameModes.Add(gm.gameMode, gm);
 		}
 		else
-			Destroy(manager);
+			Destroy(gameObject);
 	}
 	
 	public string	GetGameModeTitle(GAME_MODES gameMode)

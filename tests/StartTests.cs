@@ -46,6 +46,21 @@ namespace Game.Tests
 			}
 		}
 
+		// A boot manager waking a second time (scene 0 loaded again): the first one stays the manager.
+		[Fact]
+		public void ASecondBootManagerLeavesTheFirstInPlace()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				GameModesManager modes = GameModesManager.manager;
+				Object.Instantiate(modes.gameObject);
+				game.Do("wait 0.1");
+				Assert.True(modes && modes == GameModesManager.manager);
+				Assert.Single(Object.FindObjectsOfType(typeof(GameModesManager)));
+				Assert.Equal("Survival", modes.GetGameModeTitle(GameModesManager.GAME_MODES.survival));
+			}
+		}
+
 		// The events' setup (AthleticEventsSetup.xml) read again, as at a first start, on a device whose decimal
 		// separator is a comma (the engine starts each run in the invariant culture).
 		[Fact]
