@@ -36,7 +36,7 @@ public class GlobalMediaManager : MonoBehaviour
 				dicoMediasAudio.Add(m.name, m);
 		}
 		else
-			Destroy(manager.gameObject);
+			Destroy(gameObject);
 	}
 	
 	public GameObject	GetMedia(string name)

@@ -53,11 +53,16 @@ namespace Game.Tests
 			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
 				GameModesManager modes = GameModesManager.manager;
+				GlobalMediaManager media = GlobalMediaManager.manager;
 				Object.Instantiate(modes.gameObject);
+				Object.Instantiate(media.gameObject);
 				game.Do("wait 0.1");
 				Assert.True(modes && modes == GameModesManager.manager);
 				Assert.Single(Object.FindObjectsOfType(typeof(GameModesManager)));
 				Assert.Equal("Survival", modes.GetGameModeTitle(GameModesManager.GAME_MODES.survival));
+				Assert.True(media && media == GlobalMediaManager.manager);
+				Assert.Single(Object.FindObjectsOfType(typeof(GlobalMediaManager)));
+				Assert.NotNull(media.GetMedia("LEVEL_NOTIFICATION"));
 			}
 		}
 
