@@ -57,6 +57,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AJavelinBundleGoneSinceTheStartTakesItsLoadingScreenBackToTheEventList()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				File.Delete(Path.Combine(game.dataPath, "JAVELIN_MEDIA.assetbundle"));
+				game.Do("press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1", "press Javelin", "press Javelin", "wait 3");
+				Assert.Equal("Menu", Application.loadedLevelName);
+				Assert.False(EventLoadingScreen.manager);
+				Assert.NotNull(Object.FindObjectOfType(typeof(MenuSingleEvent)));
+			}
+		}
+
+		[Fact]
 		public void WithTheServerDownTheStartReachesTheMenuAndTheJavelinIsUnavailable()
 		{
 			Host.Servers.Stop();

@@ -100,6 +100,11 @@ public class EventLoadingScreen : MonoBehaviour
 			wwwMediaManagerLoader = new WWW(filePathName);
 			yield return wwwMediaManagerLoader;
 			eventSetup.mediaAssetBundle = wwwMediaManagerLoader.assetBundle;
+			if (!eventSetup.mediaAssetBundle)
+			{
+				HomeButtonHasBeenHit();
+				yield break;
+			}
 			Instantiate(wwwMediaManagerLoader.assetBundle.mainAsset);
 		}
 		else
