@@ -56,6 +56,16 @@ namespace Game.Tests
 			}
 		}
 
+		// France, Britain, Spain, Italy chosen, then Britain again: an empty entry among the former countries
+		[Fact]
+		public void ThePostedScoreOfEachCountryIsItsOwn()
+		{
+			using (GameRun game = GameRun.With(() => { PlayerPrefs.SetString("COUNTRY", "GBR"); PlayerPrefs.SetString("FORMER_COUNTRIES", "ITA;ESP;;FRA;;"); PlayerPrefs.SetInt("FRASCORE", 300); }, "wait 2"))
+			{
+				Assert.Contains("ctry=\"FRA\" score=\"300\"", PlayerManager.manager.GetPlayerScoresAndPerfsXML());
+			}
+		}
+
 		[Fact]
 		public void AJavelinBundleGoneSinceTheStartTakesItsLoadingScreenBackToTheEventList()
 		{

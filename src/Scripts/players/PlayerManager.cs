@@ -110,6 +110,8 @@ public class PlayerManager : MonoBehaviour {
 			foreach(string currCtryCode in ctryCodesSplit) {
 				if(!string.IsNullOrEmpty(currCtryCode)){
 					scores.Add(GetCountryScore(currCtryCode));
+				} else {
+					scores.Add(0);
 				}
 			}
 			return scores.ToArray();
