@@ -52,9 +52,9 @@ public class PatternManager : MonoBehaviour {
 			
 			XmlNode pos = doc.FirstChild.ChildNodes[indexPoint];
 			
-			pointGO.transform.position = new Vector3(float.Parse(pos.Attributes["X"].Value)*amplitudeDrawing.x,
-				float.Parse(pos.Attributes["Y"].Value)*amplitudeDrawing.y+offsetYPoints,
-				float.Parse(pos.Attributes["Z"].Value));
+			pointGO.transform.position = new Vector3(float.Parse(pos.Attributes["X"].Value, System.Globalization.CultureInfo.InvariantCulture)*amplitudeDrawing.x,
+				float.Parse(pos.Attributes["Y"].Value, System.Globalization.CultureInfo.InvariantCulture)*amplitudeDrawing.y+offsetYPoints,
+				float.Parse(pos.Attributes["Z"].Value, System.Globalization.CultureInfo.InvariantCulture));
 			
 			
 			PatternPoint patternPoint = pointGO.GetComponent<PatternPoint>();
