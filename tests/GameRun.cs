@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -48,6 +49,15 @@ namespace Game.Tests
 			PlayerPrefs.SetString("COUNTRY", "FRA");
 			prefs();
 			return game.Restart(script);
+		}
+
+		// The steps run on a device whose number format is the culture's (the engine starts each run invariant).
+		public static void InCulture(string culture, Action steps)
+		{
+			CultureInfo before = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo(culture);
+			try { steps(); }
+			finally { CultureInfo.CurrentCulture = before; }
 		}
 
 		public GameRun(params string[] script)

@@ -87,6 +87,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OnADeviceWithADecimalCommaTheRunnerTakesItsSetup()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				GameRun.InCulture("fr-FR", () => game.Do("press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1",
+					"press 110 m hurdles", "press 110 m hurdles", "wait 3"));
+				Assert.Equal(1.1f, HurdlesVariables.manager.booster1Coef1);   // HurdlesVariables.xml: 1.1
+			}
+		}
+
+		[Fact]
 		public void TheResultScreenShowsTheTimeObjectivePointsAndCreditsAndAWinGoesOneLevelUp()
 		{
 			using (GameRun game = AtTheStart())

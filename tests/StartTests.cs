@@ -1,4 +1,3 @@
-using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -73,23 +72,19 @@ namespace Game.Tests
 		{
 			using (GameRun game = new GameRun(GameRun.ToMenu))
 			{
-				CultureInfo culture = CultureInfo.CurrentCulture;
-				CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
-				try
+				AthleticEventsSetup boot = AthleticEventsSetup.manager;
+				string post = null;
+				GameRun.InCulture("fr-FR", () =>
 				{
 					PlayerPrefs.DeleteKey("HAMMERTHROW_REFBESTRECORD");
-					AthleticEventsSetup boot = AthleticEventsSetup.manager;
 					AthleticEventsSetup.manager = null;
 					Object.Instantiate(boot.gameObject);
-					Assert.NotSame(boot, AthleticEventsSetup.manager);
-					Assert.Equal(86.74f, AthleticEventsSetup.manager.GetEventRefBestRecord("HAMMERTHROW"));
 					PlayerManager.manager.SetPersonalEventRecord("HAMMERTHROW", 62.5f);
-					Assert.Contains("record=\"62.5\"", PlayerManager.manager.GetPlayerScoresAndPerfsXML());
-				}
-				finally
-				{
-					CultureInfo.CurrentCulture = culture;
-				}
+					post = PlayerManager.manager.GetPlayerScoresAndPerfsXML();
+				});
+				Assert.NotSame(boot, AthleticEventsSetup.manager);
+				Assert.Equal(86.74f, AthleticEventsSetup.manager.GetEventRefBestRecord("HAMMERTHROW"));
+				Assert.Contains("record=\"62.5\"", post);
 			}
 		}
 	}

@@ -95,9 +95,9 @@ public class EventVariables : MonoBehaviour
 			writer.WriteAttributeString("name", this.eventName);
 			foreach (KeyValuePair<string, Variable> pair in listSetups[indexSetup].dicoVariables) {
 				writer.WriteStartElement(pair.Value.name);
-				writer.WriteAttributeString("min", pair.Value.min.ToString());
-				writer.WriteAttributeString("max", pair.Value.max.ToString());
-				writer.WriteAttributeString("value", pair.Value.value.ToString());
+				writer.WriteAttributeString("min", pair.Value.min.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				writer.WriteAttributeString("max", pair.Value.max.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				writer.WriteAttributeString("value", pair.Value.value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				writer.WriteEndElement();
 			}
 			writer.WriteEndElement();
@@ -128,7 +128,7 @@ public class EventVariables : MonoBehaviour
 		XmlNode list = xmldoc.FirstChild;
 		foreach(XmlNode nodeVar in list.ChildNodes) 
 		{
-			listSetups[indexSetup].dicoVariables.Add(nodeVar.Name, new Variable(nodeVar.Name, float.Parse(nodeVar.Attributes["min"].Value), float.Parse(nodeVar.Attributes["max"].Value), float.Parse(nodeVar.Attributes["value"].Value)));
+			listSetups[indexSetup].dicoVariables.Add(nodeVar.Name, new Variable(nodeVar.Name, float.Parse(nodeVar.Attributes["min"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(nodeVar.Attributes["max"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(nodeVar.Attributes["value"].Value, System.Globalization.CultureInfo.InvariantCulture)));
 		}
 		
 		listSetups[indexSetup].setupNotSavedYet = false;
