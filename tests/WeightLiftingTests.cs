@@ -39,6 +39,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheFingerTrailIsRedrawnInItsOneMesh()
+		{
+			using (GameRun game = GameRun.ToEvent("Weightlifting", "wait 2.2", "circle 480 320 200 1 0.5"))
+			{
+				Mesh mesh = FingerTrail.manager.filter.sharedMesh;
+				Assert.True(mesh && mesh.vertices.Length > 0);
+				game.Do("circle 480 320 200 1 0.5");
+				Assert.Same(mesh, FingerTrail.manager.filter.sharedMesh);
+			}
+		}
+
+		[Fact]
 		public void TheDeviceKeptTiltedTipsTheLifterOverAFoulScoredZero()
 		{
 			using (GameRun game = Lift("tilt 0 -0.25 -1"))

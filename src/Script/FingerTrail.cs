@@ -193,7 +193,7 @@ public class FingerTrail : MonoBehaviour
 
 		}
 		
-		Mesh mesh = new Mesh();
+		Mesh mesh = filter.mesh;
 		mesh.name = gameObject.name;
 		mesh.Clear();
 		mesh.vertices = meshVertices;
