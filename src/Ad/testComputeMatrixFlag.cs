@@ -26,7 +26,7 @@ public class ExtractFlags: MonoBehaviour {
 				int n = (int)indexInit.y ;
 				while(baseImage.GetPixel(m, (int)indexInit.y).a > 0 && m > 0 )
 					--m;
-				while(baseImage.GetPixel((int)indexInit.x, n).a > 0 && m > 0 )
+				while(baseImage.GetPixel((int)indexInit.x, n).a > 0 && n < baseImage.height )
 					++n;
 				
 				indexInit = new Vector2(m-1, n-1);
