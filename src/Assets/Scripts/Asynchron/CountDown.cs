@@ -19,6 +19,7 @@ public class CountDown : MonoBehaviour {
 		case ScreenOrientation.PortraitUpsideDown:
 			transform.localScale *= coefSizePortrait;
 			break;
+		case ScreenOrientation.LandscapeRight:
 		case ScreenOrientation.LandscapeLeft:
 			transform.localScale *= coefSizeLandscape;
 			break;
