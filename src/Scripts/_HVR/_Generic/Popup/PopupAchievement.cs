@@ -68,7 +68,8 @@ public class PopupAchievement : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		Camera cam = GameObject.Find("CameraGUI").camera;
+		GameObject camGO = GameObject.Find("CameraGUI");
+		Camera cam = camGO ? camGO.camera : null;
 		if(cam)
 		{
 			targetPos       = cam.ViewportToWorldPoint(new Vector3(0.5f, 0.975f, 1));
