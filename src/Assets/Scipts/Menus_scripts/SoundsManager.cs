@@ -77,6 +77,7 @@ public class SoundsManager : MonoBehaviour
 
     public void PlaySound(string name, AudioSource audioSource)
     {
+        if (!isSoundON) return;
         AudioClip audioClip = null;
         if (dicoSounds.TryGetValue(name, out audioClip))
         {
