@@ -121,7 +121,7 @@ public class TimeAndMetrics : MonoBehaviour
 		{
 		case AthleticEventsSetup.RECORD.time:
 			sprTxtObjectiveTimeSeconds.Text = ((int)value).ToString();
-			sprTxtObjectiveTimeCents.Text = (Mathf.RoundToInt((value-(int)value)*100)).ToString("D02");
+			sprTxtObjectiveTimeCents.Text = ((int)((value-(int)value)*100)).ToString("D02");
 			break;
 			
 		case AthleticEventsSetup.RECORD.distance:
