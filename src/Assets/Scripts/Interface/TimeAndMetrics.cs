@@ -125,8 +125,8 @@ public class TimeAndMetrics : MonoBehaviour
 			break;
 			
 		case AthleticEventsSetup.RECORD.distance:
-			sprTxtObjectiveMetricsCm.Text = (((int)((value-(int)value)*100))).ToString("D02");
-			sprTxtObjectiveMetricsMeters.Text = ((int)value).ToString();
+			sprTxtObjectiveMetricsCm.Text = (Mathf.RoundToInt(value*100)%100).ToString("D02");
+			sprTxtObjectiveMetricsMeters.Text = (Mathf.RoundToInt(value*100)/100).ToString();
 			sprTxtObjectiveMetricsUnits.Text = "m";
 			break;
 			
