@@ -106,6 +106,7 @@ public class EventLoadingScreen : MonoBehaviour
 				yield break;
 			}
 			Instantiate(wwwMediaManagerLoader.assetBundle.mainAsset);
+			wwwMediaManagerLoader.Dispose();
 		}
 		else
 		{
