@@ -257,7 +257,7 @@ public class PlayerManager : MonoBehaviour {
 	
 	public float GetPersonalEventRecord(string eventName) {
 		if(!PlayerPrefs.HasKey(eventName+"_PERSO_RECORD")) {
-			SetPersonalEventRecord(eventName, -1f);
+			PlayerPrefs.SetFloat(eventName+"_PERSO_RECORD", -1f);
 		}
 		return PlayerPrefs.GetFloat(eventName+"_PERSO_RECORD");
 	}
