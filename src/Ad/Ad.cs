@@ -104,6 +104,8 @@ public class Ad : MonoBehaviour
 		
 		nextAdInfo.step = STEP.ok;
 		nextAdInfo.receivedTime = Time.time;
+		if (currAdInfo.pixAD)
+			Destroy(currAdInfo.pixAD);
 		currAdInfo = nextAdInfo;
 		nextAdInfo = new AdInfo();
 		isFetching = false;
