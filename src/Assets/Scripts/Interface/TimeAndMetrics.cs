@@ -120,8 +120,8 @@ public class TimeAndMetrics : MonoBehaviour
 		switch(recordType)
 		{
 		case AthleticEventsSetup.RECORD.time:
-			sprTxtObjectiveTimeSeconds.Text = ((int)value).ToString();
-			sprTxtObjectiveTimeCents.Text = ((int)((value-(int)value)*100)).ToString("D02");
+			sprTxtObjectiveTimeSeconds.Text = (Mathf.RoundToInt(value*100)/100).ToString();
+			sprTxtObjectiveTimeCents.Text = (Mathf.RoundToInt(value*100)%100).ToString("D02");
 			break;
 			
 		case AthleticEventsSetup.RECORD.distance:
