@@ -47,5 +47,23 @@ namespace Game.Tests
 				Assert.Equal(42.3f, AchievementManager.manager.GetAccumulateAchievementProgress("MARATHON_CUMUL_42KM"), 3);
 			}
 		}
+
+		// The pulse of a time or score text (SpriteRescaleLoop), started again halfway through its swing.
+		[Fact]
+		public void APulseStartedAgainHalfwayEndsAtTheTextsOwnScale()
+		{
+			using (GameRun game = new GameRun("wait 1"))
+			{
+				SpriteRescaleLoop pulse = new GameObject("PerfTime").AddComponent<SpriteRescaleLoop>();
+				pulse.durationAnimLoop = 0.5f;
+				pulse.targetScaleCoef = 1.25f;
+				pulse.disableAfterAnimation = true;
+				pulse.Animate();
+				game.Do("wait 0.1");
+				pulse.Animate();
+				game.Do("wait 1");
+				Assert.Equal(Vector3.one, pulse.transform.localScale);
+			}
+		}
 	}
 }

@@ -57,7 +57,7 @@ public class SpriteRescaleLoop : MonoBehaviour {
 		if (!spriteText) {
 			spriteText = GetComponent<SpriteText>();
 		}
-		initScale = transform.localScale;
+		transform.localScale = initScale;
 		StopAllCoroutines();
 		StartCoroutine(AnimateCoroutine());
 	}
