@@ -35,7 +35,7 @@ public class BackgroundManager : MonoBehaviour
 	{
 		if(cycleMaterial)
 		{
-			if(movingCamera && bckgMaterialToCycle)
+			if(movingCamera && bckgMaterialToCycle && Time.deltaTime > 0)
 			{
 				Vector3 cameraMvt = Vector3.zero;
 				
