@@ -145,6 +145,8 @@ public class Ad : MonoBehaviour
 	void AdFailed(float timeNext, string error)
 	{
 		nextAdInfo.step = STEP.error;
+		if (currAdInfo.step == STEP.loadingPicture)
+			currAdInfo.step = STEP.error;
 		isFetching = false;
 		
 		if (AdManager.manager.debug) Debug.Log("Ad " + name + " failed: " + error);
