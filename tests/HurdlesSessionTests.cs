@@ -78,7 +78,22 @@ namespace Game.Tests
 				Assert.Equal(TimeOf(game, "FINISH!") - TimeOf(game, "GO!"), time, 1);
 				Assert.InRange(time, 16f, 18f);
 				Assert.Equal("text PerfTimeSeconds: " + (int)time, Engine.Output.Last(l => l.Contains("PerfTimeSeconds")).Substring(9));
+				// the cents shown at each frame are those of the seconds shown, as on the result screen
+				Assert.Equal(0, game.Shown("text PerfTimeCents: 100"));
+				Assert.EndsWith("''" + Engine.Output.Last(l => l.Contains("PerfTimeCents")).Substring(29),
+					AthleticEventsSetup.manager.GetRecordString(AthleticEventsSetup.RECORD.time, time));
 				Assert.Equal("text Achieved: 400", Engine.Output.Last(l => l.Contains("text Achieved")).Substring(9));
+			}
+		}
+
+		[Fact]
+		public void OnADeviceWithADecimalCommaTheRunnerTakesItsSetup()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				GameRun.InCulture("fr-FR", () => game.Do("press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1",
+					"press 110 m hurdles", "press 110 m hurdles", "wait 3"));
+				Assert.Equal(1.1f, HurdlesVariables.manager.booster1Coef1);   // HurdlesVariables.xml: 1.1
 			}
 		}
 

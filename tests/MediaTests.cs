@@ -56,6 +56,29 @@ namespace Game.Tests
 			}
 		}
 
+		// France, Britain, Spain, Italy chosen, then Britain again: an empty entry among the former countries
+		[Fact]
+		public void ThePostedScoreOfEachCountryIsItsOwn()
+		{
+			using (GameRun game = GameRun.With(() => { PlayerPrefs.SetString("COUNTRY", "GBR"); PlayerPrefs.SetString("FORMER_COUNTRIES", "ITA;ESP;;FRA;;"); PlayerPrefs.SetInt("FRASCORE", 300); }, "wait 2"))
+			{
+				Assert.Contains("ctry=\"FRA\" score=\"300\"", PlayerManager.manager.GetPlayerScoresAndPerfsXML());
+			}
+		}
+
+		[Fact]
+		public void AJavelinBundleGoneSinceTheStartTakesItsLoadingScreenBackToTheEventList()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				File.Delete(Path.Combine(game.dataPath, "JAVELIN_MEDIA.assetbundle"));
+				game.Do("press PlayButton", "wait 1", "press SingleEvent", "press SingleEvent", "wait 1", "press Javelin", "press Javelin", "wait 3");
+				Assert.Equal("Menu", Application.loadedLevelName);
+				Assert.False(EventLoadingScreen.manager);
+				Assert.NotNull(Object.FindObjectOfType(typeof(MenuSingleEvent)));
+			}
+		}
+
 		[Fact]
 		public void WithTheServerDownTheStartReachesTheMenuAndTheJavelinIsUnavailable()
 		{

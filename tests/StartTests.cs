@@ -44,5 +44,48 @@ namespace Game.Tests
 				Assert.Equal("FIN", PlayerPrefs.GetString("COUNTRY"));
 			}
 		}
+
+		// A boot manager waking a second time (scene 0 loaded again): the first one stays the manager.
+		[Fact]
+		public void ASecondBootManagerLeavesTheFirstInPlace()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				GameModesManager modes = GameModesManager.manager;
+				GlobalMediaManager media = GlobalMediaManager.manager;
+				Object.Instantiate(modes.gameObject);
+				Object.Instantiate(media.gameObject);
+				game.Do("wait 0.1");
+				Assert.True(modes && modes == GameModesManager.manager);
+				Assert.Single(Object.FindObjectsOfType(typeof(GameModesManager)));
+				Assert.Equal("Survival", modes.GetGameModeTitle(GameModesManager.GAME_MODES.survival));
+				Assert.True(media && media == GlobalMediaManager.manager);
+				Assert.Single(Object.FindObjectsOfType(typeof(GlobalMediaManager)));
+				Assert.NotNull(media.GetMedia("LEVEL_NOTIFICATION"));
+			}
+		}
+
+		// The events' setup (AthleticEventsSetup.xml) read again, as at a first start, on a device whose decimal
+		// separator is a comma (the engine starts each run in the invariant culture).
+		[Fact]
+		public void ADeviceWithADecimalCommaReadsTheEventsSetupAndPostsItsRecordsWithDots()
+		{
+			using (GameRun game = new GameRun(GameRun.ToMenu))
+			{
+				AthleticEventsSetup boot = AthleticEventsSetup.manager;
+				string post = null;
+				GameRun.InCulture("fr-FR", () =>
+				{
+					PlayerPrefs.DeleteKey("HAMMERTHROW_REFBESTRECORD");
+					AthleticEventsSetup.manager = null;
+					Object.Instantiate(boot.gameObject);
+					PlayerManager.manager.SetPersonalEventRecord("HAMMERTHROW", 62.5f);
+					post = PlayerManager.manager.GetPlayerScoresAndPerfsXML();
+				});
+				Assert.NotSame(boot, AthleticEventsSetup.manager);
+				Assert.Equal(86.74f, AthleticEventsSetup.manager.GetEventRefBestRecord("HAMMERTHROW"));
+				Assert.Contains("record=\"62.5\"", post);
+			}
+		}
 	}
 }

@@ -100,7 +100,13 @@ public class EventLoadingScreen : MonoBehaviour
 			wwwMediaManagerLoader = new WWW(filePathName);
 			yield return wwwMediaManagerLoader;
 			eventSetup.mediaAssetBundle = wwwMediaManagerLoader.assetBundle;
+			if (!eventSetup.mediaAssetBundle)
+			{
+				HomeButtonHasBeenHit();
+				yield break;
+			}
 			Instantiate(wwwMediaManagerLoader.assetBundle.mainAsset);
+			wwwMediaManagerLoader.Dispose();
 		}
 		else
 		{

@@ -120,13 +120,13 @@ public class TimeAndMetrics : MonoBehaviour
 		switch(recordType)
 		{
 		case AthleticEventsSetup.RECORD.time:
-			sprTxtObjectiveTimeSeconds.Text = ((int)value).ToString();
-			sprTxtObjectiveTimeCents.Text = (Mathf.RoundToInt((value-(int)value)*100)).ToString("D02");
+			sprTxtObjectiveTimeSeconds.Text = (Mathf.RoundToInt(value*100)/100).ToString();
+			sprTxtObjectiveTimeCents.Text = (Mathf.RoundToInt(value*100)%100).ToString("D02");
 			break;
 			
 		case AthleticEventsSetup.RECORD.distance:
-			sprTxtObjectiveMetricsCm.Text = (((int)((value-(int)value)*100))).ToString("D02");
-			sprTxtObjectiveMetricsMeters.Text = ((int)value).ToString();
+			sprTxtObjectiveMetricsCm.Text = (Mathf.RoundToInt(value*100)%100).ToString("D02");
+			sprTxtObjectiveMetricsMeters.Text = (Mathf.RoundToInt(value*100)/100).ToString();
 			sprTxtObjectiveMetricsUnits.Text = "m";
 			break;
 			
@@ -142,7 +142,7 @@ public class TimeAndMetrics : MonoBehaviour
 		{
 		case AthleticEventsSetup.RECORD.time:
 			sprTxtPerfTimeSeconds.Text = ((int)value).ToString();
-			sprTxtPerfTimeCents.Text = (Mathf.RoundToInt((value-(int)value)*100)).ToString("D02");
+			sprTxtPerfTimeCents.Text = ((int)((value-(int)value)*100)).ToString("D02");
 			break;
 			
 		case AthleticEventsSetup.RECORD.distance:
