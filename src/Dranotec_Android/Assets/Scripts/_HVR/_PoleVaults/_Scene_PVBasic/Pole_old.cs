@@ -172,7 +172,7 @@ public class Pole_old : MonoBehaviour {
 						case TouchPhase.Canceled:
                             if (jumperLocked)
                             {
-                                Vector3 midJumperProj = highPart.InverseTransformDirection(jumper.position);
+                                Vector3 midJumperProj = highPart.InverseTransformPoint(jumper.position);
                                 midJumperProj.x = 0;
                                 midJumperProj = highPart.TransformPoint(midJumperProj);
 
