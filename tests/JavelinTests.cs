@@ -57,5 +57,19 @@ namespace Game.Tests
 				Assert.Equal(0, PlayerPrefs.GetInt("JAVELIN0"));
 			}
 		}
+
+		// The event's objects inited again after a throw, as for a new attempt.
+		[Fact]
+		public void InitedAgainAfterAThrowTheChickenRunsOffAgainAtItsOwnSpeed()
+		{
+			using (GameRun game = Throw("swipe 300 200 590 490 0.19"))
+			{
+				JavelinChicken chicken = ((JavelinThrowEvent)AthleticEvent.manager).chicken;
+				chicken.Init();
+				float x = chicken.transform.position.x;
+				Engine.Frame();
+				Assert.Equal(JavelinVariables.manager.chickenSpeedRun * Time.deltaTime, chicken.transform.position.x - x, 4);
+			}
+		}
 	}
 }

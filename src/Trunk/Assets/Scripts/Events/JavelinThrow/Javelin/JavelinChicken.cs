@@ -95,6 +95,7 @@ public class JavelinChicken : MonoBehaviour
         transform.position = startPosition;
         transform.rotation = startRotation;
 
+        StopAllCoroutines();
         StartCoroutine(ChickenAnimateCoroutine());
     }
     #endregion
