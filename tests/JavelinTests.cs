@@ -71,5 +71,18 @@ namespace Game.Tests
 				Assert.Equal(JavelinVariables.manager.chickenSpeedRun * Time.deltaTime, chicken.transform.position.x - x, 4);
 			}
 		}
+
+		[Fact]
+		public void InitedAgainAfterAThrowTheThrowerRunsUpAgainAndWaitsForANewSwipe()
+		{
+			using (GameRun game = Throw("swipe 300 200 590 490 0.19"))
+			{
+				JavelinThrower thrower = JavelinThrower.manager;
+				thrower.Init();
+				game.Do("wait 3");
+				Assert.Equal(JavelinThrower.STEP.run, thrower.step);
+				Assert.False(thrower.javelinHasBeenThrown);
+			}
+		}
 	}
 }

@@ -209,6 +209,8 @@ public class JavelinThrower : MonoBehaviour {
 		javelin.transform.localEulerAngles = Vector3.zero;
 		
 		step = STEP.animStart;
+		fingerVertMove = false;
+		javelinHasBeenThrown = false;
 		
 		velocity = throwerStartVelocity;
 	}
