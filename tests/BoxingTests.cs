@@ -96,5 +96,20 @@ namespace Game.Tests
 				Assert.Equal(-1f, PlayerPrefs.GetFloat("BOXE_PERSO_RECORD", -1f));
 			}
 		}
+
+		// The camera helper beside the boxing scripts, on its own: SwitchLane takes it over to the other lane.
+		[Fact]
+		public void AfterSwitchLaneTheFollowingCameraGoesOverToTheOtherLanesDepth()
+		{
+			using (GameRun game = new GameRun("wait 2"))
+			{
+				CameraFollowsTarget follow = new GameObject("Camera").AddComponent<CameraFollowsTarget>();
+				follow.transform.position = new Vector3(0f, 2f, -10f);
+				follow.target = new GameObject("Target").transform;
+				follow.SendMessage("SwitchLane");
+				game.Do("wait 3");
+				Assert.Equal(10f, follow.transform.position.z, 2);
+			}
+		}
 	}
 }

@@ -6,6 +6,7 @@ public class CameraFollowsTarget : MonoBehaviour
 	public bool lookAtTarget;
 	private Vector3 cameraPos;
 	private Vector3 targetPos;
+	private float cameraStartPosZ;
 	public float laneSide = 1f;
 
 	void SwitchLane()
@@ -17,6 +18,7 @@ public class CameraFollowsTarget : MonoBehaviour
 	void Start ()
 	{
 		cameraPos = transform.position;
+		cameraStartPosZ = transform.position.z;
 		targetPos = target.position;
 	}
 	
@@ -27,7 +29,7 @@ public class CameraFollowsTarget : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		cameraPos = Vector3.Lerp(cameraPos, new Vector3(target.position.x,cameraPos.y,cameraPos.z*laneSide), Time.deltaTime*6f);
+		cameraPos = Vector3.Lerp(cameraPos, new Vector3(target.position.x,cameraPos.y,cameraStartPosZ*laneSide), Time.deltaTime*6f);
 		targetPos = Vector3.Lerp(targetPos, target.position,Time.deltaTime*6f);
 		
 		transform.position = cameraPos;
