@@ -172,5 +172,18 @@ namespace Game.Tests
 				Assert.True(EventLoadingScreen.manager.buttonPlay.gameObject.activeInHierarchy);
 			}
 		}
+
+		// The hurdles laid again by Init, as for a new run: those of both lanes replace the earlier ones.
+		[Fact]
+		public void InitedAgainTheHurdlesOfBothLanesReplaceTheEarlierOnes()
+		{
+			using (GameRun game = AtTheStart())
+			{
+				HurdlesManager.manager.Init();
+				game.Do("wait 0.1");
+				Assert.Equal(10, Hurdles().Length);
+				Assert.Equal(20, Object.FindObjectsOfType(typeof(Hurdle)).Length);
+			}
+		}
 	}
 }

@@ -8,6 +8,7 @@ public class HurdlesManager : MonoBehaviour {
 	public GameObject hurdlePrefab;
 	
 	List<Hurdle> listHurdles = new List<Hurdle>();
+	List<GameObject> listOtherLaneHurdles = new List<GameObject>();
 	
 	void Awake(){
 		if(!manager){
@@ -77,6 +78,10 @@ public class HurdlesManager : MonoBehaviour {
 				}
 			}
 			listHurdles.Clear();
+			foreach(GameObject hurdleGO in listOtherLaneHurdles){
+				Destroy(hurdleGO);
+			}
+			listOtherLaneHurdles.Clear();
 		}
 		
 		for(int i = 0; i<nHurdles; ++i){
@@ -88,6 +93,8 @@ public class HurdlesManager : MonoBehaviour {
 			
 			hurdleGO = Instantiate(hurdleGO) as GameObject;
 			hurdleGO.transform.localPosition += Vector3.forward * 1.44f;
+			hurdleGO.transform.parent = transform;
+			listOtherLaneHurdles.Add(hurdleGO);
 		}
 	}
 }
