@@ -63,6 +63,7 @@ public class Pole_old : MonoBehaviour {
         cameraFollow.Init();
 		currPoleRotSpeed        = angularSpeedRotPole;
 		currPoleRotAngle        = startAngleRotPole;
+		currPoleLength          = maxLengthPole;
 		pole.localRotation      = Quaternion.Euler(new Vector3(0, 0, currPoleRotAngle));
 		step                    = STEP.animStart;
         jumperLocked            = false;
