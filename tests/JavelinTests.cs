@@ -84,5 +84,29 @@ namespace Game.Tests
 				Assert.False(thrower.javelinHasBeenThrown);
 			}
 		}
+
+		// The camera's depth on the first frame that it follows the javelin (it keeps its start depth until then).
+		static float FollowDepth(Transform camera)
+		{
+			for (int frame = 0; frame < 300 && camera.position.z == -10f; frame++)
+				Engine.Frame();
+			return camera.position.z;
+		}
+
+		[Fact]
+		public void InitedAgainTheCameraFollowsTheNextThrowFromTheDepthOfItsOwnAngle()
+		{
+			using (GameRun game = GameRun.ToEvent("Javelin", "wait 4.6", "swipe 300 200 590 367 0.19"))
+			{
+				JavelinCameraFollowsTarget camera = JavelinThrower.manager.cameraFollowsTarget;
+				FollowDepth(camera.transform);   // a flatter first throw
+				game.Do("wait 8");
+				camera.Init();
+				JavelinThrower.manager.Init();
+				game.Do("wait 4.5", "swipe 300 200 590 490 0.19");
+				// at 45 degrees, halfway between 20 m away from the javelin and the start's 10 m
+				Assert.Equal(-15f, FollowDepth(camera.transform), 2);
+			}
+		}
 	}
 }

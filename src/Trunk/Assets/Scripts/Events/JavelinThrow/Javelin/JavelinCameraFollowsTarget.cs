@@ -25,6 +25,7 @@ public class JavelinCameraFollowsTarget : MonoBehaviour
     {
         this.transform.position = cameraInitPos;
         cameraPos = transform.position;
+        atLeastOnceFixedUpdate = false;
     }
 
     void SwitchLane()
