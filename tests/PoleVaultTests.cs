@@ -49,5 +49,21 @@ namespace Game.Tests
 				Assert.Equal(0, PlayerPrefs.GetInt("POLEVAULT0"));
 			}
 		}
+
+		// Inited again after a jump, as for a new attempt: the pole that fell is held again where the jumper takes it.
+		[Fact]
+		public void InitedAgainAfterAJumpThePoleIsHeldAgainAndNoLongerFalls()
+		{
+			using (GameRun game = Jump("swipe 426 299 330 195 0.79"))
+			{
+				PoleVaultPole pole = PoleVaultManager.manager.pole;
+				Assert.False(pole.rigidbody.isKinematic);
+				PoleVaultManager.manager.Init();
+				game.Do("wait 1");
+				Assert.True(pole.rigidbody.isKinematic);
+				Assert.True(pole.collider.isTrigger);
+				Assert.Equal(Vector3.zero, pole.transform.localPosition);   // at the pivot on the jumper
+			}
+		}
 	}
 }

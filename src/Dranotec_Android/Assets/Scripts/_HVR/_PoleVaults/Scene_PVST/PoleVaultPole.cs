@@ -50,6 +50,9 @@ public class PoleVaultPole : MonoBehaviour
         transform.rotation = initRot;
         currPoleRotAngle = 0;
         currBendRate = 0;
+        CancelInvoke("MakePolePhysics");
+        rigidbody.isKinematic = true;
+        collider.isTrigger = true;
     }
 
     IEnumerator AnimationStartCoroutine()
