@@ -832,7 +832,7 @@ public class WeightLifter : MonoBehaviour
 		}
 		case WeightLifter.STEP.animEnd:
 			this.animationLifter[this.clipAnimBalance].normalizedTime = Mathf.Lerp(this.animationLifter[this.clipAnimBalance].normalizedTime, 0.5f, Time.deltaTime * 4f);
-			if ((double)(this.animationLifter[this.clipAnimBalance].normalizedTime - 0.5f) < 0.05 && TimeManager.manager.elapsedTime <= AthleticEvent.manager.objective)
+			if ((double)Mathf.Abs(this.animationLifter[this.clipAnimBalance].normalizedTime - 0.5f) < 0.05 && TimeManager.manager.elapsedTime <= AthleticEvent.manager.objective)
 			{
 				Debug.Log("WEIGHTLIFING VICTORY");
 				this.animationLifter.CrossFade(this.clipAnimBalanceVictory);
