@@ -143,7 +143,7 @@ public class Rope : MonoBehaviour
 		int nMax = 0;
 		float epsilon = 0.000001f;
 		float inf = Mathf.Acos(k); // On converge au plus vite
-		float up = 0.5f * Mathf.PI;
+		float up = Mathf.PI;
 		float mid = (inf + up) / 2f;
 		float result;
 		do
