@@ -476,7 +476,7 @@ public class Runner110Hurdles : MonoBehaviour
 		
 		clipAnimStartInitSpeed = animationRunner[clipAnimStart].speed;
 		clipAnimRunInitSpeed = animationRunner[clipAnimRun].speed * runnerMaxSpeed / refVelocityAnimRun;
-		clipAnimRunFastInitSpeed = animationRunner[clipAnimRunFast].speed * .75f * runnerMaxSpeed / refVelocityAnimRun;
+		clipAnimRunFastInitSpeed = animationRunner[clipAnimRunFast].speed * .75f * runnerMaxSpeed / refVelocityAnimRunFast;
 		
 		animationRunner.Play( clipAnimStart );
 		animationRunner[clipAnimStart].speed = 0f;
