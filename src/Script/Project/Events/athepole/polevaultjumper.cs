@@ -298,7 +298,7 @@ public class PoleVaultJumper : MonoBehaviour {
 
                 transform.parent.LookAt(transform.parent.position + Vector3.Cross(jumpDir, Vector3.forward), Vector3.up);
                 jumpVelocity = (transform.parent.position - previousPos) / TimeManager.manager.elapsedTime;
-                previousPos = jumpVelocity;
+                previousPos = transform.parent.position;
                 fingerWave.active = false;
                 break;
 
