@@ -107,6 +107,7 @@ public class JavelinThrowerFieldManager : MonoBehaviour{
 		{
 			Destroy(go);
 		}
+		listBorderLines.Clear();
 		float arcAngle = fieldAngle  * Mathf.PI / 180;
 		
 		float maxDist = startRadius + deltaRadius * nCircles;
@@ -126,7 +127,7 @@ public class JavelinThrowerFieldManager : MonoBehaviour{
 					go.transform.LookAt(transform.TransformPoint(go.transform.localPosition + go.transform.localPosition.normalized));
 					
 					go.renderer.material = lineMaterial;
-					listElements.Add(go);
+					listBorderLines.Add(go);
 				}
 			}
 		}
@@ -210,6 +211,7 @@ public class JavelinThrowerFieldManager : MonoBehaviour{
 		{
 			Destroy(go);
 		}
+		listElements.Clear();
 		float arcAngle = fieldAngle  * Mathf.PI / 180;
 		
 		for(int i = 0; i < nCircles; i++)
