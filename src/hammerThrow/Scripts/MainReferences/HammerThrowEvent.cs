@@ -32,7 +32,7 @@ public class HammerThrowEvent : AthleticEvent {
 		gfxHasBeenInstantiated = true;
 	}
 	
-	public override bool objectiveIsReached {get {return hammerThrower.step != HammerThrower.STEP.failed && hammer.Performance > manager.objective;}}
+	public override bool objectiveIsReached {get {return hammerThrower.step != HammerThrower.STEP.failed && hammer.Performance >= manager.objective;}}
 	
 	internal override void ActionIsOver()
 	{
