@@ -101,6 +101,7 @@ public class HammerThrowerFieldManager : MonoBehaviour {
 			for(int i = 0; i<this.listBorderLines.Count; ++i){
 				GameObject.Destroy(this.listBorderLines[i]);
 			}
+			this.listBorderLines.Clear();
 		
 			float arcAngle = fieldAngle * Mathf.PI/180;
 			float lastRadius = startRadius + deltaRadius * nCircles;
@@ -116,7 +117,7 @@ public class HammerThrowerFieldManager : MonoBehaviour {
 					borderLineElmtGO.transform.LookAt(this.transform.TransformPoint(borderLineElmtGO.transform.localPosition + borderLineElmtGO.transform.localPosition.normalized));
 					borderLineElmtGO.transform.localPosition += Vector3.up * -0.1f - this.transform.InverseTransformDirection(borderLineElmtGO.transform.forward) * 1.7f;
 					borderLineElmtGO.renderer.material = this.lineMaterial;
-					this.listElements.Add(borderLineElmtGO);
+					this.listBorderLines.Add(borderLineElmtGO);
 				}
 			}
 		
@@ -202,6 +203,7 @@ public class HammerThrowerFieldManager : MonoBehaviour {
 			for(int i = 0; i<listElements.Count; ++i){
 				GameObject.Destroy(listElements[i]);
 			}
+			listElements.Clear();
 		
 			float arcAngle = fieldAngle * Mathf.PI/180;
 			for(int i = 0; i<nCircles; ++i){
