@@ -53,7 +53,7 @@ public class Runner110Hurdles : MonoBehaviour
 	
 	float boosterCoef1 = 1f, boosterCoef2 = 1f;
 	
-	public float trackLength { get { return HurdlesVariables.manager.offsetXPosHurdles + (int)(HurdlesVariables.manager.nHurdles-1f) * (int)HurdlesVariables.manager.spaceBetweenHurdles + HurdlesVariables.manager.spaceBetweenLastHurdleAndArrival; } }
+	public float trackLength { get { return HurdlesVariables.manager.offsetXPosHurdles + (int)(HurdlesVariables.manager.nHurdles-1f) * HurdlesVariables.manager.spaceBetweenHurdles + HurdlesVariables.manager.spaceBetweenLastHurdleAndArrival; } }
 	public float runnerMaxSpeed { get { return HurdlesVariables.manager.runnerMaxSpeed * BoosterCoef1; } }
 	
 	public float minTapFrequencyToAccelerate { get { return HurdlesVariables.manager.minTapFrequencyToAccelerate; } }

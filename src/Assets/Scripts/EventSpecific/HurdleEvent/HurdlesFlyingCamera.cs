@@ -12,7 +12,7 @@ public class HurdlesFlyingCamera : MonoBehaviour {
 	
 	public float trackLength {
 		get {return HurdlesVariables.manager.offsetXPosHurdles 
-					+ ((int) (HurdlesVariables.manager.nHurdles -1)) * ((int) HurdlesVariables.manager.spaceBetweenHurdles) 
+					+ ((int) (HurdlesVariables.manager.nHurdles -1)) * HurdlesVariables.manager.spaceBetweenHurdles 
 					+ HurdlesVariables.manager.spaceBetweenLastHurdleAndArrival;}
 	}
 	

@@ -51,7 +51,7 @@ public class HurdlesOpponent : MonoBehaviour
     #region Accessors
     public float trackLength {
         get {
-            return HurdlesVariables.manager.offsetXPosHurdles + (int)(HurdlesVariables.manager.nHurdles-1) * (int)HurdlesVariables.manager.spaceBetweenHurdles + HurdlesVariables.manager.spaceBetweenLastHurdleAndArrival;
+            return HurdlesVariables.manager.offsetXPosHurdles + (int)(HurdlesVariables.manager.nHurdles-1) * HurdlesVariables.manager.spaceBetweenHurdles + HurdlesVariables.manager.spaceBetweenLastHurdleAndArrival;
         }
     }
     #endregion
