@@ -57,5 +57,56 @@ namespace Game.Tests
 				Assert.Equal(0, PlayerPrefs.GetInt("JAVELIN0"));
 			}
 		}
+
+		// The event's objects inited again after a throw, as for a new attempt.
+		[Fact]
+		public void InitedAgainAfterAThrowTheChickenRunsOffAgainAtItsOwnSpeed()
+		{
+			using (GameRun game = Throw("swipe 300 200 590 490 0.19"))
+			{
+				JavelinChicken chicken = ((JavelinThrowEvent)AthleticEvent.manager).chicken;
+				chicken.Init();
+				float x = chicken.transform.position.x;
+				Engine.Frame();
+				Assert.Equal(JavelinVariables.manager.chickenSpeedRun * Time.deltaTime, chicken.transform.position.x - x, 4);
+			}
+		}
+
+		[Fact]
+		public void InitedAgainAfterAThrowTheThrowerRunsUpAgainAndWaitsForANewSwipe()
+		{
+			using (GameRun game = Throw("swipe 300 200 590 490 0.19"))
+			{
+				JavelinThrower thrower = JavelinThrower.manager;
+				thrower.Init();
+				game.Do("wait 3");
+				Assert.Equal(JavelinThrower.STEP.run, thrower.step);
+				Assert.False(thrower.javelinHasBeenThrown);
+			}
+		}
+
+		// The camera's depth on the first frame that it follows the javelin (it keeps its start depth until then).
+		static float FollowDepth(Transform camera)
+		{
+			for (int frame = 0; frame < 300 && camera.position.z == -10f; frame++)
+				Engine.Frame();
+			return camera.position.z;
+		}
+
+		[Fact]
+		public void InitedAgainTheCameraFollowsTheNextThrowFromTheDepthOfItsOwnAngle()
+		{
+			using (GameRun game = GameRun.ToEvent("Javelin", "wait 4.6", "swipe 300 200 590 367 0.19"))
+			{
+				JavelinCameraFollowsTarget camera = JavelinThrower.manager.cameraFollowsTarget;
+				FollowDepth(camera.transform);   // a flatter first throw
+				game.Do("wait 8");
+				camera.Init();
+				JavelinThrower.manager.Init();
+				game.Do("wait 4.5", "swipe 300 200 590 490 0.19");
+				// at 45 degrees, halfway between 20 m away from the javelin and the start's 10 m
+				Assert.Equal(-15f, FollowDepth(camera.transform), 2);
+			}
+		}
 	}
 }

@@ -63,6 +63,7 @@ public class Pole_old : MonoBehaviour {
         cameraFollow.Init();
 		currPoleRotSpeed        = angularSpeedRotPole;
 		currPoleRotAngle        = startAngleRotPole;
+		currPoleLength          = maxLengthPole;
 		pole.localRotation      = Quaternion.Euler(new Vector3(0, 0, currPoleRotAngle));
 		step                    = STEP.animStart;
         jumperLocked            = false;
@@ -172,7 +173,7 @@ public class Pole_old : MonoBehaviour {
 						case TouchPhase.Canceled:
                             if (jumperLocked)
                             {
-                                Vector3 midJumperProj = highPart.InverseTransformDirection(jumper.position);
+                                Vector3 midJumperProj = highPart.InverseTransformPoint(jumper.position);
                                 midJumperProj.x = 0;
                                 midJumperProj = highPart.TransformPoint(midJumperProj);
 
