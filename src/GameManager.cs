@@ -70,11 +70,11 @@ public class GameManager : MonoBehaviour
 	{
 		switch (level)
 		{
-		case 0:
+		case EventResult.MEDAL_BRONZE:
 			return GlobalMediaManager.manager.GetMedia("BRONZE_MEDAL_ICON");
-		case 1:
+		case EventResult.MEDAL_SILVER:
 			return GlobalMediaManager.manager.GetMedia("SILVER_MEDAL_ICON");
-		case 2:
+		case EventResult.MEDAL_GOLD:
 			return GlobalMediaManager.manager.GetMedia("GOLD_MEDAL_ICON");
 		}
 		return null;
@@ -84,11 +84,11 @@ public class GameManager : MonoBehaviour
 	{
 		switch (level)
 		{
-		case 0:
+		case EventResult.MEDAL_BRONZE:
 			return GlobalMediaManager.manager.GetMedia("BRONZE_MEDAL");
-		case 1:
+		case EventResult.MEDAL_SILVER:
 			return GlobalMediaManager.manager.GetMedia("SILVER_MEDAL");
-		case 2:
+		case EventResult.MEDAL_GOLD:
 			return GlobalMediaManager.manager.GetMedia("GOLD_MEDAL");
 		}
 		return null;
@@ -527,7 +527,7 @@ public class GameManager : MonoBehaviour
 			indexCurrEvent++;
 			if (indexCurrEvent == GameModesManager.manager.GetGameModeNEventsUnderLevel(GameModesManager.GAME_MODES.challenge, Level))
 			{
-				if (Level == 2)
+				if (Level == EventResult.MEDAL_GOLD)
 				{
 					ChallengeSessionIsOver();
 				}

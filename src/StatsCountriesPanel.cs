@@ -59,9 +59,9 @@ public class StatsCountriesPanel : MonoBehaviour
 									63));
 						}
 
-						o.transform.Find("nBronze").GetComponent<SpriteText>().Text = PlayerManager.manager.GetNumberOfMedalsByCountry(0, c_country.code).ToString();
-						o.transform.Find("nSilver").GetComponent<SpriteText>().Text = PlayerManager.manager.GetNumberOfMedalsByCountry(1, c_country.code).ToString();
-						o.transform.Find("nGold").GetComponent<SpriteText>().Text = PlayerManager.manager.GetNumberOfMedalsByCountry(2, c_country.code).ToString();
+						o.transform.Find("nBronze").GetComponent<SpriteText>().Text = PlayerManager.manager.GetNumberOfMedalsByCountry(EventResult.MEDAL_BRONZE, c_country.code).ToString();
+						o.transform.Find("nSilver").GetComponent<SpriteText>().Text = PlayerManager.manager.GetNumberOfMedalsByCountry(EventResult.MEDAL_SILVER, c_country.code).ToString();
+						o.transform.Find("nGold").GetComponent<SpriteText>().Text = PlayerManager.manager.GetNumberOfMedalsByCountry(EventResult.MEDAL_GOLD, c_country.code).ToString();
 						
 						o.transform.Find("points").GetComponent<SpriteText>().Text = PlayerManager.manager.GetCountryScore(c_country.code).ToString();
 						

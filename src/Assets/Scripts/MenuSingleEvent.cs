@@ -135,9 +135,9 @@ public class MenuSingleEvent : AnimatedPopup
 				logoGO.transform.localPosition = Vector3.zero;
 
 				//Modify the medals
-				item.transform.Find("bronzeMedal").gameObject.active = PlayerManager.manager.MedalHasBeenWonAtLeastOnce(eventSetup.eventName,0);
-				item.transform.Find("silverMedal").gameObject.active = PlayerManager.manager.MedalHasBeenWonAtLeastOnce(eventSetup.eventName,1);
-				item.transform.Find("goldMedal").gameObject.active = PlayerManager.manager.MedalHasBeenWonAtLeastOnce(eventSetup.eventName,2);
+				item.transform.Find("bronzeMedal").gameObject.active = PlayerManager.manager.MedalHasBeenWonAtLeastOnce(eventSetup.eventName,EventResult.MEDAL_BRONZE);
+				item.transform.Find("silverMedal").gameObject.active = PlayerManager.manager.MedalHasBeenWonAtLeastOnce(eventSetup.eventName,EventResult.MEDAL_SILVER);
+				item.transform.Find("goldMedal").gameObject.active = PlayerManager.manager.MedalHasBeenWonAtLeastOnce(eventSetup.eventName,EventResult.MEDAL_GOLD);
 
 				//Retrieve the button of the item
 				UIButton button = item.GetComponentInChildren<UIButton>();

@@ -144,7 +144,7 @@ public class PlayerManager : MonoBehaviour {
 		get {
 			List<AthleticEventsSetup.EventSetup> allEvents = AthleticEventsSetup.manager.listValidEventSetups;
 			foreach(AthleticEventsSetup.EventSetup currEvent in allEvents) {
-				if(GetNumberOfMedals(currEvent.eventName, 0) == 0 && GetNumberOfMedals(currEvent.eventName, 1) == 0 && GetNumberOfMedals(currEvent.eventName, 2) == 0){
+				if(GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_BRONZE) == 0 && GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_SILVER) == 0 && GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_GOLD) == 0){
 					return false;
 				}
 			}
@@ -157,7 +157,7 @@ public class PlayerManager : MonoBehaviour {
 			int n = 0;
 			List<AthleticEventsSetup.EventSetup> allEvents = AthleticEventsSetup.manager.listValidEventSetups;
 			foreach(AthleticEventsSetup.EventSetup currEvent in allEvents) {
-				if(GetNumberOfMedals(currEvent.eventName, 0) != 0 || GetNumberOfMedals(currEvent.eventName, 1) != 0 || GetNumberOfMedals(currEvent.eventName, 2) != 0){
+				if(GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_BRONZE) != 0 || GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_SILVER) != 0 || GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_GOLD) != 0){
 					n++;
 				}
 			}
@@ -170,9 +170,9 @@ public class PlayerManager : MonoBehaviour {
 			int n = 0;
 			List<AthleticEventsSetup.EventSetup> allEvents = AthleticEventsSetup.manager.listValidEventSetups;
 			foreach(AthleticEventsSetup.EventSetup currEvent in allEvents) {
-				if(GetNumberOfMedals(currEvent.eventName, 0) > 0) { n++; }
-				if(GetNumberOfMedals(currEvent.eventName, 1) > 0) { n++; }
-				if(GetNumberOfMedals(currEvent.eventName, 2) > 0) { n++; }
+				if(GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_BRONZE) > 0) { n++; }
+				if(GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_SILVER) > 0) { n++; }
+				if(GetNumberOfMedals(currEvent.eventName, EventResult.MEDAL_GOLD) > 0) { n++; }
 			}
 			return n;
 		}

@@ -263,13 +263,13 @@ public class AthleticEventsSetup : MonoBehaviour
 				switch(medalNode.Name)
 				{
 					case "bronze" : 
-						medalId = 0;
+						medalId = EventResult.MEDAL_BRONZE;
 						break;
 					case "silver" : 
-						medalId = 1;
+						medalId = EventResult.MEDAL_SILVER;
 						break;
 					case "gold" : 
-						medalId = 2;
+						medalId = EventResult.MEDAL_GOLD;
 						break;
 				}
 				
@@ -635,9 +635,9 @@ public class AthleticEventsSetup : MonoBehaviour
 		res.gameMode = GameModesManager.GAME_MODES.challenge;
 		
 		res.totalPoints = PlayerManager.manager.sessionScore;
-		res.nBronzeVictories = PlayerManager.manager.GetSessionVictories(0);
-		res.nSilverVictories = PlayerManager.manager.GetSessionVictories(1);
-		res.nGoldVictories = PlayerManager.manager.GetSessionVictories(2);
+		res.nBronzeVictories = PlayerManager.manager.GetSessionVictories(EventResult.MEDAL_BRONZE);
+		res.nSilverVictories = PlayerManager.manager.GetSessionVictories(EventResult.MEDAL_SILVER);
+		res.nGoldVictories = PlayerManager.manager.GetSessionVictories(EventResult.MEDAL_GOLD);
 		res.nEvents = PlayerPrefs.GetInt("SESSIONNEVENTS");
 		
 		res.nVictories = PlayerManager.manager.sessionVictories;

@@ -103,13 +103,13 @@ public class LevelNotification : MonoBehaviour
 			
 		switch(level)
 		{
-		case 0:
+		case EventResult.MEDAL_BRONZE:
 			levelStr = "BRONZE";
 			break;
-		case 1:
+		case EventResult.MEDAL_SILVER:
 			levelStr = "SILVER";
 			break;
-		case 2:
+		case EventResult.MEDAL_GOLD:
 			levelStr = "GOLD";
 			break;
 		}
