@@ -115,7 +115,7 @@ public class EventSessionScreen : MonoBehaviour{
 	
 	void Start () {
 	  UIManager.instance.enabled = true;
-	  cameraGUI = (GameObject.Find("CameraGUI")as GameObject).camera;
+	  cameraGUI = GameObject.Find("CameraGUI").camera;
 	  kPI = 1-Mathf.Asin(1/coefScaleSwing)/Mathf.PI;
 		
 	  if(Screen.orientation==ScreenOrientation.Portrait || Screen.orientation==ScreenOrientation.PortraitUpsideDown){

@@ -124,7 +124,7 @@ public class AnimationSuperBlending : MonoBehaviour {
 		{
 			listAnimBlends.Add(new ANIMBLEND());
 		}
-		matrixDelta = new Vector2(matrixSpaceSize.x/(float)matrixLogSize.x, matrixSpaceSize.y/(float)matrixLogSize.y);
+		matrixDelta = new Vector2(matrixSpaceSize.x/matrixLogSize.x, matrixSpaceSize.y/matrixLogSize.y);
 		matrixSpaceOffset = new Vector2(-matrixSpaceSize.x/2.0f + matrixDelta.x/2.0f, matrixOffsetY);
 		// create anims
 		for(int k = 0; k < 4; k++)

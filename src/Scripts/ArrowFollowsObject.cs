@@ -38,7 +38,7 @@ public class ArrowFollowsObject : MonoBehaviour {
 		float radius = 0.50f;
 		targetPos.z = 0;
 		// translate targetPos into a center-placed frame.
-		Vector3 cPos = (Vector3)targetPos - new Vector3(0.5f, 0.5f, 0);
+		Vector3 cPos = targetPos - new Vector3(0.5f, 0.5f, 0);
 		// |k*cPos| = R => k = R/|cPos| 
 		float k = radius / cPos.magnitude;
 		// translate back into cp frame

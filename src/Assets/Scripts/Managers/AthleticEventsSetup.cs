@@ -339,7 +339,7 @@ public class AthleticEventsSetup : MonoBehaviour
 		{
 			case RECORD.time:
 				int min = (int)objective;
-				int sec = (int)((float)(objective - (int)(min))*100);
+				int sec = (int)((objective - min)*100);
 				objectiveStr = min.ToString("D2")+"''"+sec.ToString("D2");
 				break;
 			case RECORD.distance:
@@ -351,7 +351,7 @@ public class AthleticEventsSetup : MonoBehaviour
 		}
 		
 		int minLimitedTime = (int)os.limitedTime;
-		int secLimitedTime = (int)((float)(os.limitedTime - (int)(os.limitedTime))*100);
+		int secLimitedTime = (int)((os.limitedTime - (int)(os.limitedTime))*100);
 		string limitedTimeStr = minLimitedTime.ToString("D2")+"''"+secLimitedTime.ToString("D2");
 		
 		switch(eventSetup.eventName)
@@ -435,7 +435,7 @@ public class AthleticEventsSetup : MonoBehaviour
 		{
 			case RECORD.time:
 				int min = (int)record;
-				int sec = (int)((float)(record - (int)(min))*100);
+				int sec = (int)((record - min)*100);
 				recordString = min.ToString("D2")+"''"+sec.ToString("D2");
 				break;
 			case RECORD.distance:
