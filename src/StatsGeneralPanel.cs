@@ -24,8 +24,7 @@ public class StatsGeneralPanel : MonoBehaviour
 		public void ResetCtryFlag ()
 		{
 			// ctry
-			string c_countryname = PlayerManager.manager.currentCountry;
-			CountryManager.Country c_country = CountryManager.manager.GetCountry(c_countryname);
+			CountryManager.Country c_country = CountryManager.manager.GetCountry(PlayerManager.manager.currentCountry);
 			if (c_country != null) {
 				sprCurrentCtryFlagButton.Text = c_country.name;
 				if (c_country.hasFlag) {

@@ -26,9 +26,7 @@ public class AnimationSuperBlending : MonoBehaviour {
 		
 		public override string ToString ()
 		{
-			string s = string.Empty;
-			s = clipToPlay+" logPos = "+logPos+" normalizedTime = "+normalizedTime+" blendFactor = "+blendFactor;
-			return s;
+			return clipToPlay+" logPos = "+logPos+" normalizedTime = "+normalizedTime+" blendFactor = "+blendFactor;
 		}
 	}
 	

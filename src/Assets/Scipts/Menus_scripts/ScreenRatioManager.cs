@@ -30,8 +30,7 @@ public class ScreenRatioManager:MonoBehaviour{
 				}
 			}
 			
-			float derivativeFactor = 1f;
-			return Screen.dpi / 326 / derivativeFactor;
+			return Screen.dpi / 326;
 		}
 	}
 }

@@ -10,8 +10,7 @@ public class SetLabelText : MonoBehaviour
 		SpriteText sptText = GetComponent<SpriteText>();
 		if (sptText && LANG.manager)
 		{
-			string text = LANG.manager.TEXT(textID);
-			sptText.Text = text;
+			sptText.Text = LANG.manager.TEXT(textID);
 		}
 		Destroy(this);
 	}

@@ -108,16 +108,12 @@ public class SoundsManager : MonoBehaviour
 
     public void SwitchMusic()
     {
-        string key = "MUSIC";
-        int value = isMusicON ? 0 : 1;
-        PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.SetInt("MUSIC", isMusicON ? 0 : 1);
     }
 
     public void SwitchSound()
     {
-        string key = "SOUNDS";
-        int value = isSoundON ? 0 : 1;
-        PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.SetInt("SOUNDS", isSoundON ? 0 : 1);
     }
 
     public void SetSounds(bool value)
