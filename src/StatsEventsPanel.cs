@@ -16,9 +16,9 @@ public class StatsEventsPanel : MonoBehaviour
 				scrollListEventsStats.AddItem(o);
 				
 				
-				List<AthleticEventsSetup.EventSetup> _retreivedList = AthleticEventsSetup.manager.listValidEventSetups;
-				for (int i = 0; i < _retreivedList.Count; i++) {
-						AthleticEventsSetup.EventSetup c_eventSetup = _retreivedList[i];
+				List<AthleticEventsSetup.EventSetup> listValidEventSetups = AthleticEventsSetup.manager.listValidEventSetups;
+				for (int i = 0; i < listValidEventSetups.Count; i++) {
+						AthleticEventsSetup.EventSetup c_eventSetup = listValidEventSetups[i];
 						if (!c_eventSetup.eventIsAvailable) continue;
 						
 						// new event stats item

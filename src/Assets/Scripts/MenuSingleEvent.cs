@@ -116,15 +116,15 @@ public class MenuSingleEvent : AnimatedPopup
 	{
 		int index = 0;
 		UIButton firstEventButton = null;
-        List<AthleticEventsSetup.EventSetup> uniqueEvenSetupList = AthleticEventsSetup.manager.listValidEventSetups;
-        for (int i = uniqueEvenSetupList.Count - 1; i >= 0; --i)
+        List<AthleticEventsSetup.EventSetup> listValidEventSetups = AthleticEventsSetup.manager.listValidEventSetups;
+        for (int i = listValidEventSetups.Count - 1; i >= 0; --i)
         {
-            AthleticEventsSetup.EventSetup eventSetup = uniqueEvenSetupList[i];
+            AthleticEventsSetup.EventSetup eventSetup = listValidEventSetups[i];
 			//if the event is available
 			if (eventSetup.eventIsAvailable)
 			{
                 UIListItemContainer item;
-                if (i < uniqueEvenSetupList.Count / 2)
+                if (i < listValidEventSetups.Count / 2)
                     item = scrollListEventsTop.CreateItem(listEventItemPrefab, 0) as UIListItemContainer;
                 else
                     item = scrollListEventsBottom.CreateItem(listEventItemPrefab, 0) as UIListItemContainer;
