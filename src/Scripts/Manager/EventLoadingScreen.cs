@@ -138,11 +138,11 @@ public class EventLoadingScreen : MonoBehaviour
 		
 		if (notifyLevel)
 		{
-			GameObject newLevelNotificationPrefab= Instantiate(GlobalMediaManager.manager.GetMedia("LEVEL_NOTIFICATION")) as GameObject;
-			newLevelNotificationPrefab.transform.parent = transform;
-			newLevelNotificationPrefab.transform.localPosition = new Vector3(0.0f,0.0f,-0.5f);
-			newLevelNotificationPrefab.transform.localEulerAngles = Vector3.zero;
-			LevelNotification levelNotification = newLevelNotificationPrefab.GetComponent<LevelNotification>(); 
+			GameObject levelNotificationGO= Instantiate(GlobalMediaManager.manager.GetMedia("LEVEL_NOTIFICATION")) as GameObject;
+			levelNotificationGO.transform.parent = transform;
+			levelNotificationGO.transform.localPosition = new Vector3(0.0f,0.0f,-0.5f);
+			levelNotificationGO.transform.localEulerAngles = Vector3.zero;
+			LevelNotification levelNotification = levelNotificationGO.GetComponent<LevelNotification>(); 
 			levelNotification.level = level;
 		}
 		
@@ -204,13 +204,13 @@ public class EventLoadingScreen : MonoBehaviour
 		
 		if (instructions)
 		{
-			GameObject newInstructionsPrefab= Instantiate(instructions)as GameObject;
-			newInstructionsPrefab.transform.parent = transform;
-			newInstructionsPrefab.transform.localPosition = eventSetup.offsetPosInstructions;
+			GameObject instructionsGO= Instantiate(instructions)as GameObject;
+			instructionsGO.transform.parent = transform;
+			instructionsGO.transform.localPosition = eventSetup.offsetPosInstructions;
 			if (Screen.orientation==ScreenOrientation.Portrait ||
 				Screen.orientation==ScreenOrientation.PortraitUpsideDown)
 			{
-				newInstructionsPrefab.transform.localScale *= 
+				instructionsGO.transform.localScale *= 
 											(Mathf.Min (Screen.width,Screen.height))/
 											(float)Mathf.Max(Screen.width,Screen.height) 
 											* (1.0f/0.666666f);
