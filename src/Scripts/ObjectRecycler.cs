@@ -93,8 +93,8 @@ public class ObjectRecycler : MonoBehaviour
 				FreeObject(go);
 		}
 	}
-	public void FreeObject(GameObject objectTorFree)
+	public void FreeObject(GameObject objectToFree)
 	{
-		objectTorFree.gameObject.SetActiveRecursively(false);
+		objectToFree.gameObject.SetActiveRecursively(false);
 	}
 }
