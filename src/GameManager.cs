@@ -310,9 +310,9 @@ public class GameManager : MonoBehaviour
 	{
 		Renderer[]	renderers = FindObjectsOfType(typeof(Renderer)) as Renderer[];
 		
-		foreach (Renderer go in renderers)
+		foreach (Renderer renderer in renderers)
 		{
-			go.enabled = false;
+			renderer.enabled = false;
 		}
 	}
 	
