@@ -263,13 +263,13 @@ public class AthleticEventsSetup : MonoBehaviour
 				switch(medalNode.Name)
 				{
 					case "bronze" : 
-						medalId = 0;
+						medalId = EventResult.MEDAL_BRONZE;
 						break;
 					case "silver" : 
-						medalId = 1;
+						medalId = EventResult.MEDAL_SILVER;
 						break;
 					case "gold" : 
-						medalId = 2;
+						medalId = EventResult.MEDAL_GOLD;
 						break;
 				}
 				
@@ -339,7 +339,7 @@ public class AthleticEventsSetup : MonoBehaviour
 		{
 			case RECORD.time:
 				int min = (int)objective;
-				int sec = (int)((float)(objective - (int)(min))*100);
+				int sec = (int)((objective - min)*100);
 				objectiveStr = min.ToString("D2")+"''"+sec.ToString("D2");
 				break;
 			case RECORD.distance:
@@ -351,7 +351,7 @@ public class AthleticEventsSetup : MonoBehaviour
 		}
 		
 		int minLimitedTime = (int)os.limitedTime;
-		int secLimitedTime = (int)((float)(os.limitedTime - (int)(os.limitedTime))*100);
+		int secLimitedTime = (int)((os.limitedTime - (int)(os.limitedTime))*100);
 		string limitedTimeStr = minLimitedTime.ToString("D2")+"''"+secLimitedTime.ToString("D2");
 		
 		switch(eventSetup.eventName)
@@ -435,7 +435,7 @@ public class AthleticEventsSetup : MonoBehaviour
 		{
 			case RECORD.time:
 				int min = (int)record;
-				int sec = (int)((float)(record - (int)(min))*100);
+				int sec = (int)((record - min)*100);
 				recordString = min.ToString("D2")+"''"+sec.ToString("D2");
 				break;
 			case RECORD.distance:
@@ -635,9 +635,9 @@ public class AthleticEventsSetup : MonoBehaviour
 		res.gameMode = GameModesManager.GAME_MODES.challenge;
 		
 		res.totalPoints = PlayerManager.manager.sessionScore;
-		res.nBronzeVictories = PlayerManager.manager.GetSessionVictories(0);
-		res.nSilverVictories = PlayerManager.manager.GetSessionVictories(1);
-		res.nGoldVictories = PlayerManager.manager.GetSessionVictories(2);
+		res.nBronzeVictories = PlayerManager.manager.GetSessionVictories(EventResult.MEDAL_BRONZE);
+		res.nSilverVictories = PlayerManager.manager.GetSessionVictories(EventResult.MEDAL_SILVER);
+		res.nGoldVictories = PlayerManager.manager.GetSessionVictories(EventResult.MEDAL_GOLD);
 		res.nEvents = PlayerPrefs.GetInt("SESSIONNEVENTS");
 		
 		res.nVictories = PlayerManager.manager.sessionVictories;
