@@ -48,7 +48,7 @@ public class Ad : MonoBehaviour
 	private bool isFetching;
 	
 	// a new ad may be asked once the current one has been shown for its display time
-	public bool currAddCanBeRefreshed {
+	public bool currAdCanBeRefreshed {
 		get { return !isFetching && (!currAdInfo.isOK || Time.time - currAdInfo.receivedTime >= currAdInfo.adDisplayTime); }
 	}
 	

@@ -350,7 +350,7 @@ public class AdManager : MonoBehaviour {
 			if(adsToRefresh.Count > 0){
 				List<Ad> newList = new List<Ad>(adsToRefresh);
 				foreach(Ad ad in newList)
-					if(ad.currAddCanBeRefreshed){
+					if(ad.currAdCanBeRefreshed){
 						ad.SendMessage("FetchNextAD", 0f, SendMessageOptions.DontRequireReceiver);
 						adsToRefresh.Remove(ad);
 					}
@@ -359,7 +359,7 @@ public class AdManager : MonoBehaviour {
 			if(adsToRefreshError.Count > 0){
 				List<Ad> newList = new List<Ad>(adsToRefreshError);
 				foreach(Ad ad in newList)
-					if(ad.currAddCanBeRefreshed){
+					if(ad.currAdCanBeRefreshed){
 						ad.SendMessage("FetchNextAD", 0f, SendMessageOptions.DontRequireReceiver);
 						adsToRefreshError.Remove(ad);
 					}
