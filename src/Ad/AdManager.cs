@@ -120,8 +120,7 @@ public class AdManager : MonoBehaviour {
 	}
 	
 	public void AdFailedToLoadAD(Ad ad,float timeNext,string param){
-		PLACEID placeID = ad.placeID;
-		switch(placeID){
+		switch(ad.placeID){
 		case PLACEID.SplashScreen:
 			{
 				ErasePictureFileIfOldEnough(nDaysPixFileIsObsolete);
@@ -141,8 +140,7 @@ public class AdManager : MonoBehaviour {
 	}
 	
 	public void AdSucceededToLoadAD(Ad ad,float timeNext,string param){
-		PLACEID placeID = ad.placeID;
-		switch(placeID){
+		switch(ad.placeID){
 		case PLACEID.SplashScreen:
 			{
 				ErasePictureFileIfOldEnough(nDaysPixFileIsObsolete);
