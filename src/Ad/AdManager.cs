@@ -402,13 +402,13 @@ public class AdManager : MonoBehaviour {
 			GUILayout.EndArea();
 			
 			// AFFICHAGE DES ADS
-			float f = 20;
+			float lineHeight = 20;
 			
 			if(adIntersticiel != null)
-				GUI.Label(new Rect(0,Screen.height-f,Screen.width,f),new GUIContent(adIntersticiel.name+" : "+adIntersticiel.currAdInfo.step+" - "+adIntersticiel.nextAdInfo.step+" - "+(adIntersticiel.wwwRetrieveInfos!=null ? adIntersticiel.wwwRetrieveInfos.error : "wwwRetrieveInfos null" )));
+				GUI.Label(new Rect(0,Screen.height-lineHeight,Screen.width,lineHeight),new GUIContent(adIntersticiel.name+" : "+adIntersticiel.currAdInfo.step+" - "+adIntersticiel.nextAdInfo.step+" - "+(adIntersticiel.wwwRetrieveInfos!=null ? adIntersticiel.wwwRetrieveInfos.error : "wwwRetrieveInfos null" )));
 			for(int i = 0; i<ads.Length; i++){
 				if(ads[i] != null)
-					GUI.Label(new Rect(0,Screen.height-f*(i+2),Screen.width,f),new GUIContent(ads[i].name+" : "+ads[i].currAdInfo.step+" - "+ads[i].nextAdInfo.step+" - "+(ads[i].wwwRetrieveInfos!=null ? ads[i].wwwRetrieveInfos.error : "wwwRetrieveInfos null" )));
+					GUI.Label(new Rect(0,Screen.height-lineHeight*(i+2),Screen.width,lineHeight),new GUIContent(ads[i].name+" : "+ads[i].currAdInfo.step+" - "+ads[i].nextAdInfo.step+" - "+(ads[i].wwwRetrieveInfos!=null ? ads[i].wwwRetrieveInfos.error : "wwwRetrieveInfos null" )));
 			}
 			
 			
