@@ -55,9 +55,9 @@ public class PubMaterialsManager : MonoBehaviour {
 	}
 	
 	public Ad GetAdFromMaterial(Material mat){
-		var dico = (from item in dicoPubMaterials  where item.Value.material.Equals(mat) select item);
-		if(dico.Count() > 0)
-			return dico.ElementAt(0).Value.ad;
+		var matches = (from item in dicoPubMaterials  where item.Value.material.Equals(mat) select item);
+		if(matches.Count() > 0)
+			return matches.ElementAt(0).Value.ad;
 		
 		return null;
 	}
@@ -65,8 +65,8 @@ public class PubMaterialsManager : MonoBehaviour {
 	public void AdSucceededToLoadAD(Ad ad,float timeNext,string param){
 		Debug.Log("PubMaterialsManager: "+ad.name+"    "+ name);
 		
-		var dico = (from item in dicoPubMaterials  where item.Value.adName.Equals(ad.name) select item);
-		foreach (var item in dico) {
+		var matches = (from item in dicoPubMaterials  where item.Value.adName.Equals(ad.name) select item);
+		foreach (var item in matches) {
 			item.Value.material.mainTexture = ad.currAdInfo.pixAD;
 			item.Value.material.mainTextureScale = item.Value.textureScale;
 			item.Value.MaterialIsReady();
