@@ -84,8 +84,8 @@ namespace Host
 
 			BuildAchievementManager();
 
-			// The game server the host started (Servers): the config, then the bundles, then Finalize loads the
-			// next level; none started: the config request fails and Finalize loads the next level.
+			// The game server the host started (Servers): the config, then the bundles, then Finish loads the
+			// next level; none started: the config request fails and Finish loads the next level.
 			MediaAssetBundleManagement media = Kit.Comp<MediaAssetBundleManagement>("MediaAssetBundleManagement", null);
 			media.mediaConfigBaseName = "MediaConfig";
 			media.urlMediaRequest = Servers.MediaURL;

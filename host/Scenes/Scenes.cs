@@ -5,7 +5,7 @@ namespace Host
 {
 	public static class Scenes
 	{
-		// 0 Boot: the persistent managers; MediaAssetBundleManagement.Finalize loads the next level.
+		// 0 Boot: the persistent managers; MediaAssetBundleManagement.Finish loads the next level.
 		// 1 Intersticiel: AdManager's splash ad; AdManager.LoadNextLevel loads the next level.
 		// 2 Menu.
 		// Then the event scenes (loaded by the sceneName of their event setup) and their media prefabs.

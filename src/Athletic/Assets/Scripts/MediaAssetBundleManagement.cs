@@ -141,7 +141,7 @@ public class MediaAssetBundleManagement : MonoBehaviour
 		return false;
 	}
 	
-	void Finalize()
+	void Finish()
 	{
 		StopAllCoroutines();
 		CancelInvoke();
@@ -200,7 +200,7 @@ public class MediaAssetBundleManagement : MonoBehaviour
 			}
 		}
 		
-	    Finalize();
+	    Finish();
 	}
 
 	IEnumerator FetchMediaInfo()
@@ -238,14 +238,14 @@ public class MediaAssetBundleManagement : MonoBehaviour
 			}
 			else
 			{
-				Finalize();
+				Finish();
 			}
 		}
 		else
 		{
 			Debug.LogError("ERROR - " + www.error + " : " + url);
 			
-			Finalize();
+			Finish();
 		}
 	}
 	
@@ -282,7 +282,7 @@ public class MediaAssetBundleManagement : MonoBehaviour
 		if(useDefault)
 		{
 			xmlDocMediaConfig.LoadXml(defaultMediaConfigFile.text);
-			Finalize();
+			Finish();
 		}
 		else
 		{
