@@ -148,9 +148,9 @@ public class MediaAssetBundleManagement : MonoBehaviour
 		
 		AthleticEventsSetup.manager.SetAllEventsMediaAvailability(false);
 		
-		foreach(AthleticEventsSetup.EventSetup athletiEventSetup in AthleticEventsSetup.manager.listEventSetups)
+		foreach(AthleticEventsSetup.EventSetup athleticEventSetup in AthleticEventsSetup.manager.listEventSetups)
 		{
-			athletiEventSetup.mediaAssetBundleIsAvailable = MediaAssetBundleFileIsAvailable(athletiEventSetup.eventName);
+			athleticEventSetup.mediaAssetBundleIsAvailable = MediaAssetBundleFileIsAvailable(athleticEventSetup.eventName);
 		}
 		
 		step = STEP.over;
