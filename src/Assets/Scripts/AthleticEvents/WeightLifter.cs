@@ -182,7 +182,7 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			return (int)((float)WeightLiftingVariables.manager.minFingerDistance / 2f);
+			return (int)(WeightLiftingVariables.manager.minFingerDistance / 2f);
 		}
 	}
 
@@ -190,7 +190,7 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			return (int)((float)WeightLiftingVariables.manager.nFingerTurnsPhase1 * this.BoosterCoef1 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
+			return (int)(WeightLiftingVariables.manager.nFingerTurnsPhase1 * this.BoosterCoef1 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
 		}
 	}
 
@@ -214,7 +214,7 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			return (int)((float)WeightLiftingVariables.manager.nFingerTurnsPhase3 * this.BoosterCoef2 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
+			return (int)(WeightLiftingVariables.manager.nFingerTurnsPhase3 * this.BoosterCoef2 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
 		}
 	}
 
