@@ -476,7 +476,7 @@ public class WeightLifter : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = false;
+		bool strokeDetected = false;
 		switch (this.step)
 		{
 		case WeightLifter.STEP.starter:
@@ -498,35 +498,35 @@ public class WeightLifter : MonoBehaviour
 			{
 				this.listFingerPos.RemoveAt(0);
 			}
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> turningPoints = new List<Vector2>();
 			if (this.listFingerPos.Count >= 3)
 			{
-				Vector2 a = this.listFingerPos[1] - this.listFingerPos[0];
-				float num = Mathf.Sign(a.y);
-				list.Add(this.listFingerPos[0]);
+				Vector2 firstMove = this.listFingerPos[1] - this.listFingerPos[0];
+				float directionY = Mathf.Sign(firstMove.y);
+				turningPoints.Add(this.listFingerPos[0]);
 				for (int i = 2; i < this.listFingerPos.Count; i++)
 				{
-					Vector2 a2 = this.listFingerPos[i] - this.listFingerPos[i - 1];
-					float num2 = Mathf.Sign(a2.y);
-					if (Mathf.Sign(num * num2) < 0f)
+					Vector2 move = this.listFingerPos[i] - this.listFingerPos[i - 1];
+					float moveDirectionY = Mathf.Sign(move.y);
+					if (Mathf.Sign(directionY * moveDirectionY) < 0f)
 					{
-						list.Add(this.listFingerPos[i - 1]);
-						num = num2;
+						turningPoints.Add(this.listFingerPos[i - 1]);
+						directionY = moveDirectionY;
 					}
 				}
 			}
 			Vector2 rotationPointPos = this.rotationPointPos;
-			if (list.Count >= 2)
+			if (turningPoints.Count >= 2)
 			{
-				for (int j = 0; j < list.Count - 1; j++)
+				for (int j = 0; j < turningPoints.Count - 1; j++)
 				{
-					Vector2 a3 = list[j];
-					float num3 = (a3.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
-					Vector2 vector = list[j + 1];
-					float num4 = (vector.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
-					if (Mathf.Abs(num3) > (float)this.minFingerDistance && Mathf.Abs(num4) > (float)this.minFingerDistance && Mathf.Sign(num3 * num4) < 0f)
+					Vector2 turningPoint = turningPoints[j];
+					float height = (turningPoint.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
+					Vector2 nextTurningPoint = turningPoints[j + 1];
+					float nextHeight = (nextTurningPoint.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
+					if (Mathf.Abs(height) > (float)this.minFingerDistance && Mathf.Abs(nextHeight) > (float)this.minFingerDistance && Mathf.Sign(height * nextHeight) < 0f)
 					{
-						flag = true;
+						strokeDetected = true;
 						break;
 					}
 				}
@@ -596,7 +596,7 @@ public class WeightLifter : MonoBehaviour
 		{
 		case WeightLifter.STEP.lift1:
 		{
-			if (flag)
+			if (strokeDetected)
 			{
 				this.fingerTurns1 += 1f;
 				this.listFingerPos.Clear();
@@ -646,7 +646,7 @@ public class WeightLifter : MonoBehaviour
 		}
 		case WeightLifter.STEP.lift3:
 		{
-			if (flag)
+			if (strokeDetected)
 			{
 				this.fingerTurns3 += 1f;
 				this.listFingerPos.Clear();
