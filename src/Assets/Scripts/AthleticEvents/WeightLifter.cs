@@ -602,17 +602,17 @@ public class WeightLifter : MonoBehaviour
 				this.listFingerPos.Clear();
 			}
 			this.fingerTurns1 = Mathf.Max(this.fingerTurns1 - this.fingerTurnsDecRatePhase1 * TimeManager.manager.deltaTime, 0f);
-			int num5 = this.nFingerTurnsPhase1;
+			int nTurns = this.nFingerTurnsPhase1;
 			Debug.Log("nFingerTurnsPhase1 = " + this.nFingerTurnsPhase1);
-			float num6 = (float)num5 / (float)this.nFingerTurnsPhase1;
-			float num7 = (float)((int)(this.fingerTurns1 * num6)) / ((float)this.nFingerTurnsPhase1 * num6);
-			if (num7 > this.nStep1 && !this.animateNeck)
+			float turnsCoef = (float)nTurns / (float)this.nFingerTurnsPhase1;
+			float turnsRatio = (float)((int)(this.fingerTurns1 * turnsCoef)) / ((float)this.nFingerTurnsPhase1 * turnsCoef);
+			if (turnsRatio > this.nStep1 && !this.animateNeck)
 			{
 				if (this.sweatParticlesEmitter)
 				{
 					this.sweatParticlesEmitter.Emit();
 				}
-				this.nStep1 = num7;
+				this.nStep1 = turnsRatio;
 				if (this.nStep1 > 0.1f && this.nStep1 < 1f)
 				{
 					AthleticEvent.manager.PlaySound("CRIC1", 0f, false);
@@ -626,11 +626,11 @@ public class WeightLifter : MonoBehaviour
 					this.animationWeight[this.clipAnimWeightBend].speed = this.clipAnimWeightBendInitSpeed;
 				}
 			}
-			else if (num7 < this.nStep1)
+			else if (turnsRatio < this.nStep1)
 			{
-				this.nStep1 = num7;
+				this.nStep1 = turnsRatio;
 			}
-			this.targetHeight1 = Mathf.Lerp(this.targetHeight1, Mathf.Clamp01((float)((int)(this.fingerTurns1 * num6)) / ((float)this.nFingerTurnsPhase1 * num6)), TimeManager.manager.deltaTime * 4f);
+			this.targetHeight1 = Mathf.Lerp(this.targetHeight1, Mathf.Clamp01((float)((int)(this.fingerTurns1 * turnsCoef)) / ((float)this.nFingerTurnsPhase1 * turnsCoef)), TimeManager.manager.deltaTime * 4f);
 			this.animationLifter[this.clipAnimLift1].normalizedTime = this.targetHeight1;
 			if (this.jaugeVitesse)
 			{
@@ -652,16 +652,16 @@ public class WeightLifter : MonoBehaviour
 				this.listFingerPos.Clear();
 			}
 			this.fingerTurns3 = Mathf.Max(this.fingerTurns3 - this.fingerTurnsDecRatePhase3 * TimeManager.manager.deltaTime, 0f);
-			int num8 = this.nFingerTurnsPhase3;
-			float num9 = (float)num8 / (float)this.nFingerTurnsPhase3;
-			float num10 = (float)((int)(this.fingerTurns3 * num9)) / ((float)this.nFingerTurnsPhase3 * num9);
-			if (num10 > this.nStep3)
+			int nTurns = this.nFingerTurnsPhase3;
+			float turnsCoef = (float)nTurns / (float)this.nFingerTurnsPhase3;
+			float turnsRatio = (float)((int)(this.fingerTurns3 * turnsCoef)) / ((float)this.nFingerTurnsPhase3 * turnsCoef);
+			if (turnsRatio > this.nStep3)
 			{
 				if (this.sweatParticlesEmitter)
 				{
 					this.sweatParticlesEmitter.Emit();
 				}
-				this.nStep3 = num10;
+				this.nStep3 = turnsRatio;
 				if (this.nStep3 < 1f && !this.animateNeck)
 				{
 					AthleticEvent.manager.PlaySound("CRIC2", 0f, false);
@@ -675,9 +675,9 @@ public class WeightLifter : MonoBehaviour
 					this.animationWeight[this.clipAnimWeightBend].speed = this.clipAnimWeightBendInitSpeed;
 				}
 			}
-			else if (num10 < this.nStep3)
+			else if (turnsRatio < this.nStep3)
 			{
-				this.nStep3 = num10;
+				this.nStep3 = turnsRatio;
 			}
 			this.targetHeight3 = Mathf.Lerp(this.targetHeight3, Mathf.Clamp01((float)((int)this.fingerTurns3) / (float)this.nFingerTurnsPhase3), TimeManager.manager.deltaTime * 4f);
 			this.animationLifter[this.clipAnimLift3].normalizedTime = this.targetHeight3;
