@@ -706,19 +706,19 @@ public class WeightLifter : MonoBehaviour
 		}
 		case WeightLifter.STEP.balance:
 		{
-			float num11 = TimeManager.manager.elapsedTime - this.timeStartBalance;
-			float num12 = this.lifterPhysics.localEulerAngles.z;
-			if (num12 > 180f && num12 < 270f)
+			float balanceTime = TimeManager.manager.elapsedTime - this.timeStartBalance;
+			float angleZ = this.lifterPhysics.localEulerAngles.z;
+			if (angleZ > 180f && angleZ < 270f)
 			{
-				num12 = 270f;
+				angleZ = 270f;
 			}
-			if (num12 < 180f && num12 > 90f)
+			if (angleZ < 180f && angleZ > 90f)
 			{
-				num12 = 90f;
+				angleZ = 90f;
 			}
-			if (num11 > 1f)
+			if (balanceTime > 1f)
 			{
-				if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && num12 < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
+				if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && angleZ < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
 				{
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
 					{
@@ -727,7 +727,7 @@ public class WeightLifter : MonoBehaviour
 					}
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingDown;
 				}
-				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && num12 < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
+				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && angleZ < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
 				{
 					this.atleastOneAttemptToBalance = true;
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
@@ -737,7 +737,7 @@ public class WeightLifter : MonoBehaviour
 					}
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingUp;
 				}
-				else if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && num12 > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
+				else if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && angleZ > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
 				{
 					this.atleastOneAttemptToBalance = true;
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
@@ -747,7 +747,7 @@ public class WeightLifter : MonoBehaviour
 					}
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingUp;
 				}
-				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && num12 > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
+				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && angleZ > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
 				{
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
 					{
@@ -757,10 +757,10 @@ public class WeightLifter : MonoBehaviour
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingDown;
 				}
 			}
-			this.lifterPhysics.localEulerAngles = new Vector3(this.lifterPhysics.localEulerAngles.x, this.lifterPhysics.localEulerAngles.y, num12);
+			this.lifterPhysics.localEulerAngles = new Vector3(this.lifterPhysics.localEulerAngles.x, this.lifterPhysics.localEulerAngles.y, angleZ);
 			this.moveVect = Vector3.zero;
 			this.moveVect.z = this.coefAccBalance * Mathf.Clamp(Input.acceleration.y * 4f, -1f, 1f);
-			if (num11 > this.initBalanceTorqueDelay && num11 - this.initBalanceTorqueDelay < this.initBalanceTorqueDuration)
+			if (balanceTime > this.initBalanceTorqueDelay && balanceTime - this.initBalanceTorqueDelay < this.initBalanceTorqueDuration)
 			{
 				this.lifterPhysics.rigidbody.AddRelativeTorque(this.moveVect + this.initBalanceTorqueSign * this.initBalanceTorque * Vector3.forward);
 			}
@@ -780,9 +780,9 @@ public class WeightLifter : MonoBehaviour
 			{
 				this.step = WeightLifter.STEP.balanceFailed;
 				this.animationLifter.Play(this.clipAnimBalanceFailLeft);
-				GameObject gameObject2 = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
-				gameObject2.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
-				gameObject2.transform.position = new Vector3(-0.86f, 0.079f, -0.173f);
+				GameObject hitGO = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
+				hitGO.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
+				hitGO.transform.position = new Vector3(-0.86f, 0.079f, -0.173f);
 				AthleticEvent.manager.PlaySound("FALL", 0.5f, false);
 				TimeManager.manager.StopTime();
 				if (!AthleticEvent.manager.timeOut)
@@ -796,9 +796,9 @@ public class WeightLifter : MonoBehaviour
 			{
 				this.step = WeightLifter.STEP.balanceFailed;
 				this.animationLifter.Play(this.clipAnimBalanceFailRight);
-				GameObject gameObject3 = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
-				gameObject3.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
-				gameObject3.transform.position = new Vector3(0.86f, 0.079f, -0.173f);
+				GameObject hitGO = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
+				hitGO.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
+				hitGO.transform.position = new Vector3(0.86f, 0.079f, -0.173f);
 				AthleticEvent.manager.PlaySound("FALL", 0.5f, false);
 				TimeManager.manager.StopTime();
 				if (!AthleticEvent.manager.timeOut)
