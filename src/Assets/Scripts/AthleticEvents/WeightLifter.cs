@@ -848,15 +848,15 @@ public class WeightLifter : MonoBehaviour
 			TiltDeviceTip.manager.gameObject.SetActiveRecursively(false);
 			break;
 		}
-		float num13 = Mathf.Clamp01((this.fingerTurns1 + this.fingerTurns3) / (float)(this.nFingerTurnsPhase1 + this.nFingerTurnsPhase3));
+		float effort = Mathf.Clamp01((this.fingerTurns1 + this.fingerTurns3) / (float)(this.nFingerTurnsPhase1 + this.nFingerTurnsPhase3));
 		if (this.sweatParticlesEmitter && this.lifterMaterial)
 		{
 			if (this.listSkinnedMeshRenderers.Count > 0)
 			{
-				float num14;
-				this.sweatParticlesEmitter.maxEmission = (num14 = this.sweatMinMaxParticlesEmision * num13);
-				this.sweatParticlesEmitter.minEmission = num14;
-				this.lifterMaterial.SetFloat("_Blend", num13);
+				float emission;
+				this.sweatParticlesEmitter.maxEmission = (emission = this.sweatMinMaxParticlesEmision * effort);
+				this.sweatParticlesEmitter.minEmission = emission;
+				this.lifterMaterial.SetFloat("_Blend", effort);
 				foreach (UnityEngine.SkinnedMeshRenderer current in this.listSkinnedMeshRenderers)
 				{
 					current.material = this.lifterMaterial;
