@@ -428,35 +428,33 @@ public class WeightLifter : MonoBehaviour
 
 	private void InstantiateDustLoseEndLeft()
 	{
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_LEFT")) as GameObject;
-		gameObject.transform.position = new Vector3(-3.5f, 0.5f, -0.336f);
-		gameObject.particleEmitter.Emit();
+		GameObject dustGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_LEFT")) as GameObject;
+		dustGO.transform.position = new Vector3(-3.5f, 0.5f, -0.336f);
+		dustGO.particleEmitter.Emit();
 	}
 
 	private void InstantiateDustLoseEndRight()
 	{
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_RIGHT")) as GameObject;
-		gameObject.transform.position = new Vector3(3.5f, 0.5f, -0.336f);
-		gameObject.particleEmitter.Emit();
+		GameObject dustGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_RIGHT")) as GameObject;
+		dustGO.transform.position = new Vector3(3.5f, 0.5f, -0.336f);
+		dustGO.particleEmitter.Emit();
 	}
 
 	private void InstantiateDust()
 	{
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
-		gameObject.transform.position = new Vector3(-0.83f, 0.1f, -0.336f);
-		gameObject.particleEmitter.Emit();
-		foreach (object nestedGO in gameObject.transform)
+		GameObject dustGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
+		dustGO.transform.position = new Vector3(-0.83f, 0.1f, -0.336f);
+		dustGO.particleEmitter.Emit();
+		foreach (Transform child in dustGO.transform)
 		{
-			Transform transform = (Transform)nestedGO;
-			transform.particleEmitter.Emit();
+			child.particleEmitter.Emit();
 		}
-		gameObject = (MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject);
-		gameObject.transform.position = new Vector3(0.83f, 0.1f, -0.336f);
-		gameObject.particleEmitter.Emit();
-		foreach (object nestedGO2 in gameObject.transform)
+		dustGO = (MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject);
+		dustGO.transform.position = new Vector3(0.83f, 0.1f, -0.336f);
+		dustGO.particleEmitter.Emit();
+		foreach (Transform child in dustGO.transform)
 		{
-			Transform transform2 = (Transform)nestedGO2;
-			transform2.particleEmitter.Emit();
+			child.particleEmitter.Emit();
 		}
 		AthleticEvent.manager.PlaySound("WEIGHT_IMPACT", 0f, false);
 	}
@@ -697,8 +695,8 @@ public class WeightLifter : MonoBehaviour
 				this.previousAngularVelocity = 0f;
 				this.previousAngleZ = 0f;
 				this.timeStartBalance = TimeManager.manager.elapsedTime;
-				GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("TIMER")) as GameObject;
-				this.sprBalanceTimer = gameObject.GetComponent<PackedSprite>();
+				GameObject timerGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("TIMER")) as GameObject;
+				this.sprBalanceTimer = timerGO.GetComponent<PackedSprite>();
 				this.sprBalanceTimer.PlayAnim(0);
 				UnityEngine.Object.Destroy(FingerTrail.manager.gameObject);
 			}
@@ -932,11 +930,11 @@ public class WeightLifter : MonoBehaviour
 		{
 			this.neckTransforms.Add(GameObject.Find(this.neckTransfNames[i]).transform);
 		}
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("SWEAT_PARTICLES")) as GameObject;
-		gameObject.transform.parent = GameObject.Find(this.sweatParticlesParentName).transform;
-		gameObject.transform.localPosition = new Vector3(-0.18f, -0.012f, -0.001f);
-		gameObject.transform.localEulerAngles = new Vector3(-85.4f, 90f, 0f);
-		this.sweatParticlesEmitter = gameObject.particleEmitter;
+		GameObject sweatGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("SWEAT_PARTICLES")) as GameObject;
+		sweatGO.transform.parent = GameObject.Find(this.sweatParticlesParentName).transform;
+		sweatGO.transform.localPosition = new Vector3(-0.18f, -0.012f, -0.001f);
+		sweatGO.transform.localEulerAngles = new Vector3(-85.4f, 90f, 0f);
+		this.sweatParticlesEmitter = sweatGO.particleEmitter;
 		this.sweatMinMaxParticlesEmision = this.sweatParticlesEmitter.maxEmission;
 		this.lifterMaterial = GameManager.FindChildRecursive(this.lifterGfxGO.transform, this.lifterMaterialParentName).GetComponent<MeshRenderer>().material;
 		UnityEngine.SkinnedMeshRenderer[] componentsInChildren = this.lifterGfxGO.GetComponentsInChildren<UnityEngine.SkinnedMeshRenderer>();
