@@ -246,23 +246,23 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			float num = 1f;
+			float levelCoef = 1f;
 			if (!AthleticEvent.manager.isBoostActive)
 			{
 				switch (AthleticEvent.manager.level)
 				{
 				case 0:
-					num = 1f;
+					levelCoef = 1f;
 					break;
 				case 1:
-					num = this.initBalanceTorqueCoefSilver;
+					levelCoef = this.initBalanceTorqueCoefSilver;
 					break;
 				default:
-					num = this.initBalanceTorqueCoefGold;
+					levelCoef = this.initBalanceTorqueCoefGold;
 					break;
 				}
 			}
-			return WeightLiftingVariables.manager.initBalanceTorque * num;
+			return WeightLiftingVariables.manager.initBalanceTorque * levelCoef;
 		}
 	}
 
@@ -302,23 +302,23 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			float num = 1f;
+			float levelCoef = 1f;
 			if (!AthleticEvent.manager.isBoostActive)
 			{
 				switch (AthleticEvent.manager.level)
 				{
 				case 0:
-					num = 1f;
+					levelCoef = 1f;
 					break;
 				case 1:
-					num = this.coefAccBalanceCoefSilver;
+					levelCoef = this.coefAccBalanceCoefSilver;
 					break;
 				default:
-					num = this.coefAccBalanceCoefGold;
+					levelCoef = this.coefAccBalanceCoefGold;
 					break;
 				}
 			}
-			return WeightLiftingVariables.manager.coefAccBalance * num;
+			return WeightLiftingVariables.manager.coefAccBalance * levelCoef;
 		}
 	}
 
