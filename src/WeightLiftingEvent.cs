@@ -68,10 +68,10 @@ public class WeightLiftingEvent : AthleticEvent
             int r = 0;
             switch (level)
             {
-                case (0):
+                case EventResult.MEDAL_BRONZE:
                     r = 100;
                     break;
-                case (1):
+                case EventResult.MEDAL_SILVER:
                     r = 250;
                     break;
                 default:

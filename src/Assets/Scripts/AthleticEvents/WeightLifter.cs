@@ -251,10 +251,10 @@ public class WeightLifter : MonoBehaviour
 			{
 				switch (AthleticEvent.manager.level)
 				{
-				case 0:
+				case EventResult.MEDAL_BRONZE:
 					levelCoef = 1f;
 					break;
-				case 1:
+				case EventResult.MEDAL_SILVER:
 					levelCoef = this.initBalanceTorqueCoefSilver;
 					break;
 				default:
@@ -307,10 +307,10 @@ public class WeightLifter : MonoBehaviour
 			{
 				switch (AthleticEvent.manager.level)
 				{
-				case 0:
+				case EventResult.MEDAL_BRONZE:
 					levelCoef = 1f;
 					break;
-				case 1:
+				case EventResult.MEDAL_SILVER:
 					levelCoef = this.coefAccBalanceCoefSilver;
 					break;
 				default:
@@ -923,9 +923,9 @@ public class WeightLifter : MonoBehaviour
 		this.rotationPoint.localPosition = Vector3.zero;
 		this.rightKneeTransform = GameObject.Find(this.rightKneeName).transform;
 		this.leftKneeTransform = GameObject.Find(this.leftKneeName).transform;
-		GameObject.Find(this.bronzeWeightName).SetActiveRecursively(GameManager.manager.Level == 0);
-		GameObject.Find(this.silverWeightName).SetActiveRecursively(GameManager.manager.Level == 1);
-		GameObject.Find(this.goldWeightName).SetActiveRecursively(GameManager.manager.Level >= 2);
+		GameObject.Find(this.bronzeWeightName).SetActiveRecursively(GameManager.manager.Level == EventResult.MEDAL_BRONZE);
+		GameObject.Find(this.silverWeightName).SetActiveRecursively(GameManager.manager.Level == EventResult.MEDAL_SILVER);
+		GameObject.Find(this.goldWeightName).SetActiveRecursively(GameManager.manager.Level >= EventResult.MEDAL_GOLD);
 		for (int i = 0; i < this.neckTransfNames.Count; i++)
 		{
 			this.neckTransforms.Add(GameObject.Find(this.neckTransfNames[i]).transform);
