@@ -875,7 +875,7 @@ public class WeightLifter : MonoBehaviour
 				{
 					this.animateNeck = false;
 				}
-				this.neckExtension = this.ampNeckMvt2 * Mathf.Sin(x * 3.14159274f) / 2f;
+				this.neckExtension = this.ampNeckMvt2 * Mathf.Sin(x * Mathf.PI) / 2f;
 				for (int i = 1; i < this.neckTransforms.Count; i++)
 				{
 					this.neckTransforms[i].position += Vector3.up * this.neckExtension;
@@ -891,7 +891,7 @@ public class WeightLifter : MonoBehaviour
 				{
 					this.animateNeck = false;
 				}
-				this.neckExtension = this.ampNeckMvt1 * Mathf.Sin(x2 * 3.14159274f);
+				this.neckExtension = this.ampNeckMvt1 * Mathf.Sin(x2 * Mathf.PI);
 				for (int j = 1; j < this.neckTransforms.Count; j++)
 				{
 					this.neckTransforms[j].position += Vector3.up * this.neckExtension;
