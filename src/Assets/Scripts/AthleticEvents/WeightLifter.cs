@@ -421,8 +421,7 @@ public class WeightLifter : MonoBehaviour
 		this.timeStartLift3 = TimeManager.manager.elapsedTime;
 		this.animationLifter.Play(this.clipAnimLift3);
 		this.animationLifter.Play(this.clipAnimFacialMixing);
-		AnimationState animState = this.animationLifter[this.clipAnimLift3];
-		animState.speed = 0f;
+		this.animationLifter[this.clipAnimLift3].speed = 0f;
 		yield break;
 	}
 
@@ -937,11 +936,10 @@ public class WeightLifter : MonoBehaviour
 		this.sweatParticlesEmitter = sweatGO.particleEmitter;
 		this.sweatMinMaxParticlesEmision = this.sweatParticlesEmitter.maxEmission;
 		this.lifterMaterial = GameManager.FindChildRecursive(this.lifterGfxGO.transform, this.lifterMaterialParentName).GetComponent<MeshRenderer>().material;
-		UnityEngine.SkinnedMeshRenderer[] componentsInChildren = this.lifterGfxGO.GetComponentsInChildren<UnityEngine.SkinnedMeshRenderer>();
-		UnityEngine.SkinnedMeshRenderer[] array = componentsInChildren;
-		for (int j = 0; j < array.Length; j++)
+		UnityEngine.SkinnedMeshRenderer[] skinnedMeshRenderers = this.lifterGfxGO.GetComponentsInChildren<UnityEngine.SkinnedMeshRenderer>();
+		for (int j = 0; j < skinnedMeshRenderers.Length; j++)
 		{
-			UnityEngine.SkinnedMeshRenderer skinnedMeshRenderer = array[j];
+			UnityEngine.SkinnedMeshRenderer skinnedMeshRenderer = skinnedMeshRenderers[j];
 			if (skinnedMeshRenderer.material.name.Equals(this.lifterMaterial.name))
 			{
 				this.listSkinnedMeshRenderers.Add(skinnedMeshRenderer);
