@@ -65,21 +65,21 @@ public class WeightLiftingEvent : AthleticEvent
                 persoRecord == -1 || finishedTime < persoRecord
             );
 
-            int r = 0;
+            int liftedWeight = 0;
             switch (level)
             {
                 case EventResult.MEDAL_BRONZE:
-                    r = 100;
+                    liftedWeight = 100;
                     break;
                 case EventResult.MEDAL_SILVER:
-                    r = 250;
+                    liftedWeight = 250;
                     break;
                 default:
-                    r = 500;
+                    liftedWeight = 500;
                     break;
             }
 
-            AchievementManager.manager.IncreaseAccumulateAchievementProgress ("WEIGHTLIFTING_LIFT_CUMUL_WEIGHT", r);
+            AchievementManager.manager.IncreaseAccumulateAchievementProgress ("WEIGHTLIFTING_LIFT_CUMUL_WEIGHT", liftedWeight);
         }
 
         if (lifter.durationUnbalanced >= 0.75f * durationPhase4)
