@@ -346,41 +346,41 @@ public class PoleVaultJumper : MonoBehaviour {
 
                     }
 
-                    Vector3 tmpPos = Vector3.zero;
-                    Vector3 tmpPos2 = Vector3.zero;
+                    Vector3 handsTargetPos = Vector3.zero;
+                    Vector3 fingerScreenPos = Vector3.zero;
 
                     foreach (Touch t in Input.touches) {
                         if (t.fingerId == fingerID) {
-                            tmpPos2 = t.position;
-                            tmpPos = ComputeWorldFingerPos(tmpPos2);
+                            fingerScreenPos = t.position;
+                            handsTargetPos = ComputeWorldFingerPos(fingerScreenPos);
                             break;
                         }
                     }
-                    tmpPos = new Vector3(tmpPos.x, Mathf.Min(tmpPos.y, transform.parent.position.y - 0.1f), tmpPos.z);
+                    handsTargetPos = new Vector3(handsTargetPos.x, Mathf.Min(handsTargetPos.y, transform.parent.position.y - 0.1f), handsTargetPos.z);
 
                     float minStretchFingerHeight = 0.7f;
-                    if (tmpPos.y < minStretchFingerHeight) {
+                    if (handsTargetPos.y < minStretchFingerHeight) {
                         Plane plane = new Plane(Vector3.up, new Vector3(0, minStretchFingerHeight, 0));
-                        Ray ray = new Ray(tmpPos, transform.parent.position - tmpPos);
+                        Ray ray = new Ray(handsTargetPos, transform.parent.position - handsTargetPos);
                         float d;
                         plane.Raycast(ray, out d);
-                        tmpPos = ray.GetPoint(d);
+                        handsTargetPos = ray.GetPoint(d);
                     }
 
-                    if ((tmpPos - transform.parent.position).magnitude < minDistBassinHands) {
-                        tmpPos = transform.parent.position + (tmpPos - transform.parent.position).normalized * minDistBassinHands;
-                    } else if ((tmpPos - transform.parent.position).magnitude > 2.5f) {
-                        tmpPos = transform.parent.position + (tmpPos - transform.parent.position).normalized * 2.5f;
+                    if ((handsTargetPos - transform.parent.position).magnitude < minDistBassinHands) {
+                        handsTargetPos = transform.parent.position + (handsTargetPos - transform.parent.position).normalized * minDistBassinHands;
+                    } else if ((handsTargetPos - transform.parent.position).magnitude > 2.5f) {
+                        handsTargetPos = transform.parent.position + (handsTargetPos - transform.parent.position).normalized * 2.5f;
                     }
 
-                    stretchPoint = Vector3.Lerp(stretchPoint, tmpPos, Time.deltaTime * 4);
+                    stretchPoint = Vector3.Lerp(stretchPoint, handsTargetPos, Time.deltaTime * 4);
                     Vector3 vBoneArmsPosToPerso = transform.parent.position - stretchPoint;
                     boneArms.position = stretchPoint;
                     boneLegLeft.position = boneTibiaLeft.position - vBoneArmsPosToPerso.normalized * .5f;
                     boneLegRight.position = boneTibiaRight.position - vBoneArmsPosToPerso.normalized * .5f;
 
                     fingerWave.active = true;
-                    fingerWave.transform.position = (cameraGUI.ScreenToWorldPoint(new Vector3(tmpPos2.x, tmpPos2.y, -cameraGUI.transform.position.z)));
+                    fingerWave.transform.position = (cameraGUI.ScreenToWorldPoint(new Vector3(fingerScreenPos.x, fingerScreenPos.y, -cameraGUI.transform.position.z)));
 
                 } else {
 
