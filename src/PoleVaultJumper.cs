@@ -170,8 +170,7 @@ public class PoleVaultJumper : MonoBehaviour {
         transform.parent = null;
         rigidbody.isKinematic = false;
 
-        Vector3 velocity = jumpDir * PoleVaultManager.manager.pole.bendingCoefJump * coefTorsionAngleToVelocity;
-        rigidbody.velocity = velocity;
+        rigidbody.velocity = jumpDir * PoleVaultManager.manager.pole.bendingCoefJump * coefTorsionAngleToVelocity;
         rigidbody.angularVelocity = new Vector3(0, 0, -(3 + UnityEngine.Random.value * 5));
 
         jumperGfxGO.transform.localEulerAngles = new Vector3(270, 180, 0);
@@ -219,8 +218,7 @@ public class PoleVaultJumper : MonoBehaviour {
         Plane plane = new Plane(Vector3.forward, Vector3.zero);
         float d;
         plane.Raycast(ray, out d);
-        Vector3 worldPoint = ray.GetPoint(d);
-        return worldPoint;
+        return ray.GetPoint(d);
     }
 
     float distanceLegTibiaRight = 0;
