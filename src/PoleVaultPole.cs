@@ -150,8 +150,7 @@ public class PoleVaultPole : MonoBehaviour
 
         animationPole.Stop();
 
-        GameObject poleBoosterGoPrefab = MediaManager.manager.GetMedia("BOOSTER");
-        GameObject poleBoosterGo = Instantiate(poleBoosterGoPrefab) as GameObject;
+        GameObject poleBoosterGo = Instantiate(MediaManager.manager.GetMedia("BOOSTER")) as GameObject;
 
         poleBoosterGo.transform.parent = poleGfxGO.transform.parent;
         poleBoosterGo.transform.localPosition = poleGfxGO.transform.localPosition;
@@ -185,9 +184,7 @@ public class PoleVaultPole : MonoBehaviour
 
     void Update()
 	{
-		PoleVaultManager.STEP  step = PoleVaultManager.manager.step;
-
-		switch(step)
+		switch(PoleVaultManager.manager.step)
 		{
             case PoleVaultManager.STEP.rotate:
 
