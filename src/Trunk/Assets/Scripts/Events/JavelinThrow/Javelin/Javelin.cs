@@ -17,8 +17,7 @@ public class Javelin : MonoBehaviour
     #region LifeManager
     void Update()
     {
-        JavelinThrower.STEP step = JavelinThrower.manager.step;
-        switch (step)
+        switch (JavelinThrower.manager.step)
         {
             case JavelinThrower.STEP.animThrown:
                 trailRenderer.enabled = true;

@@ -56,8 +56,7 @@ public class JavelinCameraFollowsTarget : MonoBehaviour
 
     void FixedUpdate()
     {
-        JavelinThrower.STEP step = JavelinThrower.manager.step;
-        switch (step)
+        switch (JavelinThrower.manager.step)
         {
             case JavelinThrower.STEP.animThrown:
 
