@@ -280,7 +280,7 @@ public class Runner110Hurdles : MonoBehaviour
 			
 		case STEP.animStart: transform.Translate( relSpeed * Vector3.right * runnerMaxSpeed * TimeManager.manager.deltaTime ); break;
 				
-		case STEP.run: bool isBadTapsTooClose = false;
+		case STEP.run: bool tapDetected = false;
 			
 			// Quand l'utilisateur tape trois fois succesivement sur l'écran, 
 			// De nombreux problème peuvent apparaitre, ceci est dû à que l'on va détecter trois TouchPhase.Ended à la fois
@@ -289,7 +289,7 @@ public class Runner110Hurdles : MonoBehaviour
 			{
 				if ( touch.phase == TouchPhase.Ended && Time.frameCount - frameNumberWhenRun > 1 )
 				{
-					isBadTapsTooClose = true;
+					tapDetected = true;
 					fingerUpPosition = touch.position;
 					break;
 				}
@@ -318,14 +318,14 @@ public class Runner110Hurdles : MonoBehaviour
 			}
 			
 			float timeBetweenLastTaps = Time.time - timeLastClick;
-			float arrivalFrequency = 1f / timeBetweenLastTaps;
+			float tapFrequency = 1f / timeBetweenLastTaps;
 			
 			if( runnerHasAcceleratedSinceJump && timeBetweenLastTaps < 1f / minTapFrequencyToAccelerate * curveAcc.Evaluate( relTargetSpeed ) )
 				relTargetSpeed = Mathf.Clamp01( relTargetSpeed + runnerRelSpeedIncRate * Time.deltaTime );
 			
 			
 			
-			if ( isBadTapsTooClose )
+			if ( tapDetected )
 			{
 				timeLastClick = Time.time;
 				runnerHasAcceleratedSinceJump = true;
@@ -391,13 +391,13 @@ public class Runner110Hurdles : MonoBehaviour
 				StartCoroutine( Jump() );
 			}
 			
-			if( step == STEP.run && isBadTapsTooClose )
+			if( step == STEP.run && tapDetected )
 			{
 				tapTapFeedback.gameObject.SetActiveRecursively( true );
 				tapTapFeedback.position = cameraGUI.ScreenToWorldPoint( new Vector3( fingerUpPosition.x, fingerUpPosition.y, -cameraGUI.transform.position.z ) );
 				tapTapFeedback.GetComponent<ScaleAndFadeOut>().Animate( Vector3.one * 6 );
 				
-				tapTapFeedback.GetComponent<PackedSprite>().SetColor( Color.Lerp( Color.white, Color.red, Mathf.Clamp01( arrivalFrequency / maxTapFrequencyToAccelerate ) ) );
+				tapTapFeedback.GetComponent<PackedSprite>().SetColor( Color.Lerp( Color.white, Color.red, Mathf.Clamp01( tapFrequency / maxTapFrequencyToAccelerate ) ) );
 			}
 			
 			Debug.Log( "relSpeed = " + relSpeed + " distanceAchieved = " + distanceAchieved );
