@@ -488,14 +488,14 @@ public class BoxerOpponent : MonoBehaviour
 		
 		currAttack = listAttacks[randomIndex];
 		
-		float animSpeed = currAttack.AnimLength(Mathf.Clamp01( (float)nHits / (float)nHitsMinLengthReached) );
+		float attackDuration = currAttack.AnimLength(Mathf.Clamp01( (float)nHits / (float)nHitsMinLengthReached) );
 	
-		animationBoxerOpp[currAttack.animName].speed = currAttack.animRefSpeed*currAttack.length/animSpeed;;
+		animationBoxerOpp[currAttack.animName].speed = currAttack.animRefSpeed*currAttack.length/attackDuration;
 		animationBoxerOpp.CrossFade(currAttack.animName);
 		
 		step = STEP.attack1;
-		Invoke ("Attack", currAttack.coldRelLength * animSpeed);
-		Invoke ("PlayIdle", animSpeed);
+		Invoke ("Attack", currAttack.coldRelLength * attackDuration);
+		Invoke ("PlayIdle", attackDuration);
 
 		switch (currAttack.animName)
 		{
@@ -511,8 +511,8 @@ public class BoxerOpponent : MonoBehaviour
 		if (currAttack.canBeBoxedWhileAttacking)
 		{
 			
-			Invoke ("AuthorizeAttackOnOpponent", animSpeed*currAttack.hitRelStart);
-			Invoke ("ForbidAttackOnOpponent", animSpeed*(currAttack.hitRelStart+currAttack.hitRelLength) );
+			Invoke ("AuthorizeAttackOnOpponent", attackDuration*currAttack.hitRelStart);
+			Invoke ("ForbidAttackOnOpponent", attackDuration*(currAttack.hitRelStart+currAttack.hitRelLength) );
 		}
 	}
 
