@@ -47,7 +47,7 @@ public class HurdlesTrackManager : MonoBehaviour
             {
                 if (i == 0)
                 {
-                    go = Instantiate(MediaManager.manager.GetMedia("TRACK_MIDDLE")) as GameObject; ;
+                    go = Instantiate(MediaManager.manager.GetMedia("TRACK_MIDDLE")) as GameObject;
                     go.transform.localScale = new Vector3((int)trackLength-5, go.transform.localScale.y, go.transform.localScale.z);
                 }   
             }
@@ -64,14 +64,14 @@ public class HurdlesTrackManager : MonoBehaviour
 
             if(i%4 == 0 && listRailsCameraGFX.Count < 6)
             {
-                GameObject railGO = Instantiate(MediaManager.manager.GetMedia("RAIL_CAMERA")) as GameObject; ;
+                GameObject railGO = Instantiate(MediaManager.manager.GetMedia("RAIL_CAMERA")) as GameObject;
                 railGO.transform.position = railGO.transform.position + Vector3.right*i;
                 listRailsCameraGFX.Add(railGO);
             }
 
             if (i % 10 == 0 && listFenceFlagsGFX.Count < 3)
             {
-                GameObject fenceFlagGO = Instantiate(MediaManager.manager.GetMedia("FENCE_FLAG")) as GameObject; ;
+                GameObject fenceFlagGO = Instantiate(MediaManager.manager.GetMedia("FENCE_FLAG")) as GameObject;
                 fenceFlagGO.transform.position = fenceFlagGO.transform.position + Vector3.right*i;
                 listFenceFlagsGFX.Add(fenceFlagGO);
             }
