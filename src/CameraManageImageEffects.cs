@@ -5,9 +5,7 @@ public class CameraManageImageEffects : MonoBehaviour
 
 	void Awake()
 	{
-		AntialiasingAsPostEffect destroyAA = GetComponent<AntialiasingAsPostEffect>();
-		
-		Destroy(destroyAA);
+		Destroy(GetComponent<AntialiasingAsPostEffect>());
 		Destroy(this);
 	}
 }
