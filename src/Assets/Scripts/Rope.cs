@@ -251,8 +251,6 @@ public class Rope : MonoBehaviour
 		
 		Vector2 c = M + normalVector * distance;
 		
-		Vector3 circleCenter = CenterCircumcircle( A, c, B );
-		
-		return circleCenter;
+		return CenterCircumcircle( A, c, B );
 	}
 }
