@@ -116,9 +116,7 @@ public class Pole_old : MonoBehaviour {
         jumper.parent = null;
         jumper.rigidbody.isKinematic = false;
 
-        Vector3 velocity = new Vector3(Mathf.Cos(jumpAngle), Mathf.Sin(jumpAngle), 0) * coefTorsionAngleToVelocity * startAngleBend;
-
-        jumper.rigidbody.velocity = velocity;
+        jumper.rigidbody.velocity = new Vector3(Mathf.Cos(jumpAngle), Mathf.Sin(jumpAngle), 0) * coefTorsionAngleToVelocity * startAngleBend;
         jumper.rigidbody.angularVelocity = new Vector3(0, 0, -(3 + Random.value * 5));
     }
 
