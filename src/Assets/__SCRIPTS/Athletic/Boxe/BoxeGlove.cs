@@ -30,8 +30,7 @@ public class BoxeGlove : MonoBehaviour
 	public bool locked {get{return iLocked;}set{iLocked=value;}}
 	
 	public void StartAnimateHasFinished() {
-		Vector3 pos=Boxer.manager.GetGlovePosition(Vector2.zero,side);
-		transform.position=pos;
+		transform.position=Boxer.manager.GetGlovePosition(Vector2.zero,side);
 		step = STEP.defending;
 	}
 	
@@ -115,8 +114,7 @@ public class BoxeGlove : MonoBehaviour
 		
 		switch(step){
 		case STEP.start:
-			Vector3 pos=Boxer.manager.GetGlovePosition(new Vector2(Screen.width/2,-1000),side);
-			transform.position=pos;
+			transform.position=Boxer.manager.GetGlovePosition(new Vector2(Screen.width/2,-1000),side);
 			break;
 		case STEP.attacking:
 			break;
