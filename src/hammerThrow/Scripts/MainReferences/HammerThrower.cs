@@ -385,7 +385,7 @@ public class HammerThrower : MonoBehaviour {
 				}
 				
 
-				float angelDif = 0;
+				float angleDiff = 0;
 				bool largeAngle = false;
 				bool otherSided = false;
 				
@@ -397,17 +397,17 @@ public class HammerThrower : MonoBehaviour {
 				{
 					for(int i = 0; i < listAngles.Count - 1; i++)
 					{
-						angelDif = Mathf.DeltaAngle(listAngles[i], listAngles[i+1]);
+						angleDiff = Mathf.DeltaAngle(listAngles[i], listAngles[i+1]);
 						
 						
 						
-						if(Mathf.Sign(angelDif) == Mathf.Sign(turnDir) && Mathf.Abs(angelDif) > 10)
+						if(Mathf.Sign(angleDiff) == Mathf.Sign(turnDir) && Mathf.Abs(angleDiff) > 10)
 						{
 							otherSided = true;
 							break;
 						}
 						
-						totAngle += Mathf.Abs(angelDif);
+						totAngle += Mathf.Abs(angleDiff);
 						totTime += listAnglesTime[i+1] - listAnglesTime[i];
 	
 						if(totAngle > 90 && (totAngle / totTime) > minFingerRotSpeed)
@@ -454,8 +454,8 @@ public class HammerThrower : MonoBehaviour {
 					AthleticEvent.manager.PlaySound("ROTATING_CYCLE", 0, false);
 				}
 
-				float newMoveVect = Mathf.Clamp(relRotSpeed * throwerMaxRotSpeed * throwerCoefRotSpeedToSpeed, 0, throwerMaxSpeed) * TimeManager.manager.deltaTime;
-				moveVect = Vector3.right * newMoveVect;
+				float moveDist = Mathf.Clamp(relRotSpeed * throwerMaxRotSpeed * throwerCoefRotSpeedToSpeed, 0, throwerMaxSpeed) * TimeManager.manager.deltaTime;
+				moveVect = Vector3.right * moveDist;
 				
 				transform.position += moveVect;
 				
