@@ -52,10 +52,10 @@ public class SkeetShooter : MonoBehaviour
 		{
 			nAmmos--;
 
-			GameObject pigeonProjo = Instantiate(viseurGOPrefab) as GameObject;
-			pigeonProjo.transform.position = ComputeWorldFingerPos(Input.touches[0].position);
+			GameObject viseurGO = Instantiate(viseurGOPrefab) as GameObject;
+			viseurGO.transform.position = ComputeWorldFingerPos(Input.touches[0].position);
 
-			SkeetThrower.manager.SendMessage("ShooterHasShot", pigeonProjo.transform.position);
+			SkeetThrower.manager.SendMessage("ShooterHasShot", viseurGO.transform.position);
 			shotPosition = Input.touches[0].position;
 		}
 	}
