@@ -49,15 +49,15 @@ public class SkeetThrower : MonoBehaviour
 
 	private string strDebug = "tagadac";
 
-	void ShooterHasShot(Vector3 mousePos)
+	void ShooterHasShot(Vector3 shotPos)
 	{
 		List<GameObject> listSkeetsToBeDestructed = new List<GameObject>();
 
 		foreach (GameObject skeet in listSkeets)
 		{
-			Debug.Log("f: "+mousePos+"   s: "+skeet.transform.position);
-			strDebug = "f: "+mousePos.ToString()+"   s: "+skeet.transform.position.ToString();
-			if ((skeet.transform.position - mousePos).magnitude < distanceShot) listSkeetsToBeDestructed.Add(skeet);
+			Debug.Log("f: "+shotPos+"   s: "+skeet.transform.position);
+			strDebug = "f: "+shotPos.ToString()+"   s: "+skeet.transform.position.ToString();
+			if ((skeet.transform.position - shotPos).magnitude < distanceShot) listSkeetsToBeDestructed.Add(skeet);
 		}
 
 		foreach (GameObject skeet in listSkeetsToBeDestructed)
