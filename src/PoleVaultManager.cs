@@ -105,18 +105,18 @@ public class PoleVaultManager : MonoBehaviour
 
     public void JumperTouchedSomeGroundCollider(Collider col) {
         AthleticEvent.manager.PlaySound("IMPACT" + (UnityEngine.Random.value > 0.5f ? "1" : "2"), 0, false);
-        GameObject ds = Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
-        ds.transform.position = new Vector3(jumper.transform.position.x, 0.795f, -1.44f);
-        ds.particleEmitter.Emit();
-        foreach (Transform t in ds.transform) {
+        GameObject dustGO = Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
+        dustGO.transform.position = new Vector3(jumper.transform.position.x, 0.795f, -1.44f);
+        dustGO.particleEmitter.Emit();
+        foreach (Transform t in dustGO.transform) {
             t.particleEmitter.Emit();
         }
         if (col.name.Equals("PlaneCollider")) {
             jumper.Reception(true);
             jumper.rigidbody.isKinematic = true;
-            GameObject hl = Instantiate(MediaManager.manager.GetMedia("IMPACT_HOLE")) as GameObject;
-            hl.transform.position = new Vector3(jumper.transform.position.x, 0.05f, 0);
-            hl.transform.LookAt(hl.transform.position + Vector3.right * Mathf.Sign(UnityEngine.Random.value - 0.5f));
+            GameObject holeGO = Instantiate(MediaManager.manager.GetMedia("IMPACT_HOLE")) as GameObject;
+            holeGO.transform.position = new Vector3(jumper.transform.position.x, 0.05f, 0);
+            holeGO.transform.LookAt(holeGO.transform.position + Vector3.right * Mathf.Sign(UnityEngine.Random.value - 0.5f));
         } else {
             jumper.Reception(false);
         }
