@@ -232,12 +232,12 @@ public class JavelinThrowerFieldManager : MonoBehaviour{
 				listElements.Add(go);
 			}
 			
-			GameObject policeTextGO = Instantiate(fieldNumberPrefab) as GameObject;
+			GameObject fieldNumberGO = Instantiate(fieldNumberPrefab) as GameObject;
 			
-			policeTextGO.transform.position = new Vector3( Mathf.Cos(Mathf.PI/2), 0 , Mathf.Sin(Mathf.PI/2)) * (radius+0.6f) ;
-			policeTextGO.GetComponentInChildren<SpriteText>().Text = ((int)radius - offsetGlobalPos).ToString();
-			policeTextGO.transform.parent = transform;
-			policeTextGO.transform.LookAt(transform.TransformPoint(policeTextGO.transform.localPosition + policeTextGO.transform.localPosition.normalized));
+			fieldNumberGO.transform.position = new Vector3( Mathf.Cos(Mathf.PI/2), 0 , Mathf.Sin(Mathf.PI/2)) * (radius+0.6f) ;
+			fieldNumberGO.GetComponentInChildren<SpriteText>().Text = ((int)radius - offsetGlobalPos).ToString();
+			fieldNumberGO.transform.parent = transform;
+			fieldNumberGO.transform.LookAt(transform.TransformPoint(fieldNumberGO.transform.localPosition + fieldNumberGO.transform.localPosition.normalized));
 		}
 	}
 	
