@@ -62,10 +62,10 @@ public class HammerThrowerHammer : MonoBehaviour {
 	}
 	
 	public float TimeToImpact(){
-		Vector3 speed = rigidbody.velocity;
-		Vector3 height = transform.position;
-    	float delta = speed.y * speed.y - 2 * Physics.gravity.y * height.y;
-		return Mathf.Max( (-speed.y + Mathf.Sqrt(delta)) / (1 * Physics.gravity.y), (-speed.y - Mathf.Sqrt(delta)) / (1 * Physics.gravity.y));
+		Vector3 velocity = rigidbody.velocity;
+		Vector3 position = transform.position;
+    	float delta = velocity.y * velocity.y - 2 * Physics.gravity.y * position.y;
+		return Mathf.Max( (-velocity.y + Mathf.Sqrt(delta)) / (1 * Physics.gravity.y), (-velocity.y - Mathf.Sqrt(delta)) / (1 * Physics.gravity.y));
 	}
 	
 	public void Fly(Vector3 velocity){
