@@ -869,12 +869,12 @@ public class WeightLifter : MonoBehaviour
 		case WeightLifter.STEP.lift3:
 			if (this.animateNeck)
 			{
-				float x = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
-				if (x == 1f)
+				float k = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
+				if (k == 1f)
 				{
 					this.animateNeck = false;
 				}
-				this.neckExtension = this.ampNeckMvt2 * Mathf.Sin(x * Mathf.PI) / 2f;
+				this.neckExtension = this.ampNeckMvt2 * Mathf.Sin(k * Mathf.PI) / 2f;
 				for (int i = 1; i < this.neckTransforms.Count; i++)
 				{
 					this.neckTransforms[i].position += Vector3.up * this.neckExtension;
@@ -885,12 +885,12 @@ public class WeightLifter : MonoBehaviour
 		case WeightLifter.STEP.lift1:
 			if (this.animateNeck)
 			{
-				float x2 = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
-				if (x2 == 1f)
+				float k = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
+				if (k == 1f)
 				{
 					this.animateNeck = false;
 				}
-				this.neckExtension = this.ampNeckMvt1 * Mathf.Sin(x2 * Mathf.PI);
+				this.neckExtension = this.ampNeckMvt1 * Mathf.Sin(k * Mathf.PI);
 				for (int j = 1; j < this.neckTransforms.Count; j++)
 				{
 					this.neckTransforms[j].position += Vector3.up * this.neckExtension;
