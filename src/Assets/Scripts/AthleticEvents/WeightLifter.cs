@@ -182,7 +182,7 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			return (int)((float)WeightLiftingVariables.manager.minFingerDistance / 2f);
+			return (int)(WeightLiftingVariables.manager.minFingerDistance / 2f);
 		}
 	}
 
@@ -190,7 +190,7 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			return (int)((float)WeightLiftingVariables.manager.nFingerTurnsPhase1 * this.BoosterCoef1 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
+			return (int)(WeightLiftingVariables.manager.nFingerTurnsPhase1 * this.BoosterCoef1 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
 		}
 	}
 
@@ -214,7 +214,7 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			return (int)((float)WeightLiftingVariables.manager.nFingerTurnsPhase3 * this.BoosterCoef2 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
+			return (int)(WeightLiftingVariables.manager.nFingerTurnsPhase3 * this.BoosterCoef2 * (float)(AthleticEvent.manager && AthleticEvent.manager.objectiveSetup != null ? (int)AthleticEvent.manager.objectiveSetup.param1 : 1));
 		}
 	}
 
@@ -246,23 +246,23 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			float num = 1f;
+			float levelCoef = 1f;
 			if (!AthleticEvent.manager.isBoostActive)
 			{
 				switch (AthleticEvent.manager.level)
 				{
-				case 0:
-					num = 1f;
+				case EventResult.MEDAL_BRONZE:
+					levelCoef = 1f;
 					break;
-				case 1:
-					num = this.initBalanceTorqueCoefSilver;
+				case EventResult.MEDAL_SILVER:
+					levelCoef = this.initBalanceTorqueCoefSilver;
 					break;
 				default:
-					num = this.initBalanceTorqueCoefGold;
+					levelCoef = this.initBalanceTorqueCoefGold;
 					break;
 				}
 			}
-			return WeightLiftingVariables.manager.initBalanceTorque * num;
+			return WeightLiftingVariables.manager.initBalanceTorque * levelCoef;
 		}
 	}
 
@@ -302,23 +302,23 @@ public class WeightLifter : MonoBehaviour
 	{
 		get
 		{
-			float num = 1f;
+			float levelCoef = 1f;
 			if (!AthleticEvent.manager.isBoostActive)
 			{
 				switch (AthleticEvent.manager.level)
 				{
-				case 0:
-					num = 1f;
+				case EventResult.MEDAL_BRONZE:
+					levelCoef = 1f;
 					break;
-				case 1:
-					num = this.coefAccBalanceCoefSilver;
+				case EventResult.MEDAL_SILVER:
+					levelCoef = this.coefAccBalanceCoefSilver;
 					break;
 				default:
-					num = this.coefAccBalanceCoefGold;
+					levelCoef = this.coefAccBalanceCoefGold;
 					break;
 				}
 			}
-			return WeightLiftingVariables.manager.coefAccBalance * num;
+			return WeightLiftingVariables.manager.coefAccBalance * levelCoef;
 		}
 	}
 
@@ -421,42 +421,39 @@ public class WeightLifter : MonoBehaviour
 		this.timeStartLift3 = TimeManager.manager.elapsedTime;
 		this.animationLifter.Play(this.clipAnimLift3);
 		this.animationLifter.Play(this.clipAnimFacialMixing);
-		AnimationState animState = this.animationLifter[this.clipAnimLift3];
-		animState.speed = 0f;
+		this.animationLifter[this.clipAnimLift3].speed = 0f;
 		yield break;
 	}
 
 	private void InstantiateDustLoseEndLeft()
 	{
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_LEFT")) as GameObject;
-		gameObject.transform.position = new Vector3(-3.5f, 0.5f, -0.336f);
-		gameObject.particleEmitter.Emit();
+		GameObject dustGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_LEFT")) as GameObject;
+		dustGO.transform.position = new Vector3(-3.5f, 0.5f, -0.336f);
+		dustGO.particleEmitter.Emit();
 	}
 
 	private void InstantiateDustLoseEndRight()
 	{
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_RIGHT")) as GameObject;
-		gameObject.transform.position = new Vector3(3.5f, 0.5f, -0.336f);
-		gameObject.particleEmitter.Emit();
+		GameObject dustGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES_LOSE_RIGHT")) as GameObject;
+		dustGO.transform.position = new Vector3(3.5f, 0.5f, -0.336f);
+		dustGO.particleEmitter.Emit();
 	}
 
 	private void InstantiateDust()
 	{
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
-		gameObject.transform.position = new Vector3(-0.83f, 0.1f, -0.336f);
-		gameObject.particleEmitter.Emit();
-		foreach (object nestedGO in gameObject.transform)
+		GameObject dustGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
+		dustGO.transform.position = new Vector3(-0.83f, 0.1f, -0.336f);
+		dustGO.particleEmitter.Emit();
+		foreach (Transform child in dustGO.transform)
 		{
-			Transform transform = (Transform)nestedGO;
-			transform.particleEmitter.Emit();
+			child.particleEmitter.Emit();
 		}
-		gameObject = (MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject);
-		gameObject.transform.position = new Vector3(0.83f, 0.1f, -0.336f);
-		gameObject.particleEmitter.Emit();
-		foreach (object nestedGO2 in gameObject.transform)
+		dustGO = (MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject);
+		dustGO.transform.position = new Vector3(0.83f, 0.1f, -0.336f);
+		dustGO.particleEmitter.Emit();
+		foreach (Transform child in dustGO.transform)
 		{
-			Transform transform2 = (Transform)nestedGO2;
-			transform2.particleEmitter.Emit();
+			child.particleEmitter.Emit();
 		}
 		AthleticEvent.manager.PlaySound("WEIGHT_IMPACT", 0f, false);
 	}
@@ -476,7 +473,7 @@ public class WeightLifter : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = false;
+		bool strokeDetected = false;
 		switch (this.step)
 		{
 		case WeightLifter.STEP.starter:
@@ -498,35 +495,35 @@ public class WeightLifter : MonoBehaviour
 			{
 				this.listFingerPos.RemoveAt(0);
 			}
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> turningPoints = new List<Vector2>();
 			if (this.listFingerPos.Count >= 3)
 			{
-				Vector2 a = this.listFingerPos[1] - this.listFingerPos[0];
-				float num = Mathf.Sign(a.y);
-				list.Add(this.listFingerPos[0]);
+				Vector2 firstMove = this.listFingerPos[1] - this.listFingerPos[0];
+				float directionY = Mathf.Sign(firstMove.y);
+				turningPoints.Add(this.listFingerPos[0]);
 				for (int i = 2; i < this.listFingerPos.Count; i++)
 				{
-					Vector2 a2 = this.listFingerPos[i] - this.listFingerPos[i - 1];
-					float num2 = Mathf.Sign(a2.y);
-					if (Mathf.Sign(num * num2) < 0f)
+					Vector2 move = this.listFingerPos[i] - this.listFingerPos[i - 1];
+					float moveDirectionY = Mathf.Sign(move.y);
+					if (Mathf.Sign(directionY * moveDirectionY) < 0f)
 					{
-						list.Add(this.listFingerPos[i - 1]);
-						num = num2;
+						turningPoints.Add(this.listFingerPos[i - 1]);
+						directionY = moveDirectionY;
 					}
 				}
 			}
 			Vector2 rotationPointPos = this.rotationPointPos;
-			if (list.Count >= 2)
+			if (turningPoints.Count >= 2)
 			{
-				for (int j = 0; j < list.Count - 1; j++)
+				for (int j = 0; j < turningPoints.Count - 1; j++)
 				{
-					Vector2 a3 = list[j];
-					float num3 = (a3.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
-					Vector2 vector = list[j + 1];
-					float num4 = (vector.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
-					if (Mathf.Abs(num3) > (float)this.minFingerDistance && Mathf.Abs(num4) > (float)this.minFingerDistance && Mathf.Sign(num3 * num4) < 0f)
+					Vector2 turningPoint = turningPoints[j];
+					float height = (turningPoint.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
+					Vector2 nextTurningPoint = turningPoints[j + 1];
+					float nextHeight = (nextTurningPoint.y - rotationPointPos.y) / ScreenRatioManager.manager.screenRatio;
+					if (Mathf.Abs(height) > (float)this.minFingerDistance && Mathf.Abs(nextHeight) > (float)this.minFingerDistance && Mathf.Sign(height * nextHeight) < 0f)
 					{
-						flag = true;
+						strokeDetected = true;
 						break;
 					}
 				}
@@ -596,23 +593,23 @@ public class WeightLifter : MonoBehaviour
 		{
 		case WeightLifter.STEP.lift1:
 		{
-			if (flag)
+			if (strokeDetected)
 			{
 				this.fingerTurns1 += 1f;
 				this.listFingerPos.Clear();
 			}
 			this.fingerTurns1 = Mathf.Max(this.fingerTurns1 - this.fingerTurnsDecRatePhase1 * TimeManager.manager.deltaTime, 0f);
-			int num5 = this.nFingerTurnsPhase1;
+			int nTurns = this.nFingerTurnsPhase1;
 			Debug.Log("nFingerTurnsPhase1 = " + this.nFingerTurnsPhase1);
-			float num6 = (float)num5 / (float)this.nFingerTurnsPhase1;
-			float num7 = (float)((int)(this.fingerTurns1 * num6)) / ((float)this.nFingerTurnsPhase1 * num6);
-			if (num7 > this.nStep1 && !this.animateNeck)
+			float turnsCoef = (float)nTurns / (float)this.nFingerTurnsPhase1;
+			float turnsRatio = (float)((int)(this.fingerTurns1 * turnsCoef)) / ((float)this.nFingerTurnsPhase1 * turnsCoef);
+			if (turnsRatio > this.nStep1 && !this.animateNeck)
 			{
 				if (this.sweatParticlesEmitter)
 				{
 					this.sweatParticlesEmitter.Emit();
 				}
-				this.nStep1 = num7;
+				this.nStep1 = turnsRatio;
 				if (this.nStep1 > 0.1f && this.nStep1 < 1f)
 				{
 					AthleticEvent.manager.PlaySound("CRIC1", 0f, false);
@@ -626,11 +623,11 @@ public class WeightLifter : MonoBehaviour
 					this.animationWeight[this.clipAnimWeightBend].speed = this.clipAnimWeightBendInitSpeed;
 				}
 			}
-			else if (num7 < this.nStep1)
+			else if (turnsRatio < this.nStep1)
 			{
-				this.nStep1 = num7;
+				this.nStep1 = turnsRatio;
 			}
-			this.targetHeight1 = Mathf.Lerp(this.targetHeight1, Mathf.Clamp01((float)((int)(this.fingerTurns1 * num6)) / ((float)this.nFingerTurnsPhase1 * num6)), TimeManager.manager.deltaTime * 4f);
+			this.targetHeight1 = Mathf.Lerp(this.targetHeight1, Mathf.Clamp01((float)((int)(this.fingerTurns1 * turnsCoef)) / ((float)this.nFingerTurnsPhase1 * turnsCoef)), TimeManager.manager.deltaTime * 4f);
 			this.animationLifter[this.clipAnimLift1].normalizedTime = this.targetHeight1;
 			if (this.jaugeVitesse)
 			{
@@ -646,22 +643,22 @@ public class WeightLifter : MonoBehaviour
 		}
 		case WeightLifter.STEP.lift3:
 		{
-			if (flag)
+			if (strokeDetected)
 			{
 				this.fingerTurns3 += 1f;
 				this.listFingerPos.Clear();
 			}
 			this.fingerTurns3 = Mathf.Max(this.fingerTurns3 - this.fingerTurnsDecRatePhase3 * TimeManager.manager.deltaTime, 0f);
-			int num8 = this.nFingerTurnsPhase3;
-			float num9 = (float)num8 / (float)this.nFingerTurnsPhase3;
-			float num10 = (float)((int)(this.fingerTurns3 * num9)) / ((float)this.nFingerTurnsPhase3 * num9);
-			if (num10 > this.nStep3)
+			int nTurns = this.nFingerTurnsPhase3;
+			float turnsCoef = (float)nTurns / (float)this.nFingerTurnsPhase3;
+			float turnsRatio = (float)((int)(this.fingerTurns3 * turnsCoef)) / ((float)this.nFingerTurnsPhase3 * turnsCoef);
+			if (turnsRatio > this.nStep3)
 			{
 				if (this.sweatParticlesEmitter)
 				{
 					this.sweatParticlesEmitter.Emit();
 				}
-				this.nStep3 = num10;
+				this.nStep3 = turnsRatio;
 				if (this.nStep3 < 1f && !this.animateNeck)
 				{
 					AthleticEvent.manager.PlaySound("CRIC2", 0f, false);
@@ -675,9 +672,9 @@ public class WeightLifter : MonoBehaviour
 					this.animationWeight[this.clipAnimWeightBend].speed = this.clipAnimWeightBendInitSpeed;
 				}
 			}
-			else if (num10 < this.nStep3)
+			else if (turnsRatio < this.nStep3)
 			{
-				this.nStep3 = num10;
+				this.nStep3 = turnsRatio;
 			}
 			this.targetHeight3 = Mathf.Lerp(this.targetHeight3, Mathf.Clamp01((float)((int)this.fingerTurns3) / (float)this.nFingerTurnsPhase3), TimeManager.manager.deltaTime * 4f);
 			this.animationLifter[this.clipAnimLift3].normalizedTime = this.targetHeight3;
@@ -697,8 +694,8 @@ public class WeightLifter : MonoBehaviour
 				this.previousAngularVelocity = 0f;
 				this.previousAngleZ = 0f;
 				this.timeStartBalance = TimeManager.manager.elapsedTime;
-				GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("TIMER")) as GameObject;
-				this.sprBalanceTimer = gameObject.GetComponent<PackedSprite>();
+				GameObject timerGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("TIMER")) as GameObject;
+				this.sprBalanceTimer = timerGO.GetComponent<PackedSprite>();
 				this.sprBalanceTimer.PlayAnim(0);
 				UnityEngine.Object.Destroy(FingerTrail.manager.gameObject);
 			}
@@ -706,19 +703,19 @@ public class WeightLifter : MonoBehaviour
 		}
 		case WeightLifter.STEP.balance:
 		{
-			float num11 = TimeManager.manager.elapsedTime - this.timeStartBalance;
-			float num12 = this.lifterPhysics.localEulerAngles.z;
-			if (num12 > 180f && num12 < 270f)
+			float balanceTime = TimeManager.manager.elapsedTime - this.timeStartBalance;
+			float angleZ = this.lifterPhysics.localEulerAngles.z;
+			if (angleZ > 180f && angleZ < 270f)
 			{
-				num12 = 270f;
+				angleZ = 270f;
 			}
-			if (num12 < 180f && num12 > 90f)
+			if (angleZ < 180f && angleZ > 90f)
 			{
-				num12 = 90f;
+				angleZ = 90f;
 			}
-			if (num11 > 1f)
+			if (balanceTime > 1f)
 			{
-				if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && num12 < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
+				if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && angleZ < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
 				{
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
 					{
@@ -727,7 +724,7 @@ public class WeightLifter : MonoBehaviour
 					}
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingDown;
 				}
-				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && num12 < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
+				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && angleZ < 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
 				{
 					this.atleastOneAttemptToBalance = true;
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
@@ -737,7 +734,7 @@ public class WeightLifter : MonoBehaviour
 					}
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingUp;
 				}
-				else if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && num12 > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
+				else if (this.lifterPhysics.rigidbody.angularVelocity.z > 0f && angleZ > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingDown))
 				{
 					this.atleastOneAttemptToBalance = true;
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
@@ -747,7 +744,7 @@ public class WeightLifter : MonoBehaviour
 					}
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingUp;
 				}
-				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && num12 > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
+				else if (this.lifterPhysics.rigidbody.angularVelocity.z < 0f && angleZ > 180f && (this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.still || this.previousPhysicsMvt == WeightLifter.LIFTER_PHYSICS_MVT.goingUp))
 				{
 					if (Time.time - this.lastTimeBalanceSoundHasBeenPlayed > this.minDurationBetweenTwoBalanceSounds)
 					{
@@ -757,10 +754,10 @@ public class WeightLifter : MonoBehaviour
 					this.previousPhysicsMvt = WeightLifter.LIFTER_PHYSICS_MVT.goingDown;
 				}
 			}
-			this.lifterPhysics.localEulerAngles = new Vector3(this.lifterPhysics.localEulerAngles.x, this.lifterPhysics.localEulerAngles.y, num12);
+			this.lifterPhysics.localEulerAngles = new Vector3(this.lifterPhysics.localEulerAngles.x, this.lifterPhysics.localEulerAngles.y, angleZ);
 			this.moveVect = Vector3.zero;
 			this.moveVect.z = this.coefAccBalance * Mathf.Clamp(Input.acceleration.y * 4f, -1f, 1f);
-			if (num11 > this.initBalanceTorqueDelay && num11 - this.initBalanceTorqueDelay < this.initBalanceTorqueDuration)
+			if (balanceTime > this.initBalanceTorqueDelay && balanceTime - this.initBalanceTorqueDelay < this.initBalanceTorqueDuration)
 			{
 				this.lifterPhysics.rigidbody.AddRelativeTorque(this.moveVect + this.initBalanceTorqueSign * this.initBalanceTorque * Vector3.forward);
 			}
@@ -780,9 +777,9 @@ public class WeightLifter : MonoBehaviour
 			{
 				this.step = WeightLifter.STEP.balanceFailed;
 				this.animationLifter.Play(this.clipAnimBalanceFailLeft);
-				GameObject gameObject2 = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
-				gameObject2.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
-				gameObject2.transform.position = new Vector3(-0.86f, 0.079f, -0.173f);
+				GameObject hitGO = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
+				hitGO.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
+				hitGO.transform.position = new Vector3(-0.86f, 0.079f, -0.173f);
 				AthleticEvent.manager.PlaySound("FALL", 0.5f, false);
 				TimeManager.manager.StopTime();
 				if (!AthleticEvent.manager.timeOut)
@@ -796,9 +793,9 @@ public class WeightLifter : MonoBehaviour
 			{
 				this.step = WeightLifter.STEP.balanceFailed;
 				this.animationLifter.Play(this.clipAnimBalanceFailRight);
-				GameObject gameObject3 = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
-				gameObject3.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
-				gameObject3.transform.position = new Vector3(0.86f, 0.079f, -0.173f);
+				GameObject hitGO = GameManager.InstantiateHit(1, base.transform.position, Vector3.up, Vector3.one, 1f, 0f);
+				hitGO.GetComponent<PackedSprite>().SetColor(new Color(1f, 1f, 1f, 1f));
+				hitGO.transform.position = new Vector3(0.86f, 0.079f, -0.173f);
 				AthleticEvent.manager.PlaySound("FALL", 0.5f, false);
 				TimeManager.manager.StopTime();
 				if (!AthleticEvent.manager.timeOut)
@@ -848,15 +845,15 @@ public class WeightLifter : MonoBehaviour
 			TiltDeviceTip.manager.gameObject.SetActiveRecursively(false);
 			break;
 		}
-		float num13 = Mathf.Clamp01((this.fingerTurns1 + this.fingerTurns3) / (float)(this.nFingerTurnsPhase1 + this.nFingerTurnsPhase3));
+		float effort = Mathf.Clamp01((this.fingerTurns1 + this.fingerTurns3) / (float)(this.nFingerTurnsPhase1 + this.nFingerTurnsPhase3));
 		if (this.sweatParticlesEmitter && this.lifterMaterial)
 		{
 			if (this.listSkinnedMeshRenderers.Count > 0)
 			{
-				float num14;
-				this.sweatParticlesEmitter.maxEmission = (num14 = this.sweatMinMaxParticlesEmision * num13);
-				this.sweatParticlesEmitter.minEmission = num14;
-				this.lifterMaterial.SetFloat("_Blend", num13);
+				float emission;
+				this.sweatParticlesEmitter.maxEmission = (emission = this.sweatMinMaxParticlesEmision * effort);
+				this.sweatParticlesEmitter.minEmission = emission;
+				this.lifterMaterial.SetFloat("_Blend", effort);
 				foreach (UnityEngine.SkinnedMeshRenderer current in this.listSkinnedMeshRenderers)
 				{
 					current.material = this.lifterMaterial;
@@ -872,12 +869,12 @@ public class WeightLifter : MonoBehaviour
 		case WeightLifter.STEP.lift3:
 			if (this.animateNeck)
 			{
-				float x = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
-				if (x == 1f)
+				float k = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
+				if (k == 1f)
 				{
 					this.animateNeck = false;
 				}
-				this.neckExtension = this.ampNeckMvt2 * Mathf.Sin(x * 3.14159274f) / 2f;
+				this.neckExtension = this.ampNeckMvt2 * Mathf.Sin(k * Mathf.PI) / 2f;
 				for (int i = 1; i < this.neckTransforms.Count; i++)
 				{
 					this.neckTransforms[i].position += Vector3.up * this.neckExtension;
@@ -888,12 +885,12 @@ public class WeightLifter : MonoBehaviour
 		case WeightLifter.STEP.lift1:
 			if (this.animateNeck)
 			{
-				float x2 = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
-				if (x2 == 1f)
+				float k = Mathf.Clamp01(this.elapsedTimeAnimNeck / 0.5f);
+				if (k == 1f)
 				{
 					this.animateNeck = false;
 				}
-				this.neckExtension = this.ampNeckMvt1 * Mathf.Sin(x2 * 3.14159274f);
+				this.neckExtension = this.ampNeckMvt1 * Mathf.Sin(k * Mathf.PI);
 				for (int j = 1; j < this.neckTransforms.Count; j++)
 				{
 					this.neckTransforms[j].position += Vector3.up * this.neckExtension;
@@ -925,25 +922,24 @@ public class WeightLifter : MonoBehaviour
 		this.rotationPoint.localPosition = Vector3.zero;
 		this.rightKneeTransform = GameObject.Find(this.rightKneeName).transform;
 		this.leftKneeTransform = GameObject.Find(this.leftKneeName).transform;
-		GameObject.Find(this.bronzeWeightName).SetActiveRecursively(GameManager.manager.Level == 0);
-		GameObject.Find(this.silverWeightName).SetActiveRecursively(GameManager.manager.Level == 1);
-		GameObject.Find(this.goldWeightName).SetActiveRecursively(GameManager.manager.Level >= 2);
+		GameObject.Find(this.bronzeWeightName).SetActiveRecursively(GameManager.manager.Level == EventResult.MEDAL_BRONZE);
+		GameObject.Find(this.silverWeightName).SetActiveRecursively(GameManager.manager.Level == EventResult.MEDAL_SILVER);
+		GameObject.Find(this.goldWeightName).SetActiveRecursively(GameManager.manager.Level >= EventResult.MEDAL_GOLD);
 		for (int i = 0; i < this.neckTransfNames.Count; i++)
 		{
 			this.neckTransforms.Add(GameObject.Find(this.neckTransfNames[i]).transform);
 		}
-		GameObject gameObject = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("SWEAT_PARTICLES")) as GameObject;
-		gameObject.transform.parent = GameObject.Find(this.sweatParticlesParentName).transform;
-		gameObject.transform.localPosition = new Vector3(-0.18f, -0.012f, -0.001f);
-		gameObject.transform.localEulerAngles = new Vector3(-85.4f, 90f, 0f);
-		this.sweatParticlesEmitter = gameObject.particleEmitter;
+		GameObject sweatGO = MonoBehaviour.Instantiate(MediaManager.manager.GetMedia("SWEAT_PARTICLES")) as GameObject;
+		sweatGO.transform.parent = GameObject.Find(this.sweatParticlesParentName).transform;
+		sweatGO.transform.localPosition = new Vector3(-0.18f, -0.012f, -0.001f);
+		sweatGO.transform.localEulerAngles = new Vector3(-85.4f, 90f, 0f);
+		this.sweatParticlesEmitter = sweatGO.particleEmitter;
 		this.sweatMinMaxParticlesEmision = this.sweatParticlesEmitter.maxEmission;
 		this.lifterMaterial = GameManager.FindChildRecursive(this.lifterGfxGO.transform, this.lifterMaterialParentName).GetComponent<MeshRenderer>().material;
-		UnityEngine.SkinnedMeshRenderer[] componentsInChildren = this.lifterGfxGO.GetComponentsInChildren<UnityEngine.SkinnedMeshRenderer>();
-		UnityEngine.SkinnedMeshRenderer[] array = componentsInChildren;
-		for (int j = 0; j < array.Length; j++)
+		UnityEngine.SkinnedMeshRenderer[] skinnedMeshRenderers = this.lifterGfxGO.GetComponentsInChildren<UnityEngine.SkinnedMeshRenderer>();
+		for (int j = 0; j < skinnedMeshRenderers.Length; j++)
 		{
-			UnityEngine.SkinnedMeshRenderer skinnedMeshRenderer = array[j];
+			UnityEngine.SkinnedMeshRenderer skinnedMeshRenderer = skinnedMeshRenderers[j];
 			if (skinnedMeshRenderer.material.name.Equals(this.lifterMaterial.name))
 			{
 				this.listSkinnedMeshRenderers.Add(skinnedMeshRenderer);
