@@ -258,7 +258,7 @@ public class BMXRider: MonoBehaviour {
 
 	void Start()
 	{
-		landscapeCollider = landscape.GetComponent<MeshCollider>() as MeshCollider;
+		landscapeCollider = landscape.GetComponent<MeshCollider>();
 	}
 
 	public void Init()
@@ -379,7 +379,7 @@ public class BMXRider: MonoBehaviour {
 
 	void InstantiateDust(Vector3 position)
 	{
-		GameObject go = Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES") as GameObject) as GameObject;
+		GameObject go = Instantiate(MediaManager.manager.GetMedia("DUST_PARTICLES")) as GameObject;
 		go.transform.position = position;
 
 		go.particleEmitter.Emit();
@@ -782,7 +782,7 @@ public class BMXRider: MonoBehaviour {
 	public void InstantiateGFX()
 	{
 		// biker GFX
-		bikerGfxGO = Instantiate(MediaManager.manager.GetMedia("BIKER") as GameObject) as GameObject;
+		bikerGfxGO = Instantiate(MediaManager.manager.GetMedia("BIKER")) as GameObject;
 		bikerGfxGO.transform.parent = transform;
 		bikerGfxGO.transform.localPosition = offsetPosBiker;
 		bikerGfxGO.transform.localEulerAngles = new Vector3(0f, 90f, 0f);
@@ -809,7 +809,7 @@ public class BMXRider: MonoBehaviour {
 		}
 		
 		// bike
-		bikeGfxGO = Instantiate(MediaManager.manager.GetMedia("BIKE") as GameObject) as GameObject;
+		bikeGfxGO = Instantiate(MediaManager.manager.GetMedia("BIKE")) as GameObject;
 		bikeGfxGO.transform.parent = transform;
 		bikeGfxGO.transform.localPosition = offsetPosBike;
 		bikeGfxGO.transform.localEulerAngles = new Vector3(270, 90f, 0f);
@@ -828,7 +828,7 @@ public class BMXRider: MonoBehaviour {
 		}
 		
 		// bike smoke
-		bikeSmokeGfxGO = Instantiate(MediaManager.manager.GetMedia("BIKE_SMOKE") as GameObject) as GameObject;
+		bikeSmokeGfxGO = Instantiate(MediaManager.manager.GetMedia("BIKE_SMOKE")) as GameObject;
 		bikeSmokeGfxGO.transform.parent = bikeGfxGO.transform;
 		bikeSmokeGfxGO.transform.localPosition = new Vector3(0, 0.4878f, 0.051f);
 		bikeSmokeGfxGO.transform.localEulerAngles = new Vector3(0, 270f, 270f);
@@ -839,7 +839,7 @@ public class BMXRider: MonoBehaviour {
 	public void InstantiateBooster()
 	{
 		// booster
-		boosterGfxGO = Instantiate(MediaManager.manager.GetMedia("BOOSTER") as GameObject) as GameObject;
+		boosterGfxGO = Instantiate(MediaManager.manager.GetMedia("BOOSTER")) as GameObject;
 		boosterGfxGO.transform.parent = transform;
 		boosterGfxGO.transform.localPosition = offsetPosBooster;
 		boosterGfxGO.transform.localEulerAngles = offsetRotBooster;
