@@ -348,11 +348,11 @@ public class BMXRider: MonoBehaviour {
 
 	void SetBullesAndSparkles(bool emit)
 	{
-		ParticleEmitter[] a1 = bikerGfxGO.GetComponentsInChildren<ParticleEmitter>();
-		if (a1 != null) foreach (ParticleEmitter pe in a1) pe.emit = emit;
+		ParticleEmitter[] bikerEmitters = bikerGfxGO.GetComponentsInChildren<ParticleEmitter>();
+		if (bikerEmitters != null) foreach (ParticleEmitter pe in bikerEmitters) pe.emit = emit;
 		if (boosterGfxGO) {
-			ParticleEmitter[] a2 = boosterGfxGO.GetComponentsInChildren<ParticleEmitter>();
-			if (a2 != null) foreach (ParticleEmitter pe in a2) pe.emit = emit;
+			ParticleEmitter[] boosterEmitters = boosterGfxGO.GetComponentsInChildren<ParticleEmitter>();
+			if (boosterEmitters != null) foreach (ParticleEmitter pe in boosterEmitters) pe.emit = emit;
 		}
 	}
 
