@@ -192,7 +192,7 @@ public class BMXRider: MonoBehaviour {
 			return BMXVariables.manager.maxRotSpeed;
 		}
 	}
-	private float coefAnuglarVelocityDamp {
+	private float coefAngularVelocityDamp {
 		get {
 			return BMXVariables.manager.coefAnuglarVelocityDamp;
 		}
