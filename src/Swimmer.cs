@@ -389,7 +389,7 @@ public class Swimmer : MonoBehaviour
 			
 			float theta = 2*Mathf.PI*Random.value;
 			
-			GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
+			GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3(spreadDist*Mathf.Cos(theta), offsetSplashFront.y, spreadDist*Mathf.Sin(theta));
 			
@@ -412,9 +412,9 @@ public class Swimmer : MonoBehaviour
 	void InstantiateSplashesBack(float relSpeed)
 	{
 		
-		if (Time.frameCount%(int)((1)*6) == 0 && relSpeed > 0.1f)
+		if (Time.frameCount%6 == 0 && relSpeed > 0.1f)
 		{
-			GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_BACK");
+			GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_BACK");
 			go.transform.parent = transform;
 			
 			Vector3 randomV = 0.1f*Random.insideUnitSphere;
@@ -434,7 +434,7 @@ public class Swimmer : MonoBehaviour
 	
 	void InstantiateSplashLeftArm()
 	{
-		GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
+		GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
 		go.transform.parent = transform;
 		go.transform.localPosition = offsetSplashFront-2*(Vector3.forward*offsetSplashFront.z);
 		
@@ -448,7 +448,7 @@ public class Swimmer : MonoBehaviour
 	
 	void InstantiateSplashRightArm()
 	{
-		GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
+		GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
 		go.transform.parent = transform;
 		go.transform.localPosition = offsetSplashFront;
 		
@@ -659,14 +659,14 @@ public class Swimmer : MonoBehaviour
 			if (swimDir > 0)
 			{
 				if (mustTurn)
-					currentLengthDistance = (int)(0);
+					currentLengthDistance = 0;
 				else
 					currentLengthDistance = (int)(transform.position.x + 0.5f);				
 			}
 			else
 			{
 				if (mustTurn)
-					currentLengthDistance = (int)(0);
+					currentLengthDistance = 0;
 				else
 					currentLengthDistance = (int)(poolLength - transform.position.x + 0.5f);
 			}
