@@ -671,9 +671,7 @@ public class Swimmer : MonoBehaviour
 					currentLengthDistance = (int)(poolLength - transform.position.x + 0.5f);
 			}
 			
-			int dd = (int)Mathf.Clamp(nCollisionsWithLimits*poolLength + currentLengthDistance, 0, poolLength*nLengthsToSwim);
-			
-			return dd;
+			return (int)Mathf.Clamp(nCollisionsWithLimits*poolLength + currentLengthDistance, 0, poolLength*nLengthsToSwim);
 		}
 	}
 	
