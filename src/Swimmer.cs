@@ -526,7 +526,7 @@ public class Swimmer : MonoBehaviour
 			}
 			
 			
-			int cccont = 0;
+			int nAngles = 0;
 			
 			for (int kk = indexStartListFingerPos; kk < indexStartListFingerPos + indexCountListFingerPos; kk++)
 			{
@@ -537,9 +537,9 @@ public class Swimmer : MonoBehaviour
 					if (diffV2.magnitude > minFingerRotRadius)
 					{
 						float currentAngle = Mathf.Acos(diffV2.normalized.x)*Mathf.Sign(diffV2.y)*180/Mathf.PI;						
-						listAngles[cccont] = currentAngle;
-						listTimes[cccont] = listFingerPos[kk % listFingerPos.Count].time;
-						cccont++;
+						listAngles[nAngles] = currentAngle;
+						listTimes[nAngles] = listFingerPos[kk % listFingerPos.Count].time;
+						nAngles++;
 					}
 
 			}
@@ -553,10 +553,10 @@ public class Swimmer : MonoBehaviour
 			float accDeg = 0;
 			float totTime = 0;
 						
-			if (cccont > 1)
+			if (nAngles > 1)
 			{
 				
-				for (int k = 0; k < cccont-1; k++)
+				for (int k = 0; k < nAngles-1; k++)
 				{
 					diffAngle = Mathf.DeltaAngle(listAngles[k], listAngles[k+1]);
 					
