@@ -60,7 +60,7 @@ public class WindsurfEvent : AthleticEvent {
 		penalty = 0;
 		timeBonus = 0;
 
-        Screen.sleepTimeout = (int) SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 	
 	public override void MediaManagerIsReady () {
@@ -97,7 +97,7 @@ public class WindsurfEvent : AthleticEvent {
 			AchievementManager.manager.SetBooleanAchievementProgress("WINDSURF_WIN_TAKEALL_BONUS", true);
 		}
 
-        Screen.sleepTimeout = (int) SleepTimeout.SystemSetting;
+        Screen.sleepTimeout = SleepTimeout.SystemSetting;
     }
 	
 	
