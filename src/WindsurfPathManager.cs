@@ -139,7 +139,7 @@ public class WindsurfPathManager : MonoBehaviour
 						GetPlanesIntersection(pti, Vector3.Cross(Vector3.up, ptip - pti), ptjp, Vector3.Cross(Vector3.up, ptj - ptjp), pti, Vector3.Cross(ptip - pti, ptj - ptjp));
 					
 					
-					int nPtsToRemove = (int) (i - (j+1) + 1);
+					int nPtsToRemove = i - (j+1) + 1;
 					for (int n = 0; n < nPtsToRemove; n++) {
 						path.RemoveAt(j+1);	
 					}
