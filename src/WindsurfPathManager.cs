@@ -60,9 +60,7 @@ public class WindsurfPathManager : MonoBehaviour
 				
 		float t = Vector3.Dot( planeNVect, (planePt - linePt) ) / Vector3.Dot(planeNVect, lineVect);
 		
-		Vector3 intersection = linePt + t * lineVect;
-		
-		return intersection;
+		return linePt + t * lineVect;
 	}
 	
 	bool PointBelongsToSegment (Vector3 pt1, Vector3 pt2, Vector3 pt) {
