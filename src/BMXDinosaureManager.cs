@@ -17,9 +17,7 @@ public class BMXDinosaureManager : MonoBehaviour {
 		RaycastHit hit;
 		landscapeCollider.Raycast(new Ray(pt + Vector3.up * 20f, -Vector3.up), out hit, Mathf.Infinity);
 		
-		Vector3 retour = hit.point;
-		
-		return retour;
+		return hit.point;
 	}
 	
 	GameObject InstantiateDinosaure (float posX)
@@ -38,8 +36,7 @@ public class BMXDinosaureManager : MonoBehaviour {
 	public void Init ()
 	{
 		listDinosaures.Clear ();
-		float minPosX = 0;
-		float posX = minPosX;
+		float posX = 0;
 		for (int i = 0; i < nDinosaures; i ++)
 		{
 			GameObject dino = InstantiateDinosaure (posX);
