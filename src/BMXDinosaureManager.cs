@@ -22,15 +22,15 @@ public class BMXDinosaureManager : MonoBehaviour {
 	
 	GameObject InstantiateDinosaure (float posX)
 	{
-		GameObject retour = ObjectRecyclerManagement.manager.NextFree (dinosaurePrefabNames [Random.Range(0, dinosaurePrefabNames.Length)]);
+		GameObject dinosaure = ObjectRecyclerManagement.manager.NextFree (dinosaurePrefabNames [Random.Range(0, dinosaurePrefabNames.Length)]);
 		Vector3 pt = GetPointOnGround (new Vector3 (posX, 0, 0));
 		pt.y -= 3f + Random.value*7;
 		pt.z = -1.8f;
 
-		retour.transform.position = pt;
-		retour.transform.eulerAngles = new Vector3 (0, 0, Random.value*360);
+		dinosaure.transform.position = pt;
+		dinosaure.transform.eulerAngles = new Vector3 (0, 0, Random.value*360);
 
-		return retour;
+		return dinosaure;
 	}
 	
 	public void Init ()
