@@ -30,9 +30,7 @@ public class BmxOpponent : MonoBehaviour {
 		
 		AthleticEventsSetup.EventSetup eventSetup = AthleticEventsSetup.manager.GetEventSetup(EventVariables.manager.eventName);
 		
-		float objective = AthleticEvent.manager.objective;
-		
-		speed = distanceToRide/objective;
+		speed = distanceToRide/AthleticEvent.manager.objective;
 		
 		for(int i=0;i<medalsGO.Length; ++i)
 		{
