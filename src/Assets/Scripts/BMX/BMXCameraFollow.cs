@@ -72,7 +72,6 @@ public class BMXCameraFollow : MonoBehaviour
 
 		float newZPos = Mathf.Lerp(transform.position.z,cameraStartPos.z+cameraZOffset,Time.deltaTime*lerpOffsetSpeed);
 		
-		Vector3 destPos = new Vector3(pos.x,pos.y,newZPos)+offsetPos;
-		transform.position =  destPos;
+		transform.position = new Vector3(pos.x,pos.y,newZPos)+offsetPos;
 	}
 }
