@@ -47,9 +47,7 @@ public class CanoeOpponent : MonoBehaviour {
 		distance = Mathf.Clamp(distance + speed * TimeManager.manager.deltaTime, 0,pathLength);
 		
 		Vector3 pathDirection;
-		Vector3 v = Vector3.Lerp(transform.position,pathManager.GetPointAtLength(distance, out pathDirection) + Vector3.up * .1f,Time.deltaTime * 10);
-		
-		transform.position = v;
+		transform.position = Vector3.Lerp(transform.position,pathManager.GetPointAtLength(distance, out pathDirection) + Vector3.up * .1f,Time.deltaTime * 10);
 		
 		lookAtTarget = Vector3.Lerp(lookAtTarget,transform.position + 10*pathDirection,Time.deltaTime * 4); 
 
