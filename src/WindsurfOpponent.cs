@@ -52,8 +52,7 @@ public class WindsurfOpponent : MonoBehaviour {
 		distance = Mathf.Clamp(baseDistance - windsurfEvent.timeBonus * speed, 0, pathLength);
 		
 		Vector3 dir;
-		Vector3 newPos = Vector3.Lerp(transform.position, pathManager.GetPointAtLength(distance, out dir) + Vector3.up*0.1f, Time.deltaTime*10f);
-		transform.position = newPos;
+		transform.position = Vector3.Lerp(transform.position, pathManager.GetPointAtLength(distance, out dir) + Vector3.up*0.1f, Time.deltaTime*10f);
 		lookAtTarget = Vector3.Lerp (lookAtTarget, transform.position + 10*dir, Time.deltaTime*4);
 		transform.LookAt(lookAtTarget, Vector3.right);
 		
