@@ -68,8 +68,7 @@ public class PingPongBall : MonoBehaviour {
 	void Update()
 	{
 		
-		PingPongManager.STEP step = PingPongManager.manager.step;
-		switch(step)
+		switch(PingPongManager.manager.step)
 		{
 		case PingPongManager.STEP.service:
 			if (transform.parent != null)
