@@ -219,7 +219,7 @@ public class PingPongManager : MonoBehaviour
     {
         CancelInvoke();
 		
-		if (!AthleticEvent.manager.isBoost2Active && (int)racketPlayer.racketSpeed == 0)
+		if (!AthleticEvent.manager.isBoost2Active && racketPlayer.racketSpeed == PingPongRacket.RACKETSPEED.normal)
         {
             nExchanges += 1;
 			if (AthleticEvent.manager.isBoostActive)
