@@ -100,7 +100,7 @@ public class Canoe : MonoBehaviour {
 		get {return CanoeVariables.manager.minFingerDistToThrow;}
 	}
 	
-	private float maxFingerSpeed
+	private float minFingerSpeedToThrow
 	{
 		get {return CanoeVariables.manager.minFingerSpeedTothrow;}
 	}
