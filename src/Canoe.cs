@@ -517,16 +517,16 @@ public class Canoe : MonoBehaviour {
 			rigidbody.AddForce(force);
 			rigidbody.AddTorque(torque);
 			
-			Vector3 pv = Vector3.Dot(rigidbody.velocity, transform.forward) * transform.forward;
-			Vector3 dv = rigidbody.velocity - pv;
+			Vector3 velocityAlongForwardVector = Vector3.Dot(rigidbody.velocity, transform.forward) * transform.forward;
+			Vector3 velocityAlongOtherVector = rigidbody.velocity - velocityAlongForwardVector;
 				
-			dv *= canoeDriftCancel;
+			velocityAlongOtherVector *= canoeDriftCancel;
 				
-			Vector3 v3 =   dv + pv;
+			Vector3 velocity =   velocityAlongOtherVector + velocityAlongForwardVector;
 				
 					
 				
-			rigidbody.velocity = v3.normalized * Mathf.Min(canoeMaxSpeed, rigidbody.velocity.magnitude);
+			rigidbody.velocity = velocity.normalized * Mathf.Min(canoeMaxSpeed, rigidbody.velocity.magnitude);
 			
 			if (Vector3.Dot(rigidbody.velocity,transform.forward)<0) 
 			{
