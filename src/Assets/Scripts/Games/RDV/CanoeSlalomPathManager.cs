@@ -459,9 +459,9 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 		}
 
 		//simple, 1 point is enough if we start over for every semi lines
-		var theInt = Mathf.Clamp(closestIndex + 1, 1, path.Count - 1);
-		closestPtOnPath = path[theInt - 1];
-		return (path[theInt] - path[theInt - 1]).normalized;
+		var idDir = Mathf.Clamp(closestIndex + 1, 1, path.Count - 1);
+		closestPtOnPath = path[idDir - 1];
+		return (path[idDir] - path[idDir - 1]).normalized;
 
 	}
 	
