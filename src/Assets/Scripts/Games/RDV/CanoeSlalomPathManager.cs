@@ -258,7 +258,7 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 	private void GenerateObstacles(List<Vector3> path, float deltaDist, AnimationCurve curveWidthPath) {
 		var pathLength = GetPathLength(path);
 	
-		foreach(GameObject sl in listObstacles) Destroy(sl);
+		foreach(GameObject obstacle in listObstacles) Destroy(obstacle);
 		listObstacles.Clear();
 		
 		var tempDeltaDist = deltaDist;
@@ -288,7 +288,7 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 	private void GenerateChickenStands(List<Vector3> path, float deltaDist) {
 		var pathLength = GetPathLength(path);
 	
-		foreach(GameObject sl in listChickenStands) Destroy(sl);
+		foreach(GameObject stand in listChickenStands) Destroy(stand);
 		listChickenStands.Clear();
 		
 		var tempDeltaDist = deltaDist / 4;
