@@ -367,10 +367,10 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 		//put arrival ribbon
 		depart.transform.position = listPathPts[0];
 		depart.transform.LookAt(depart.transform.position + (listPathPts[1] - listPathPts[0]));
-		GameObject arrival_i = Instantiate(MediaManager.manager.GetMedia("ARRIVAL")) as GameObject;
-		arrival_i.transform.parent = depart;
-		arrival_i.transform.localPosition = Vector3.zero;
-		arrival_i.transform.localEulerAngles = new Vector3(0, 180f, 0);
+		GameObject finishLine = Instantiate(MediaManager.manager.GetMedia("ARRIVAL")) as GameObject;
+		finishLine.transform.parent = depart;
+		finishLine.transform.localPosition = Vector3.zero;
+		finishLine.transform.localEulerAngles = new Vector3(0, 180f, 0);
 	}
 	
 	public Vector3 RiverCurrentVect(Vector3 pt) {
