@@ -84,9 +84,9 @@ public class CanoeSlalomEvent : AthleticEvent {
 		
 		GameObject textPenalty = Instantiate(GlobalMediaManager.manager.GetMedia("TEXT")) as GameObject;
 		textPenalty.transform.position = new Vector3(4.26f, 2.28f, 0);
-		var textText = textPenalty.GetComponent<SpriteText>();
-		textText.Text = "+"+((int)timePenalty).ToString()+" s";
-		textText.SetColor(Color.red);
+		var penaltyText = textPenalty.GetComponent<SpriteText>();
+		penaltyText.Text = "+"+((int)timePenalty).ToString()+" s";
+		penaltyText.SetColor(Color.red);
 		TextScaleFadeOut textAnim = textPenalty.AddComponent<TextScaleFadeOut>();
 		textAnim.duration = 1.5f;
 		textAnim.targetScaleCoef = 1.5f;
