@@ -106,8 +106,8 @@ public class MicHandle : MonoBehaviour {
 			if (Input.touches[0].phase == TouchPhase.Moved || Input.touches[0].phase == TouchPhase.Stationary)
 			{
 				listFingerPos.Add(Input.touches[0].position);
-				Vector3 temp = pumpTransform.parent.InverseTransformPoint( cameraGUI.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, pumpTransform.position.z-cameraGUI.transform.position.z)));
-				pumpTransform.localPosition = new Vector3(pumpTransform.localPosition.x, pumpTransform.localPosition.y, Mathf.Clamp(temp.z,pumpMinZPos,pumpMaxZPos));
+				Vector3 fingerLocalPos = pumpTransform.parent.InverseTransformPoint( cameraGUI.ScreenToWorldPoint(new Vector3(Input.touches[0].position.x, Input.touches[0].position.y, pumpTransform.position.z-cameraGUI.transform.position.z)));
+				pumpTransform.localPosition = new Vector3(pumpTransform.localPosition.x, pumpTransform.localPosition.y, Mathf.Clamp(fingerLocalPos.z,pumpMinZPos,pumpMaxZPos));
 			}
 			else
 				listFingerPos.Clear();
