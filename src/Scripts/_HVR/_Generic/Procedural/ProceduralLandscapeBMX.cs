@@ -46,8 +46,8 @@ public class ProceduralLandscapeBMX : MonoBehaviour
         rageSpline.ClearPoints();
         for (int i = 0; i < pointCount; i++)
         {
-            float randomPointHeight = startX + i * pointGapWidth;
-            rageSpline.AddPointWorldSpace(i, new Vector3(randomPointHeight, minY, 0), transform.right * pointGapWidth * 0.33f);
+            float pointX = startX + i * pointGapWidth;
+            rageSpline.AddPointWorldSpace(i, new Vector3(pointX, minY, 0), transform.right * pointGapWidth * 0.33f);
         }
 
 
