@@ -97,13 +97,13 @@ public class ProceduralLandscapeBMX : MonoBehaviour
         }
         else
         {
-            Vector3 tmp = new Vector3(x, Random.Range(minY, maxY) + x * curSteepness, 0);
+            Vector3 point = new Vector3(x, Random.Range(minY, maxY) + x * curSteepness, 0);
             if(Mathf.Abs(x - distanceToRide) < 40)
             {
-                tmp.y = minY;
+                point.y = minY;
             }
             nNewPoints++;
-            return tmp;
+            return point;
         }
     }
 }
