@@ -41,10 +41,10 @@ public class SwimmingPoolManager : MonoBehaviour
 	
 	private void InstantiateSpectators()
 	{
-		List<int> alreadyInstantiated = new List<int>();
+		List<int> indicesLeft = new List<int>();
 		for(int i=0; i<spectatorPrefabNames.Length; ++i)
 		{
-			alreadyInstantiated.Add(i);
+			indicesLeft.Add(i);
 		}
 		
 		GameObject spectatorInstantiated;
@@ -55,17 +55,17 @@ public class SwimmingPoolManager : MonoBehaviour
 		{
 			do
 			{
-				indexSpriteToInstantiate = alreadyInstantiated[Random.Range(0,alreadyInstantiated.Count)];
+				indexSpriteToInstantiate = indicesLeft[Random.Range(0,indicesLeft.Count)];
 			}
-			while(indexSpriteToInstantiate == triedIndex && alreadyInstantiated.Count > 1);
+			while(indexSpriteToInstantiate == triedIndex && indicesLeft.Count > 1);
 			
-			alreadyInstantiated.Remove(indexSpriteToInstantiate);
+			indicesLeft.Remove(indexSpriteToInstantiate);
 			triedIndex = indexSpriteToInstantiate;
-			if(alreadyInstantiated.Count==0)
+			if(indicesLeft.Count==0)
 			{
 				for(int i=0; i<spectatorPrefabNames.Length; ++i)
 				{
-					alreadyInstantiated.Add(i);
+					indicesLeft.Add(i);
 				}
 			}
 			
