@@ -396,20 +396,20 @@ public class PingPongRacket : MonoBehaviour
 		//animations
 		if (animationPongiste) 
 		{
-			Vector3 posThresholdToStopAnimRunning = transform.position - targetPos;
-			if ( fingerIsDown && posThresholdToStopAnimRunning.magnitude > 0.1f)
+			Vector3 offsetFromTarget = transform.position - targetPos;
+			if ( fingerIsDown && offsetFromTarget.magnitude > 0.1f)
 			{
 				if(transform.position.x > 0)
 				{
 					Debug.Log("TURTLE RUNNING RIGHT");
 					animationPongiste.CrossFade(clipAnimRightMove);
-					animationPongiste[clipAnimRightMove].speed = clipAnimRightMoveInitSpeed * (1 + Mathf.Sqrt(posThresholdToStopAnimRunning.magnitude) * 3f);
+					animationPongiste[clipAnimRightMove].speed = clipAnimRightMoveInitSpeed * (1 + Mathf.Sqrt(offsetFromTarget.magnitude) * 3f);
 				}
 				else
 				{
 					Debug.Log("TURTLE RUNNING LEFT");
 					animationPongiste.CrossFade(clipAnimLeftMove);
-					animationPongiste[clipAnimLeftMove].speed = clipAnimLeftMoveInitSpeed * (1 + Mathf.Sqrt(posThresholdToStopAnimRunning.magnitude) * 3f);
+					animationPongiste[clipAnimLeftMove].speed = clipAnimLeftMoveInitSpeed * (1 + Mathf.Sqrt(offsetFromTarget.magnitude) * 3f);
 				}
 			}
 			else
