@@ -258,7 +258,7 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 	private void GenerateObstacles(List<Vector3> path, float deltaDist, AnimationCurve curveWidthPath) {
 		var pathLength = GetPathLength(path);
 	
-		foreach(GameObject sl in listObstacles) Destroy(sl);
+		foreach(GameObject obstacle in listObstacles) Destroy(obstacle);
 		listObstacles.Clear();
 		
 		var tempDeltaDist = deltaDist;
@@ -288,7 +288,7 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 	private void GenerateChickenStands(List<Vector3> path, float deltaDist) {
 		var pathLength = GetPathLength(path);
 	
-		foreach(GameObject sl in listChickenStands) Destroy(sl);
+		foreach(GameObject stand in listChickenStands) Destroy(stand);
 		listChickenStands.Clear();
 		
 		var tempDeltaDist = deltaDist / 4;
@@ -367,10 +367,10 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 		//put arrival ribbon
 		depart.transform.position = listPathPts[0];
 		depart.transform.LookAt(depart.transform.position + (listPathPts[1] - listPathPts[0]));
-		GameObject arrival_i = Instantiate(MediaManager.manager.GetMedia("ARRIVAL")) as GameObject;
-		arrival_i.transform.parent = depart;
-		arrival_i.transform.localPosition = Vector3.zero;
-		arrival_i.transform.localEulerAngles = new Vector3(0, 180f, 0);
+		GameObject finishLine = Instantiate(MediaManager.manager.GetMedia("ARRIVAL")) as GameObject;
+		finishLine.transform.parent = depart;
+		finishLine.transform.localPosition = Vector3.zero;
+		finishLine.transform.localEulerAngles = new Vector3(0, 180f, 0);
 	}
 	
 	public Vector3 RiverCurrentVect(Vector3 pt) {
@@ -459,9 +459,9 @@ public class CanoeSlalomPathManager : MonoBehaviour {
 		}
 
 		//simple, 1 point is enough if we start over for every semi lines
-		var theInt = Mathf.Clamp(closestIndex + 1, 1, path.Count - 1);
-		closestPtOnPath = path[theInt - 1];
-		return (path[theInt] - path[theInt - 1]).normalized;
+		var idDir = Mathf.Clamp(closestIndex + 1, 1, path.Count - 1);
+		closestPtOnPath = path[idDir - 1];
+		return (path[idDir] - path[idDir - 1]).normalized;
 
 	}
 	

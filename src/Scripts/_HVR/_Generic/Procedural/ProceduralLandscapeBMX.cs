@@ -46,8 +46,8 @@ public class ProceduralLandscapeBMX : MonoBehaviour
         rageSpline.ClearPoints();
         for (int i = 0; i < pointCount; i++)
         {
-            float randomPointHeight = startX + i * pointGapWidth;
-            rageSpline.AddPointWorldSpace(i, new Vector3(randomPointHeight, minY, 0), transform.right * pointGapWidth * 0.33f);
+            float pointX = startX + i * pointGapWidth;
+            rageSpline.AddPointWorldSpace(i, new Vector3(pointX, minY, 0), transform.right * pointGapWidth * 0.33f);
         }
 
 
@@ -97,13 +97,13 @@ public class ProceduralLandscapeBMX : MonoBehaviour
         }
         else
         {
-            Vector3 tmp = new Vector3(x, Random.Range(minY, maxY) + x * curSteepness, 0);
+            Vector3 point = new Vector3(x, Random.Range(minY, maxY) + x * curSteepness, 0);
             if(Mathf.Abs(x - distanceToRide) < 40)
             {
-                tmp.y = minY;
+                point.y = minY;
             }
             nNewPoints++;
-            return tmp;
+            return point;
         }
     }
 }

@@ -60,9 +60,7 @@ public class WindsurfPathManager : MonoBehaviour
 				
 		float t = Vector3.Dot( planeNVect, (planePt - linePt) ) / Vector3.Dot(planeNVect, lineVect);
 		
-		Vector3 intersection = linePt + t * lineVect;
-		
-		return intersection;
+		return linePt + t * lineVect;
 	}
 	
 	bool PointBelongsToSegment (Vector3 pt1, Vector3 pt2, Vector3 pt) {
@@ -139,7 +137,7 @@ public class WindsurfPathManager : MonoBehaviour
 						GetPlanesIntersection(pti, Vector3.Cross(Vector3.up, ptip - pti), ptjp, Vector3.Cross(Vector3.up, ptj - ptjp), pti, Vector3.Cross(ptip - pti, ptj - ptjp));
 					
 					
-					int nPtsToRemove = (int) (i - (j+1) + 1);
+					int nPtsToRemove = i - (j+1) + 1;
 					for (int n = 0; n < nPtsToRemove; n++) {
 						path.RemoveAt(j+1);	
 					}

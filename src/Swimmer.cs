@@ -389,7 +389,7 @@ public class Swimmer : MonoBehaviour
 			
 			float theta = 2*Mathf.PI*Random.value;
 			
-			GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
+			GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
 			go.transform.parent = transform;
 			go.transform.localPosition = new Vector3(spreadDist*Mathf.Cos(theta), offsetSplashFront.y, spreadDist*Mathf.Sin(theta));
 			
@@ -412,9 +412,9 @@ public class Swimmer : MonoBehaviour
 	void InstantiateSplashesBack(float relSpeed)
 	{
 		
-		if (Time.frameCount%(int)((1)*6) == 0 && relSpeed > 0.1f)
+		if (Time.frameCount%6 == 0 && relSpeed > 0.1f)
 		{
-			GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_BACK");
+			GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_BACK");
 			go.transform.parent = transform;
 			
 			Vector3 randomV = 0.1f*Random.insideUnitSphere;
@@ -434,7 +434,7 @@ public class Swimmer : MonoBehaviour
 	
 	void InstantiateSplashLeftArm()
 	{
-		GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
+		GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
 		go.transform.parent = transform;
 		go.transform.localPosition = offsetSplashFront-2*(Vector3.forward*offsetSplashFront.z);
 		
@@ -448,7 +448,7 @@ public class Swimmer : MonoBehaviour
 	
 	void InstantiateSplashRightArm()
 	{
-		GameObject go = (GameObject) ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
+		GameObject go = ObjectRecyclerManagement.manager.NextFree("WATERSPLASH_FRONT");
 		go.transform.parent = transform;
 		go.transform.localPosition = offsetSplashFront;
 		
@@ -526,7 +526,7 @@ public class Swimmer : MonoBehaviour
 			}
 			
 			
-			int cccont = 0;
+			int nAngles = 0;
 			
 			for (int kk = indexStartListFingerPos; kk < indexStartListFingerPos + indexCountListFingerPos; kk++)
 			{
@@ -537,9 +537,9 @@ public class Swimmer : MonoBehaviour
 					if (diffV2.magnitude > minFingerRotRadius)
 					{
 						float currentAngle = Mathf.Acos(diffV2.normalized.x)*Mathf.Sign(diffV2.y)*180/Mathf.PI;						
-						listAngles[cccont] = currentAngle;
-						listTimes[cccont] = listFingerPos[kk % listFingerPos.Count].time;
-						cccont++;
+						listAngles[nAngles] = currentAngle;
+						listTimes[nAngles] = listFingerPos[kk % listFingerPos.Count].time;
+						nAngles++;
 					}
 
 			}
@@ -553,10 +553,10 @@ public class Swimmer : MonoBehaviour
 			float accDeg = 0;
 			float totTime = 0;
 						
-			if (cccont > 1)
+			if (nAngles > 1)
 			{
 				
-				for (int k = 0; k < cccont-1; k++)
+				for (int k = 0; k < nAngles-1; k++)
 				{
 					diffAngle = Mathf.DeltaAngle(listAngles[k], listAngles[k+1]);
 					
@@ -659,21 +659,19 @@ public class Swimmer : MonoBehaviour
 			if (swimDir > 0)
 			{
 				if (mustTurn)
-					currentLengthDistance = (int)(0);
+					currentLengthDistance = 0;
 				else
 					currentLengthDistance = (int)(transform.position.x + 0.5f);				
 			}
 			else
 			{
 				if (mustTurn)
-					currentLengthDistance = (int)(0);
+					currentLengthDistance = 0;
 				else
 					currentLengthDistance = (int)(poolLength - transform.position.x + 0.5f);
 			}
 			
-			int dd = (int)Mathf.Clamp(nCollisionsWithLimits*poolLength + currentLengthDistance, 0, poolLength*nLengthsToSwim);
-			
-			return dd;
+			return (int)Mathf.Clamp(nCollisionsWithLimits*poolLength + currentLengthDistance, 0, poolLength*nLengthsToSwim);
 		}
 	}
 	

@@ -17,29 +17,26 @@ public class BMXDinosaureManager : MonoBehaviour {
 		RaycastHit hit;
 		landscapeCollider.Raycast(new Ray(pt + Vector3.up * 20f, -Vector3.up), out hit, Mathf.Infinity);
 		
-		Vector3 retour = hit.point;
-		
-		return retour;
+		return hit.point;
 	}
 	
 	GameObject InstantiateDinosaure (float posX)
 	{
-		GameObject retour = ObjectRecyclerManagement.manager.NextFree (dinosaurePrefabNames [Random.Range(0, dinosaurePrefabNames.Length)]);
+		GameObject dinosaure = ObjectRecyclerManagement.manager.NextFree (dinosaurePrefabNames [Random.Range(0, dinosaurePrefabNames.Length)]);
 		Vector3 pt = GetPointOnGround (new Vector3 (posX, 0, 0));
 		pt.y -= 3f + Random.value*7;
 		pt.z = -1.8f;
 
-		retour.transform.position = pt;
-		retour.transform.eulerAngles = new Vector3 (0, 0, Random.value*360);
+		dinosaure.transform.position = pt;
+		dinosaure.transform.eulerAngles = new Vector3 (0, 0, Random.value*360);
 
-		return retour;
+		return dinosaure;
 	}
 	
 	public void Init ()
 	{
 		listDinosaures.Clear ();
-		float minPosX = 0;
-		float posX = minPosX;
+		float posX = 0;
 		for (int i = 0; i < nDinosaures; i ++)
 		{
 			GameObject dino = InstantiateDinosaure (posX);
